@@ -1,0 +1,30 @@
+using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
+
+using GlobaleDefinitionen;
+
+// ReSharper disable once CheckNamespace
+
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Builds the mapping entry for the material attribute, taking the key from the article variant
+    /// and the original text from the article attributes.
+    /// </summary>
+    public class EdiZuordnungsWandlerMaterial : IEdiZuordnungsWandler
+    {
+        /// <summary>
+        /// The change argument is not read; the entry depends only on the article.
+        /// </summary>
+        public EdiZuordnung Wandle(Artikeldaten artikel, Aenderung aenderung)
+        {
+            return new EdiZuordnung
+                   {
+                       Artikeleigenschaft = Artikeleigenschaft.Material,
+                       Lieferant = artikel.Grunddaten.agru_key_lief,
+                       OriginalBezeichnung = artikel.Attribute.attr_matr_bez,
+                       Schluessel = artikel.Ausfuehrung.aaus_matr,
+                       Bezeichnung = artikel.Weitere.matr_bez
+                   };
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using ElvoNex.Global;
+using ElvoNex.GlobaleDefinitionen.WebService;
+using ElvoNex.Implementationen.WebService;
+using ElvoNex.Tools.Logging;
+using ElvoNex.Translations;
+using GlobaleDefinitionen;
+using System.ServiceModel;
+
+namespace Implementationen.EDI
+{
+  /// <summary>
+  /// Creates users on the marketplace.
+  /// </summary>
+  public interface ILanvoroAnlageImplementation
+  {
+    /// <summary>
+    /// Returns false if creation failed; Logeintrag then holds the log text.
+    /// </summary>
+    bool LegeBenutzerAn(ServerParameter serverParameter);
+    string Logeintrag { get; }
+  }
+}

@@ -1,0 +1,12 @@
+namespace Implementationen
+{
+    using GlobaleDefinitionen;
+
+    /// <summary>
+    /// Creates reorder orders and reports the outcome as an error object.
+    /// </summary>
+    public interface INosOrderErsteller 
+    {
+        FehlerObjekt Erstelle(ServerParameter parameter);
+    }
+}
