@@ -1,4 +1,3 @@
-using Fennebex.BusinessObjects.Algo;
 using ElvoNex.Datenzugriff;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
 using ElvoNex.GlobaleDefinitionen.Basis;

@@ -1,4 +1,3 @@
-using IceCalc = Fennebex.Design.CalcLib.Preislogic.Calculation;
 
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
 using ElvoNex.Implementationen.Artikelverwaltung;

@@ -1,4 +1,3 @@
-using Fennebex.Design.CalcLib.Preislogic;
 using ElvoNex.Datenzugriff;
 using ElvoNex.GlobaleDefinitionen.Basis;
 using GlobaleDefinitionen;

@@ -1,5 +1,3 @@
-using Fennebex.Design.CalcLib.ExceptionsAndResults;
-using Fennebex.Design.CalcLib.Preislogic;
 
 using ElvoNex.Global;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Preislogik;
@@ -12,9 +10,6 @@ using GlobaleDefinitionen;
 using Implementationen.Artikelverwaltung;
 
 using System.Collections.Generic;
-using IceKalkulationsBerechnungsart = Fennebex.Design.CalcLib.ExceptionsAndResults.KalkulationsBerechnungsart;
-using IceKalkulationsIndex = Fennebex.Design.CalcLib.Preislogic.KalkulationsIndex;
-using IcePreisArt = Fennebex.Design.CalcLib.Preislogic.Preisart;
 using VkKalkulation = GlobaleDefinitionen.VkKalkulation;
 
 namespace Implementationen.EDI

@@ -1,6 +1,3 @@
-using IceKondition = Fennebex.Design.CalcLib.Preislogic.Kondition;
-using IceKalkulationsBerechnungsart = Fennebex.Design.CalcLib.ExceptionsAndResults.KalkulationsBerechnungsart;
-using IcePreisArt = Fennebex.Design.CalcLib.Preislogic.Preisart;
 
 using ElvoNex.Datenzugriff;
 using ElvoNex.Global;

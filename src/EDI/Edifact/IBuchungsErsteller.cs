@@ -1,5 +1,3 @@
-using Fennebex.Design.CalcLib.ExceptionsAndResults;
-using Fennebex.Design.CalcLib.Preislogic;
 
 using ElvoNex.Datenzugriff;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Linq;
+using System.ServiceModel;
+using ElvoNex;
+using GlobaleDefinitionen;
+
+namespace Server
+{
+    /// <summary>
+    /// Der Start des EDI-Moduls:
+    ///   Server.exe dienste        hostet jeden [ServiceBehavior]-Dienst unter
+    ///                             http://127.0.0.1:8733/&lt;Klasse&gt;.svc, bis Enter oder Eingabeende
+    ///   Server.exe task NAME      führt den Task Tasks.NAME aus
+    /// Mandant, UserId und Editor kommen aus Server.exe.config.
+    /// </summary>
+    public static class Program
+    {
+        private const string _Basisadresse = "http://127.0.0.1:8733/";
+
+        public static int Main(string[] argumente)
+        {
+            _VerdrahteFabriken();
+            var parameter = new ServerParameter
+            {
+                Mandant = byte.Parse(ConfigurationManager.AppSettings["Mandant"]),
+                UserId = ConfigurationManager.AppSettings["UserId"],
+                Editor = ConfigurationManager.AppSettings["Editor"]
+            };
+
+            switch (argumente.FirstOrDefault())
+            {
+                case "dienste":
+                    return _HosteDienste();
+                case "task" when argumente.Length == 2:
+                    return _FuehreTaskAus(argumente[1], parameter);
+                default:
+                    Console.Error.WriteLine("Aufruf: Server.exe dienste | task NAME");
+                    return 2;
+            }
+        }
+
+        /// <summary>
+        /// Wie in DesAdvImportiererOdbc; EdiFabrik, ArtikelverwaltungFabrik und EdifactFabrik
+        /// kommen hinzu, sobald sie übersetzt werden.
+        /// </summary>
+        private static void _VerdrahteFabriken()
+        {
+            Fabriken.Initialisiere = () =>
+            {
+                Fabriken.BasisFabrik = () => new BasisFabrik();
+                Fabriken.EdiFabrik = () => new EdiTeilFabrik();
+            };
+        }
+
+        private static int _HosteDienste()
+        {
+            var hosts = new List<ServiceHost>();
+            foreach (var dienst in typeof(ElvoNex.Datenzugriff.DbZugriff).Assembly.GetTypes()
+                         .Where(t => t.IsClass && !t.IsAbstract && t.GetCustomAttributes(typeof(ServiceBehaviorAttribute), false).Any()))
+            {
+                var host = new ServiceHost(dienst, new Uri(_Basisadresse + dienst.Name + ".svc"));
+                foreach (var vertrag in dienst.GetInterfaces().Where(i => i.GetCustomAttributes(typeof(ServiceContractAttribute), false).Any()))
+                    host.AddServiceEndpoint(vertrag, new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, string.Empty);
+                host.Open();
+                hosts.Add(host);
+                Console.WriteLine(host.BaseAddresses[0]);
+            }
+
+            Console.WriteLine("Dienste laufen; Enter beendet.");
+            Console.In.ReadLine();
+            hosts.ForEach(h => h.Close());
+            return 0;
+        }
+
+        private static int _FuehreTaskAus(string name, ServerParameter parameter)
+        {
+            Tasks task;
+            if (!Enum.TryParse(name, false, out task) || !Enum.IsDefined(typeof(Tasks), task))
+            {
+                Console.Error.WriteLine("Unbekannter Task " + name + ". Tasks: " + string.Join(", ", Enum.GetNames(typeof(Tasks))));
+                return 2;
+            }
+
+            var ausfuehrer = Fabriken.EdiFabrik().Erzeuge<ITaskAusfuehrer>(task);
+            if (ausfuehrer == null)
+            {
+                Console.Error.WriteLine("Für den Task " + name + " gibt es keinen Ausführer.");
+                return 2;
+            }
+
+            ausfuehrer.FuehreAus(new Task(), parameter);
+            return ausfuehrer.ExportErfolgreich ? 0 : 1;
+        }
+    }
+}

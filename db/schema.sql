@@ -1,0 +1,120 @@
+-- MariaDB schema of the EDI module. The database is named dbo, so the given SQL's dbo.<table>
+-- works unchanged. Only the columns the code uses exist.
+
+CREATE TABLE IF NOT EXISTS mans (
+    mans_mandant    TINYINT UNSIGNED NOT NULL,
+    mans_ilnummer   VARCHAR(13),
+    PRIMARY KEY (mans_mandant)
+);
+
+CREATE TABLE IF NOT EXISTS opti (
+    opti_mandant    TINYINT UNSIGNED NOT NULL,
+    opti_nummer     INT NOT NULL,
+    opti_wert       VARCHAR(500),
+    PRIMARY KEY (opti_mandant, opti_nummer)
+);
+
+CREATE TABLE IF NOT EXISTS edem (
+    edem_mandant         TINYINT UNSIGNED NOT NULL,
+    edem_edem            DECIMAL(10, 0) NOT NULL,
+    edem_format          VARCHAR(20),
+    edem_server          VARCHAR(100),
+    edem_port            INT NOT NULL DEFAULT 21,
+    edem_benutzer        VARCHAR(50),
+    edem_passwort        VARCHAR(50),
+    edem_verzeichnis     VARCHAR(200),
+    edem_bildverzeichnis VARCHAR(200),
+    PRIMARY KEY (edem_mandant, edem_edem)
+);
+
+CREATE TABLE IF NOT EXISTS exlo (
+    exlo_key_exlo        INT NOT NULL AUTO_INCREMENT,
+    exlo_mandant         TINYINT UNSIGNED NOT NULL,
+    exlo_empfaenger      VARCHAR(13),
+    exlo_lieferant       VARCHAR(13),
+    exlo_exportgruppe    VARCHAR(10),
+    exlo_exporttyp       VARCHAR(20),
+    exlo_dateinr         INT NOT NULL DEFAULT 0,
+    exlo_bkor_nummer_bis INT NOT NULL DEFAULT 0,
+    exlo_nachrichtennr   INT NOT NULL DEFAULT 0,
+    exlo_sendedatum      DATETIME,
+    exlo_zeitraum_von    DATETIME,
+    exlo_zeitraum_bis    DATETIME,
+    PRIMARY KEY (exlo_key_exlo)
+);
+
+CREATE TABLE IF NOT EXISTS fili (
+    fili_mandant    TINYINT UNSIGNED NOT NULL,
+    fili_key_fili   INT NOT NULL,
+    fili_ilnummer   VARCHAR(13),
+    PRIMARY KEY (fili_mandant, fili_key_fili)
+);
+
+CREATE TABLE IF NOT EXISTS aaus (
+    aaus_mandant    TINYINT UNSIGNED NOT NULL,
+    aaus_key_agru   INT NOT NULL,
+    aaus_key_aaus   TINYINT UNSIGNED NOT NULL,
+    aaus_lianr      VARCHAR(30),
+    aaus_farbe      VARCHAR(20),
+    PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
+);
+
+CREATE TABLE IF NOT EXISTS aean (
+    aean_mandant          TINYINT UNSIGNED NOT NULL,
+    aean_ean13            VARCHAR(20) NOT NULL,
+    aean_key_agru         INT NOT NULL,
+    aean_key_aaus         TINYINT UNSIGNED NOT NULL,
+    aean_pos_ref          TINYINT UNSIGNED NOT NULL,
+    aean_key_lief         INT,
+    aean_originalgroesse  VARCHAR(10),
+    PRIMARY KEY (aean_mandant, aean_ean13)
+);
+
+CREATE TABLE IF NOT EXISTS grps (
+    grps_mandant          TINYINT UNSIGNED NOT NULL,
+    grps_gg               VARCHAR(10) NOT NULL,
+    grps_pos_ref          TINYINT UNSIGNED NOT NULL,
+    grps_groesse          VARCHAR(10),
+    grps_originalgroesse  VARCHAR(10),
+    PRIMARY KEY (grps_mandant, grps_gg, grps_pos_ref)
+);
+
+CREATE TABLE IF NOT EXISTS attr (
+    attr_mandant    TINYINT UNSIGNED NOT NULL,
+    attr_key_agru   INT NOT NULL,
+    attr_key_aaus   TINYINT UNSIGNED NOT NULL,
+    attr_farb_id    VARCHAR(20),
+    PRIMARY KEY (attr_mandant, attr_key_agru, attr_key_aaus)
+);
+
+CREATE TABLE IF NOT EXISTS redu (
+    redu_mandant    TINYINT UNSIGNED NOT NULL,
+    redu_redgru     VARCHAR(10) NOT NULL,
+    PRIMARY KEY (redu_mandant, redu_redgru)
+);
+
+CREATE TABLE IF NOT EXISTS pers (
+    pers_mandant    TINYINT UNSIGNED NOT NULL,
+    pers_key_pers   INT NOT NULL,
+    pers_pers       VARCHAR(10),
+    PRIMARY KEY (pers_mandant, pers_key_pers)
+);
+
+CREATE TABLE IF NOT EXISTS bkor (
+    bkor_mandant        TINYINT UNSIGNED NOT NULL,
+    bkor_nummer         INT NOT NULL,
+    bkor_budat          DATETIME NOT NULL,
+    bkor_key_fili       INT NOT NULL,
+    bkor_key_agru       INT NOT NULL,
+    bkor_key_aaus       TINYINT UNSIGNED NOT NULL,
+    bkor_pos_ref        TINYINT UNSIGNED NOT NULL,
+    bkor_gg             VARCHAR(10) NOT NULL,
+    bkor_menge          DECIMAL(10, 3) NOT NULL,
+    bkor_vk_akt_brutto  DECIMAL(12, 2),
+    bkor_vk_ist_brutto  DECIMAL(12, 2),
+    bkor_redgru         VARCHAR(10),
+    bkor_buchart        TINYINT UNSIGNED NOT NULL,
+    bkor_bestandsart    CHAR(1) NOT NULL,
+    bkor_key_pers       INT,
+    PRIMARY KEY (bkor_mandant, bkor_nummer)
+);

@@ -1,0 +1,15 @@
+namespace ElvoNex.Datenzugriff.Edi
+{
+    /// <summary>
+    /// Erzeugt die Mapper der EDI-Tabellen.
+    /// </summary>
+    public static class DatenMapperFabrikDatenzugriffEdi
+    {
+        public static T Erzeuge<T>() where T : class
+        {
+            if (typeof(T) == typeof(IEdemMapper))
+                return new EdemMapper() as T;
+            return null;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.FTP
+{
+    public interface IFtpClient
+    {
+        FehlerObjekt Download(decimal edem, string verzeichnis, ServerParameter parameter, string task);
+    }
+}

@@ -1,0 +1,16 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Liest die nummerierten Optionen des Mandanten (Tabelle opti).
+    /// </summary>
+    public interface IOptiService
+    {
+        string HoleStringWert(ServerParameter parameter, int option);
+
+        string HoleStringWertMitDefault(ServerParameter parameter, int option, string standard);
+
+        int HoleIntWert(ServerParameter parameter, int option);
+
+        bool HoleBoolWertMitDefault(ServerParameter parameter, int option, bool standard);
+    }
+}

@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Tabelle mans: der Mandant.
+    /// </summary>
+    [DataContract]
+    public class Mans : AbbildungBasis
+    {
+        [DataMember] public byte mans_mandant { get; set; }
+        [DataMember] public string mans_ilnummer { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Tabelle opti: eine nummerierte Option des Mandanten.
+    /// </summary>
+    [DataContract]
+    public class Opti : AbbildungBasis
+    {
+        [DataMember] public byte opti_mandant { get; set; }
+        [DataMember] public int opti_nummer { get; set; }
+        [DataMember] public string opti_wert { get; set; }
+    }
+}

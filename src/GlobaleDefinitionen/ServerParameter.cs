@@ -1,0 +1,27 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Die Parameter eines Aufrufs: Mandant, Benutzer und Bearbeiter. Sie werden jedem Dienst
+    /// mitgegeben und bestimmen, für welchen Mandanten gelesen und geschrieben wird.
+    /// </summary>
+    [DataContract]
+    public class ServerParameter
+    {
+        [DataMember]
+        public byte Mandant { get; set; }
+
+        [DataMember]
+        public string UserId { get; set; }
+
+        [DataMember]
+        public string Editor { get; set; }
+
+        [DataMember]
+        public bool IposNl { get; set; }
+
+        [DataMember]
+        public string Sprache { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Implementationen
+{
+    public interface IDateiBasisOperationen
+    {
+        bool ExistiertDieDatei(string datei);
+
+        void DateiLoeschen(string datei);
+
+        void DateiVerschieben(string quelle, string ziel);
+    }
+}

@@ -1,0 +1,8 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    public interface IMansService : IImplementation<Mans>
+    {
+    }
+}
