@@ -90,18 +90,23 @@ namespace ElvoNex.Datenzugriff
             var werte = spalten.Select((s, i) => Abfragen.ErzeugeParameter("@p" + i, _DbWert(s.Eigenschaft.GetValue(element)))).ToList();
             Func<Spalte, string> zuweisung = s => s.Name + " = @p" + spalten.IndexOf(s);
             var bedingung = string.Join(" AND ", schluessel.Select(zuweisung));
+            if (abbildung.Status != ElementStatus.Neu && !schluessel.Any())
+            {
+                fehler.Add("Die Tabelle " + _Tabelle + " hat keinen Primärschlüssel im Datenobjekt.");
+                return fehler;
+            }
 
             switch (abbildung.Status)
             {
                 case ElementStatus.Neu:
-                    var auto = spalten.FirstOrDefault(s => s.IstAutoWert && Convert.ToDecimal(s.Eigenschaft.GetValue(element) ?? 0) == 0);
+                    var auto = _HoleSpalten().FirstOrDefault(s => s.IstAutoWert && (s.Eigenschaft == null || Convert.ToDecimal(s.Eigenschaft.GetValue(element) ?? 0) == 0));
                     var eingefuegt = spalten.Where(s => s != auto).ToList();
                     _DbZugriff.FuehreBefehlAus("INSERT INTO dbo." + _Tabelle + " (" + string.Join(", ", eingefuegt.Select(s => s.Name)) +
                         ") VALUES (" + string.Join(", ", eingefuegt.Select(s => "@p" + spalten.IndexOf(s))) + ")", werte);
                     if (auto != null)
                     {
                         var neuerSchluessel = _DbZugriff.FuehreSkalarAus("SELECT LAST_INSERT_ID()", null);
-                        auto.Eigenschaft.SetValue(element, _Wandle(neuerSchluessel, auto.Eigenschaft.PropertyType));
+                        auto.Eigenschaft?.SetValue(element, _Wandle(neuerSchluessel, auto.Eigenschaft.PropertyType));
                         fehler.EingefuegterSchluessel = Convert.ToString(neuerSchluessel);
                     }
                     break;
