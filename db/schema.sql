@@ -118,3 +118,63 @@ CREATE TABLE IF NOT EXISTS bkor (
     bkor_key_pers       INT,
     PRIMARY KEY (bkor_mandant, bkor_nummer)
 );
+
+-- issue 16: GS1 CSV despatch advice import (desk, desp, dipr, lief)
+CREATE TABLE IF NOT EXISTS desk (
+    desk_mandant                   TINYINT UNSIGNED NOT NULL,
+    desk_key_desk                  INT NOT NULL,
+    desk_dateiname                 VARCHAR(260),
+    desk_dokument_id               VARCHAR(35),
+    desk_dokument_datum            DATETIME,
+    desk_datum_versand             DATETIME,
+    desk_iln_lieferant             VARCHAR(13),
+    desk_iln_hersteller            VARCHAR(13),
+    desk_iln_kunde                 VARCHAR(13),
+    desk_iln_empfaenger            VARCHAR(13),
+    desk_iln_lieferort             VARCHAR(13),
+    desk_key_lief                  INT,
+    desk_key_herst                 INT,
+    desk_key_fili                  INT,
+    desk_pakete                    INT NOT NULL DEFAULT 0,
+    desk_sendungsnummer            VARCHAR(35),
+    desk_auftragsnummer_kunde      VARCHAR(35),
+    desk_auftragsnummer_lieferant  VARCHAR(35),
+    desk_kundenreferenz            VARCHAR(35),
+    desk_status                    TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    PRIMARY KEY (desk_mandant, desk_key_desk)
+);
+
+CREATE TABLE IF NOT EXISTS desp (
+    desp_mandant                   TINYINT UNSIGNED NOT NULL,
+    desp_key_desk                  INT NOT NULL,
+    desp_key_desp                  INT NOT NULL,
+    desp_position                  INT NOT NULL,
+    desp_eannr                     VARCHAR(13),
+    desp_key_agru                  INT,
+    desp_key_aaus                  TINYINT UNSIGNED,
+    desp_pos_ref                   TINYINT UNSIGNED,
+    desp_menge_versand             INT NOT NULL DEFAULT 0,
+    desp_paketnummer               VARCHAR(35),
+    desp_auftragsnummer_kunde      VARCHAR(35),
+    desp_auftragsnummer_lieferant  VARCHAR(35),
+    desp_kundenreferenz            VARCHAR(35),
+    desp_status                    TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    PRIMARY KEY (desp_mandant, desp_key_desk, desp_key_desp, desp_position)
+);
+
+CREATE TABLE IF NOT EXISTS dipr (
+    dipr_mandant     TINYINT UNSIGNED NOT NULL,
+    dipr_key_dimk    INT NOT NULL,
+    dipr_imp_art     VARCHAR(2) NOT NULL,
+    dipr_SatzNr      INT NOT NULL,
+    dipr_ausfuehrung INT NOT NULL,
+    dipr_eannr       VARCHAR(13),
+    PRIMARY KEY (dipr_mandant, dipr_key_dimk, dipr_imp_art, dipr_SatzNr, dipr_ausfuehrung)
+);
+
+CREATE TABLE IF NOT EXISTS lief (
+    lief_mandant     TINYINT UNSIGNED NOT NULL,
+    lief_key_lief    INT NOT NULL,
+    lief_ilnummer    VARCHAR(13),
+    PRIMARY KEY (lief_mandant, lief_key_lief)
+);

@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
-# Installs what is missing (Debian: mono-complete, mariadb-server, python3-pyftpdlib), starts
-# MariaDB, loads db/datenbank.sql and db/schema.sql, builds everything and runs all tests.
+# Installs what is missing (Debian: mono-complete, mariadb-server, python3-pyftpdlib, unixodbc,
+# odbc-mariadb), sets up the ODBC DSN ElvoNex, starts MariaDB, loads db/datenbank.sql and
+# db/schema.sql, builds everything and runs all tests.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 
@@ -8,10 +9,22 @@ fehlt=()
 command -v mono >/dev/null || fehlt+=(mono-complete)
 command -v mariadbd >/dev/null || fehlt+=(mariadb-server)
 /usr/bin/python3 -c 'import pyftpdlib' 2>/dev/null || fehlt+=(python3-pyftpdlib)
+command -v odbcinst >/dev/null || fehlt+=(unixodbc)
+[ -e /usr/lib/x86_64-linux-gnu/odbc/libmaodbc.so ] || fehlt+=(odbc-mariadb)
 if [ ${#fehlt[@]} -gt 0 ]; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${fehlt[@]}" >/dev/null
 fi
+
+# The DSN the ODBC mode (Anwendungsdaten.DbVerbindung = Odbc) connects through (connection
+# string ElvoNexOdbc in the config files).
+odbcinst -q -s -n ElvoNex >/dev/null 2>&1 || odbcinst -i -s -l -r >/dev/null <<'DSN'
+[ElvoNex]
+Driver=MariaDB Unicode
+Server=127.0.0.1
+Port=3306
+Database=dbo
+DSN
 
 mariadb-admin ping >/dev/null 2>&1 || service mariadb start >/dev/null
 mariadb < db/datenbank.sql

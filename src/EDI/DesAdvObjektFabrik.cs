@@ -1,4 +1,3 @@
-using Datenzugriff;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 using System;

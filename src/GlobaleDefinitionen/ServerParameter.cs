@@ -23,5 +23,17 @@ namespace GlobaleDefinitionen
 
         [DataMember]
         public string Sprache { get; set; }
+
+        /// <summary>
+        /// Server und Datenbank, die ein Hostsystem beim direkten Aufruf angibt.
+        /// </summary>
+        [DataMember]
+        public string DbServer { get; set; }
+
+        [DataMember]
+        public string DbName { get; set; }
+
+        [DataMember]
+        public string Haendlerid { get; set; }
     }
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
+using System.Data.Common;
+using System.Data.Odbc;
 using System.Text;
 using System.Text.RegularExpressions;
 using MySqlConnector;
@@ -12,13 +14,15 @@ namespace ElvoNex.Datenzugriff
     /// Zugriff auf die MariaDB-Datenbank der Verbindung "ElvoNex" aus der Konfigurationsdatei.
     /// Ohne Transaktion wird die Verbindung je Befehl geöffnet und geschlossen, in einer
     /// Transaktion bleibt sie bis zum Ende offen. Vor der Ausführung passt PasseSqlAn die T-SQL-
-    /// Formen an, die MariaDB nicht kennt.
+    /// Formen an, die MariaDB nicht kennt. Steht Anwendungsdaten.DbVerbindung beim Öffnen auf Odbc,
+    /// geht der Zugriff über ODBC (Verbindung "ElvoNexOdbc"); benannte Parameter werden dann zu
+    /// Platzhaltern ? in der Reihenfolge ihres Auftretens.
     /// </summary>
     public class DbZugriff : IDbZugriff
     {
         private readonly string _Verbindungszeichenfolge;
-        private MySqlConnection _Verbindung;
-        private MySqlTransaction _Transaktion;
+        private DbConnection _Verbindung;
+        private DbTransaction _Transaktion;
 
         public DbZugriff() : this(ConfigurationManager.ConnectionStrings["ElvoNex"].ConnectionString)
         {
@@ -116,16 +120,26 @@ namespace ElvoNex.Datenzugriff
             return sql;
         }
 
-        private TErgebnis _Fuehre<TErgebnis>(string sql, IEnumerable<IDataParameter> parameter, Func<MySqlCommand, TErgebnis> ausfuehren)
+        private TErgebnis _Fuehre<TErgebnis>(string sql, IEnumerable<IDataParameter> parameter, Func<DbCommand, TErgebnis> ausfuehren)
         {
             var ohneTransaktion = _Transaktion == null;
             _Oeffne();
             try
             {
-                using (var befehl = new MySqlCommand(PasseSqlAn(sql), _Verbindung, _Transaktion))
+                using (var befehl = _Verbindung.CreateCommand())
                 {
-                    foreach (var p in parameter ?? new IDataParameter[0])
-                        befehl.Parameters.AddWithValue(p.ParameterName, p.Value ?? DBNull.Value);
+                    befehl.Transaction = _Transaktion;
+                    var werte = new List<IDataParameter>(parameter ?? new IDataParameter[0]);
+                    befehl.CommandText = PasseSqlAn(sql);
+                    if (_Verbindung is OdbcConnection)
+                        werte = _OrdnePositionsparameterZu(befehl, werte);
+                    foreach (var p in werte)
+                    {
+                        var neu = befehl.CreateParameter();
+                        neu.ParameterName = p.ParameterName;
+                        neu.Value = p.Value ?? DBNull.Value;
+                        befehl.Parameters.Add(neu);
+                    }
                     return ausfuehren(befehl);
                 }
             }
@@ -136,11 +150,55 @@ namespace ElvoNex.Datenzugriff
             }
         }
 
+        /// <summary>
+        /// ODBC kennt nur Platzhalter ?: jeder Name @x außerhalb von Zeichenketten wird ersetzt,
+        /// und sein Wert kommt an dieser Stelle in die Parameterliste (mehrfach, wenn der Name
+        /// mehrfach vorkommt).
+        /// </summary>
+        private static List<IDataParameter> _OrdnePositionsparameterZu(DbCommand befehl, List<IDataParameter> werte)
+        {
+            var geordnet = new List<IDataParameter>();
+            var sql = new StringBuilder();
+            var text = befehl.CommandText;
+            char? zeichenkette = null;
+            for (var i = 0; i < text.Length; i++)
+            {
+                var c = text[i];
+                if (zeichenkette != null)
+                {
+                    if (c == zeichenkette)
+                        zeichenkette = null;
+                    sql.Append(c);
+                    continue;
+                }
+                if (c == '\'' || c == '"' || c == '`')
+                {
+                    zeichenkette = c;
+                    sql.Append(c);
+                    continue;
+                }
+                var name = c == '@' && (i == 0 || text[i - 1] != '@') ? Regex.Match(text.Substring(i), @"^@\w+").Value : string.Empty;
+                var wert = name.Length > 0 ? werte.Find(p => string.Equals(p.ParameterName, name, StringComparison.OrdinalIgnoreCase)) : null;
+                if (wert == null)
+                {
+                    sql.Append(c);
+                    continue;
+                }
+                geordnet.Add(wert);
+                sql.Append('?');
+                i += name.Length - 1;
+            }
+            befehl.CommandText = sql.ToString();
+            return geordnet;
+        }
+
         private void _Oeffne()
         {
             if (_Verbindung != null)
                 return;
-            _Verbindung = new MySqlConnection(_Verbindungszeichenfolge);
+            _Verbindung = Anwendungsdaten.DbVerbindung == DatenbankVerbindung.Odbc
+                ? (DbConnection)new OdbcConnection(ConfigurationManager.ConnectionStrings["ElvoNexOdbc"].ConnectionString)
+                : new MySqlConnection(_Verbindungszeichenfolge);
             _Verbindung.Open();
         }
 

@@ -9,6 +9,8 @@ namespace ElvoNex.Datenzugriff.Edi
         {
             if (typeof(T) == typeof(IEdemMapper))
                 return new EdemMapper() as T;
+            if (typeof(T) == typeof(IDiprMapper))
+                return new DiprMapper() as T;
             return null;
         }
     }

@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Tabelle aean: die EAN einer Artikelgröße (Artikel, Ausführung, Größenposition).
+    /// </summary>
+    [DataContract]
+    public class Aean : AbbildungBasis
+    {
+        [DataMember] public byte aean_mandant { get; set; }
+        [DataMember] public string aean_ean13 { get; set; }
+        [DataMember] public int aean_key_agru { get; set; }
+        [DataMember] public byte aean_key_aaus { get; set; }
+        [DataMember] public byte aean_pos_ref { get; set; }
+    }
+}

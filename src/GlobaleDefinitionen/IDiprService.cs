@@ -1,0 +1,9 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Datendienst der Katalogartikel eines Imports (Tabelle dipr).
+    /// </summary>
+    public interface IDiprService : IImplementation<Dipr>
+    {
+    }
+}

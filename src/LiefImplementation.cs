@@ -1,0 +1,30 @@
+using System.Linq;
+using ElvoNex.Datenzugriff;
+using ElvoNex.Resourcen;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    /// <summary>
+    /// Datendienst der Tabelle lief.
+    /// </summary>
+    public class LiefImplementation : ImplementationenBasis<Lief, IDatenMapper<Lief>>, ILiefService
+    {
+        public LiefImplementation() : base(new DatenMapper<Lief>())
+        {
+        }
+
+        public LiefImplementation(IDatenMapper<Lief> mapper) : base(mapper)
+        {
+        }
+
+        public Ergebnis<Lief> HoleEindeutigenLieferantFuerIln(ServerParameter parameter, string iln)
+        {
+            var lieferanten = HoleAlleFuerFilter(parameter,
+                Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.Gleich, "lief_ilnummer", iln));
+            if (lieferanten.Count != 1)
+                return Ergebnis<Lief>.Fehlschlag(new FehlerObjekt(string.Format(StaticsResourcen.Resourcen["KeinEindeutigerLieferantFuerIln"], iln, lieferanten.Count)));
+            return Ergebnis<Lief>.Erfolg(lieferanten.First());
+        }
+    }
+}
