@@ -26,7 +26,7 @@ namespace Server
             {
                 Mandant = byte.Parse(ConfigurationManager.AppSettings["Mandant"]),
                 UserId = ConfigurationManager.AppSettings["UserId"],
-                Editor = ConfigurationManager.AppSettings["Editor"]
+                Editor = byte.Parse(ConfigurationManager.AppSettings["Editor"])
             };
 
             switch (argumente.FirstOrDefault())

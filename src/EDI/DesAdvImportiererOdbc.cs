@@ -39,7 +39,7 @@ namespace Implementationen.EDI
         public int ImportiereUeberOdbc(string dateiname, int mandant, int benutzer)
         {
             // Casting to byte keeps only the low 8 bits without checking: a client 300 becomes 44.
-            var parameter = new ServerParameter { Mandant = (byte)mandant, Editor = ((byte)benutzer).ToString() };
+            var parameter = new ServerParameter { Mandant = (byte)mandant, Editor = (byte)benutzer };
             // Sets a global connection mode that affects all later data access in this process.
             Anwendungsdaten.DbVerbindung = DatenbankVerbindung.Odbc;
 
@@ -54,7 +54,7 @@ namespace Implementationen.EDI
             var parameter = new ServerParameter
             {
                 Mandant = (byte)mandant,
-                Editor = ((byte)benutzer).ToString(),
+                Editor = (byte)benutzer,
                 DbServer = servername,
                 DbName = dbname,
                 IposNl = true,

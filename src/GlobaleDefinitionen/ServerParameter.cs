@@ -16,7 +16,7 @@ namespace GlobaleDefinitionen
         public string UserId { get; set; }
 
         [DataMember]
-        public string Editor { get; set; }
+        public byte Editor { get; set; }
 
         [DataMember]
         public bool IposNl { get; set; }

@@ -19,7 +19,7 @@ namespace Implementationen.Tests
         public const string FtpBenutzer = "edi";
         public const string FtpPasswort = "geheim";
 
-        public static readonly ServerParameter Parameter = new ServerParameter { Mandant = 1, UserId = "test", Editor = "test" };
+        public static readonly ServerParameter Parameter = new ServerParameter { Mandant = 1, UserId = "test", Editor = 1 };
 
         private readonly Process _FtpServer;
 
