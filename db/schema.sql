@@ -118,3 +118,65 @@ CREATE TABLE IF NOT EXISTS bkor (
     bkor_key_pers       INT,
     PRIMARY KEY (bkor_mandant, bkor_nummer)
 );
+
+-- issue 7: EDIFACT intake (ORDRSP into ordk/ordp, DESADV into dadk/dadp)
+CREATE TABLE IF NOT EXISTS ordk (
+    ordk_key_ordk                 INT NOT NULL AUTO_INCREMENT,
+    ordk_mandant                  TINYINT UNSIGNED NOT NULL,
+    ordk_auftragsnummer_haendler  VARCHAR(35),
+    ordk_auftragsnummer_lieferant VARCHAR(35),
+    ordk_funktion                 VARCHAR(3),
+    ordk_bestnr                   INT,
+    ordk_editdat                  DATETIME,
+    ordk_liefertermin             DATETIME,
+    ordk_gln_lieferant            VARCHAR(13),
+    ordk_gln_lieferort            VARCHAR(13),
+    ordk_gln_warenempfaenger      VARCHAR(13),
+    ordk_nos_aktiv                TINYINT(1) NOT NULL DEFAULT 0,
+    ordk_status                   TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    ordk_vorl_auftrag             TINYINT(1) NOT NULL DEFAULT 0,
+    PRIMARY KEY (ordk_key_ordk)
+);
+
+CREATE TABLE IF NOT EXISTS ordp (
+    ordp_key_ordp     INT NOT NULL AUTO_INCREMENT,
+    ordp_mandant      TINYINT UNSIGNED NOT NULL,
+    ordp_key_ordk     INT NOT NULL,
+    ordp_ean          VARCHAR(35),
+    ordp_katalognr    VARCHAR(35),
+    ordp_menge        DECIMAL(15, 3),
+    ordp_liefertermin DATETIME,
+    ordp_ek_brutto    DECIMAL(15, 4),
+    ordp_ek_netto     DECIMAL(15, 4),
+    ordp_ek_waer      VARCHAR(3),
+    ordp_vk_soll      DECIMAL(15, 4),
+    ordp_vk_waer      VARCHAR(3),
+    ordp_status       TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    PRIMARY KEY (ordp_key_ordp)
+);
+
+CREATE TABLE IF NOT EXISTS dadk (
+    dadk_key_dadk                 INT NOT NULL AUTO_INCREMENT,
+    dadk_mandant                  TINYINT UNSIGNED NOT NULL,
+    dadk_lieferscheinnummer       VARCHAR(35),
+    dadk_funktion                 VARCHAR(3),
+    dadk_auftragsnummer_kunde     VARCHAR(35),
+    dadk_auftragsnummer_lieferant VARCHAR(35),
+    dadk_gln_lieferant            VARCHAR(13),
+    dadk_lieferdatum              DATETIME,
+    dadk_editdat                  DATETIME,
+    dadk_status                   TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    PRIMARY KEY (dadk_key_dadk)
+);
+
+CREATE TABLE IF NOT EXISTS dadp (
+    dadp_key_dadp             INT NOT NULL AUTO_INCREMENT,
+    dadp_mandant              TINYINT UNSIGNED NOT NULL,
+    dadp_key_dadk             INT NOT NULL,
+    dadp_ean                  VARCHAR(35),
+    dadp_menge                DECIMAL(15, 3),
+    dadp_auftragsnummer_kunde VARCHAR(35),
+    dadp_nachlieferdatum      DATETIME,
+    dadp_status               TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    PRIMARY KEY (dadp_key_dadp)
+);

@@ -49,9 +49,7 @@ namespace Implementationen.EDI
 
         protected override FehlerObjekt _DateienRunterladen(ServerParameter serverParameter)
         {
-            // The download and the import use the same task, keeping both steps on the same task
-            // configuration.
-            return _EdemVerarbeiter.RufeDateienVonFtpServerAb(serverParameter, Tasks.IposAvisImport);
+            return _EdemVerarbeiter.RufeDateienVonFtpServerAb(serverParameter, Tasks.GetDesadv);
         }
 
         #endregion

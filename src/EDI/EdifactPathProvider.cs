@@ -1,7 +1,7 @@
 using System;
 using ElvoNex.Implementationen.Edifact.Import;
 using GlobaleDefinitionen;
-using GlobaleDefinitionen.Fabriken;
+using static ElvoNex.Fabriken;
 
 namespace Implementationen.EDI
 {

@@ -52,7 +52,7 @@ namespace Implementationen.EDI
     protected override FehlerObjekt _DateienRunterladen( ServerParameter serverParameter )
     {
       _MailVerarbeiter.RufeMailsVonServerAb( serverParameter, _VerzeichnisImportierer.TransferPfad, _VerzeichnisImportierer.Ordner );
-      return _EdemVerarbeiter.RufeDateienVonFtpServerAb( serverParameter, Tasks.INVOIC );
+      return _EdemVerarbeiter.RufeDateienVonFtpServerAb( serverParameter, Tasks.GetInvoic );
     }
   }
 }

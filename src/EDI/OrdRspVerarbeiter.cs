@@ -48,7 +48,7 @@ namespace Implementationen.EDI
         /// </summary>
         protected override FehlerObjekt _DateienRunterladen(ServerParameter serverParameter)
         {
-            return _EdemVerarbeiter.RufeDateienVonFtpServerAb(serverParameter, Tasks.OrderRespVerarbeitung);
+            return _EdemVerarbeiter.RufeDateienVonFtpServerAb(serverParameter, Tasks.GetOrdrsp);
         }
     }
 }

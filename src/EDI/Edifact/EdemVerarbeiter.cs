@@ -30,7 +30,7 @@ namespace Implementationen.EDI.Edifact
 			: this(
 			new EdifactPathProvider(),
 			new EdemImplementation(),
-			EdiFabrik.ErzeugeStatisch<IFtpClient>(),
+			new FtpClient(new EdiFtpUploadServerKonfiguration(), new DateiBasisOperationen()),
 			Fabriken.BasisFabrik().Erzeuge<IVerzeichnisBasisOperationen>())
 		{
 		}

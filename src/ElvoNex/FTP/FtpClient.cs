@@ -35,7 +35,7 @@ namespace ElvoNex.FTP
                 _Konfiguration.ReadConfiguration(parameter, edem);
                 foreach (var datei in _ListeDateien())
                 {
-                    if (!_Konfiguration.PasstDieDateiEndung(Path.GetExtension(datei)))
+                    if (!_Konfiguration.PasstDieDateiEndung(Path.GetExtension(datei)) || !_PasstZumTask(datei, task))
                         continue;
 
                     var ziel = Path.Combine(verzeichnis, datei);
@@ -57,6 +57,24 @@ namespace ElvoNex.FTP
                 fehler.Add($"FTP-Server {edem}: {ausnahme.Message}");
             }
             return fehler;
+        }
+
+        /// <summary>
+        /// Ein Task "Get&lt;Nachrichtenart&gt;[Auftraege]" holt nur die Dateien, deren Name die
+        /// Nachrichtenart nennt (GetOrdrsp: *ORDRSP*, GetDesadv: *DESADV*), so dass ein Server mit
+        /// beiden Arten jede in ihren Ordner liefert; ohne Task passt jede Datei.
+        /// </summary>
+        protected virtual bool _PasstZumTask(string datei, string task)
+        {
+            const string praefix = "Get";
+            const string suffix = "Auftraege";
+            if (string.IsNullOrEmpty(task) || !task.StartsWith(praefix, StringComparison.Ordinal))
+                return true;
+
+            var nachrichtenart = task.Substring(praefix.Length);
+            if (nachrichtenart.EndsWith(suffix, StringComparison.Ordinal))
+                nachrichtenart = nachrichtenart.Substring(0, nachrichtenart.Length - suffix.Length);
+            return datei.IndexOf(nachrichtenart, StringComparison.OrdinalIgnoreCase) >= 0;
         }
 
         private IList<string> _ListeDateien()

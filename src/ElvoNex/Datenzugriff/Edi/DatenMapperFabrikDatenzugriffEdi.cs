@@ -9,6 +9,10 @@ namespace ElvoNex.Datenzugriff.Edi
         {
             if (typeof(T) == typeof(IEdemMapper))
                 return new EdemMapper() as T;
+            if (typeof(T) == typeof(IOrdkMapper))
+                return new OrdkMapper() as T;
+            if (typeof(T) == typeof(IDadkMapper))
+                return new DadkMapper() as T;
             return null;
         }
     }

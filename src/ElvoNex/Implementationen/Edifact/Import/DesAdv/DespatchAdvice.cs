@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Implementationen.Edifact.Import.DesAdv
+{
+    /// <summary>
+    /// Eine Lieferavis (DESADV): der Kopf (dadk) mit seinen Positionen (dadp).
+    /// </summary>
+    public class DespatchAdvice
+    {
+        public Dadk Kopf { get; set; }
+
+        public IList<Dadp> Positionen { get; set; } = new List<Dadp>();
+    }
+}

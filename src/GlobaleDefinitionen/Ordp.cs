@@ -1,0 +1,27 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Tabelle ordp: eine Position einer eingelesenen Auftragsbestätigung (LIN ... mit QTY, PRI,
+    /// DTM).
+    /// </summary>
+    [DataContract]
+    public class Ordp : AbbildungBasis
+    {
+        [DataMember] public byte ordp_mandant { get; set; }
+        [DataMember] public int ordp_key_ordp { get; set; }
+        [DataMember] public int ordp_key_ordk { get; set; }
+        [DataMember] public string ordp_ean { get; set; }
+        [DataMember] public string ordp_katalognr { get; set; }
+        [DataMember] public decimal? ordp_menge { get; set; }
+        [DataMember] public DateTime? ordp_liefertermin { get; set; }
+        [DataMember] public decimal? ordp_ek_brutto { get; set; }
+        [DataMember] public decimal? ordp_ek_netto { get; set; }
+        [DataMember] public string ordp_ek_waer { get; set; }
+        [DataMember] public decimal? ordp_vk_soll { get; set; }
+        [DataMember] public string ordp_vk_waer { get; set; }
+        [DataMember] public byte ordp_status { get; set; }
+    }
+}
