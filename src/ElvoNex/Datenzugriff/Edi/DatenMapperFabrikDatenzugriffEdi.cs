@@ -11,6 +11,10 @@ namespace ElvoNex.Datenzugriff.Edi
                 return new EdemMapper() as T;
             if (typeof(T) == typeof(IDiprMapper))
                 return new DiprMapper() as T;
+            if (typeof(T) == typeof(IOrdkMapper))
+                return new OrdkMapper() as T;
+            if (typeof(T) == typeof(IDadkMapper))
+                return new DadkMapper() as T;
             return null;
         }
     }

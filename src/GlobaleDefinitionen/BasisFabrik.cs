@@ -1,13 +1,18 @@
-using GlobaleDefinitionen;
 using Implementationen;
 
-namespace ElvoNex
+namespace GlobaleDefinitionen
 {
     /// <summary>
-    /// Erzeugt die Basisdienste für Dateien und Verzeichnisse.
+    /// Erzeugt die Basisdienste für Dateien und Verzeichnisse. Invoke liefert die Basisfabrik,
+    /// die das Programm in ElvoNex.Fabriken gesetzt hat.
     /// </summary>
     public class BasisFabrik : IFabrik
     {
+        public static IFabrik Invoke()
+        {
+            return ElvoNex.Fabriken.BasisFabrik();
+        }
+
         public T Erzeuge<T>() where T : class
         {
             if (typeof(T) == typeof(IVerzeichnisBasisOperationen))
