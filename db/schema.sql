@@ -4,6 +4,7 @@
 CREATE TABLE IF NOT EXISTS mans (
     mans_mandant    TINYINT UNSIGNED NOT NULL,
     mans_ilnummer   VARCHAR(13),
+    mans_vertriebskundennr VARCHAR(20),
     PRIMARY KEY (mans_mandant)
 );
 
@@ -117,4 +118,13 @@ CREATE TABLE IF NOT EXISTS bkor (
     bkor_bestandsart    CHAR(1) NOT NULL,
     bkor_key_pers       INT,
     PRIMARY KEY (bkor_mandant, bkor_nummer)
+);
+
+-- issue 4: web catalogue (supplier search)
+CREATE TABLE IF NOT EXISTS lief (
+    lief_key_lief   INT NOT NULL,
+    lief_ilnummer   VARCHAR(13),
+    lief_kurz       VARCHAR(40),
+    lief_lief       VARCHAR(20),
+    PRIMARY KEY (lief_key_lief)
 );

@@ -1,6 +1,3 @@
-using ElvoNex.GlobaleDefinitionen.WebService;
-using ElvoNex.Tools;
-
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.WebService;
 

@@ -1,4 +1,3 @@
-using ElvoNex.Global;
 using System.ServiceModel;
 
 namespace Implementationen.EDI

@@ -27,7 +27,7 @@ namespace Implementationen.EDI
                 NosFaehig = suchParameter.NosFaehig,
                 SaisonJahr = suchParameter.SaisonJahr,
                 JzKz = suchParameter.JzKz,
-                KundenIln = suchParameter.KundenIln,
+                KundenGln = suchParameter.KundenGln,
                 Modell = suchParameter.Modell,
                 HandelsmarkenBez = suchParameter.HandelsmarkenBez,
                 Saisonbezeichnung = suchParameter.Saisonbezeichnung,

@@ -36,7 +36,7 @@ namespace Implementationen.Tests
             Directory.CreateDirectory(ftpZiel);
             Umgebung.Leere("mans", "opti", "edem", "exlo", "fili", "aaus", "aean", "grps", "attr", "redu", "pers", "bkor");
             Umgebung.Sql($@"
-INSERT INTO mans VALUES (1, '4000000000001');
+INSERT INTO mans (mans_mandant, mans_ilnummer) VALUES (1, '4000000000001');
 INSERT INTO opti VALUES (1, 5002, '{transfer}');
 INSERT INTO edem (edem_mandant, edem_edem, edem_format, edem_server, edem_port, edem_benutzer, edem_passwort, edem_verzeichnis)
      VALUES (1, 7, 'TDSLSRPT', '127.0.0.1', {Umgebung.FtpPort}, '{Umgebung.FtpBenutzer}', '{Umgebung.FtpPasswort}', 'tdslsrpt'),
@@ -79,7 +79,7 @@ INSERT INTO bkor VALUES (1, 101, '2026-12-01 10:00:00', 1, 100, 1, 3, 'G1', -1, 
         public void Exportiere_ohne_neue_Buchungen_meldet_es_und_schreibt_kein_Protokoll()
         {
             Umgebung.Leere("mans", "exlo", "bkor");
-            Umgebung.Sql("INSERT INTO mans VALUES (1, '4000000000001')");
+            Umgebung.Sql("INSERT INTO mans (mans_mandant, mans_ilnummer) VALUES (1, '4000000000001')");
 
             Assert.Equal("Es wurden keine Positionsdaten gefunden.", _Exportierer().Exportiere(Umgebung.Parameter, null));
             Assert.Equal(0L, Convert.ToInt64(Umgebung.Sql("SELECT COUNT(*) FROM exlo")));

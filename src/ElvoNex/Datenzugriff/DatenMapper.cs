@@ -154,7 +154,8 @@ namespace ElvoNex.Datenzugriff
         /// <summary>
         /// Baut die WHERE-Bedingung: der Mandant, dann jedes Kriterium mit UND. Ein Kriterium mit
         /// FilterListe wird eine Klammer, ihre Glieder bei Oder, FilterListe und MitFilterListe
-        /// mit ODER verknüpft, sonst mit UND. Jeder Wert geht als Parameter ein.
+        /// mit ODER verknüpft, sonst mit UND; aufeinanderfolgende einfache Oder-Kriterien bilden
+        /// ebenso eine ODER-Klammer. Jeder Wert geht als Parameter ein.
         /// </summary>
         protected string _ErstelleWhere(ServerParameter parameter, IList<Filterkriterium> filterkriterien, List<IDataParameter> werte)
         {
@@ -165,8 +166,30 @@ namespace ElvoNex.Datenzugriff
                 werte.Add(Abfragen.ErzeugeParameter("@Mandant", parameter.Mandant));
             }
 
-            teile.AddRange((filterkriterien ?? new List<Filterkriterium>()).Select(k => _ErstelleBedingung(k, werte)));
+            var oderGruppe = new List<string>();
+            foreach (var kriterium in filterkriterien ?? new List<Filterkriterium>())
+            {
+                if (kriterium.Filtertyp == Filtertyp.Oder && kriterium.FilterListe == null)
+                {
+                    oderGruppe.Add(_ErstelleBedingung(kriterium, werte));
+                    continue;
+                }
+                _SchliesseOderGruppe(teile, oderGruppe);
+                teile.Add(_ErstelleBedingung(kriterium, werte));
+            }
+            _SchliesseOderGruppe(teile, oderGruppe);
             return string.Join(" AND ", teile);
+        }
+
+        /// <summary>
+        /// Aufeinanderfolgende einfache Kriterien mit Oder bilden eine Klammer, deren Glieder mit
+        /// ODER verknüpft sind (lief_ilnummer = a ODER lief_ilnummer = b).
+        /// </summary>
+        private static void _SchliesseOderGruppe(List<string> teile, List<string> oderGruppe)
+        {
+            if (oderGruppe.Any())
+                teile.Add("(" + string.Join(" OR ", oderGruppe) + ")");
+            oderGruppe.Clear();
         }
 
         private static string _ErstelleBedingung(Filterkriterium kriterium, List<IDataParameter> werte)
