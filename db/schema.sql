@@ -4,6 +4,7 @@
 CREATE TABLE IF NOT EXISTS mans (
     mans_mandant    TINYINT UNSIGNED NOT NULL,
     mans_ilnummer   VARCHAR(13),
+    mans_vertriebskundennr VARCHAR(20),
     PRIMARY KEY (mans_mandant)
 );
 
@@ -176,6 +177,8 @@ CREATE TABLE IF NOT EXISTS lief (
     lief_mandant     TINYINT UNSIGNED NOT NULL,
     lief_key_lief    INT NOT NULL,
     lief_ilnummer    VARCHAR(13),
+    lief_kurz        VARCHAR(40),
+    lief_lief        VARCHAR(20),
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
 

@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Installs what is missing (Debian: mono-complete, mariadb-server, python3-pyftpdlib, unixodbc,
-# odbc-mariadb), sets up the ODBC DSN ElvoNex, starts MariaDB, loads db/datenbank.sql and
+# odbc-mariadb), sets up the ODBC DSN ElvoNex, starts MariaDB, creates the database dbo anew from db/datenbank.sql and
 # db/schema.sql, builds everything and runs all tests.
 set -euo pipefail
 cd "$(dirname "$0")/.."
@@ -27,6 +27,7 @@ Database=dbo
 DSN
 
 mariadb-admin ping >/dev/null 2>&1 || service mariadb start >/dev/null
+mariadb -e 'DROP DATABASE IF EXISTS dbo'
 mariadb < db/datenbank.sql
 mariadb dbo < db/schema.sql
 

@@ -11,5 +11,7 @@ namespace GlobaleDefinitionen
         [DataMember] public byte lief_mandant { get; set; }
         [DataMember] public int lief_key_lief { get; set; }
         [DataMember] public string lief_ilnummer { get; set; }
+        [DataMember] public string lief_kurz { get; set; }
+        [DataMember] public string lief_lief { get; set; }
     }
 }
