@@ -118,3 +118,256 @@ CREATE TABLE IF NOT EXISTS bkor (
     bkor_key_pers       INT,
     PRIMARY KEY (bkor_mandant, bkor_nummer)
 );
+
+-- Issue 3: TD article import (T8): import staging (impk/impa/impg), article tables and their
+-- lookups (sais, mwst/mwkz, gebe, lief, trmk, wgru, farb, lein, prla), size runs (grga, frgg,
+-- fzgg).
+CREATE TABLE IF NOT EXISTS impk (
+    impk_mandant        TINYINT UNSIGNED NOT NULL,
+    impk_key_impk       INT NOT NULL,
+    impk_format         VARCHAR(20),
+    impk_dateiname      VARCHAR(255),
+    impk_ersteller      VARCHAR(35),
+    impk_empfaenger     VARCHAR(35),
+    impk_erstelldatum   DATETIME,
+    impk_nachrichtenid  INT NOT NULL DEFAULT 0,
+    impk_nachrichtennr  VARCHAR(35),
+    impk_status         TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    impk_editor         VARCHAR(20),
+    impk_editdat        DATETIME,
+    PRIMARY KEY (impk_mandant, impk_key_impk)
+);
+
+CREATE TABLE IF NOT EXISTS impa (
+    impa_mandant                  TINYINT UNSIGNED NOT NULL,
+    impa_key_impk                 INT NOT NULL,
+    impa_key_impa                 INT NOT NULL,
+    impa_aktion                   VARCHAR(10),
+    impa_gln_hersteller           VARCHAR(13),
+    impa_warengrp                 VARCHAR(10),
+    impa_warengrp_bez             VARCHAR(50),
+    impa_lianr                    VARCHAR(50),
+    impa_libez                    VARCHAR(50),
+    impa_farbe                    VARCHAR(20),
+    impa_farbe_bez                VARCHAR(50),
+    impa_key_saison               INT,
+    impa_sais_bez                 VARCHAR(50),
+    impa_jzkz                     INT,
+    impa_trademark                VARCHAR(20),
+    impa_trademark_bez            VARCHAR(50),
+    impa_mwst_typ                 SMALLINT NOT NULL DEFAULT 0,
+    impa_mwst_satz                DECIMAL(5, 2) NOT NULL DEFAULT 0,
+    impa_key_mwkz                 SMALLINT,
+    impa_beschreibung             VARCHAR(50),
+    impa_onlineshop_beschreibung  VARCHAR(255),
+    impa_status                   TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    impa_editor                   VARCHAR(20),
+    impa_editdat                  DATETIME,
+    PRIMARY KEY (impa_mandant, impa_key_impk, impa_key_impa)
+);
+
+CREATE TABLE IF NOT EXISTS impg (
+    impg_mandant      TINYINT UNSIGNED NOT NULL,
+    impg_key_impk     INT NOT NULL,
+    impg_key_impa     INT NOT NULL,
+    impg_key_impg     INT NOT NULL,
+    impg_ean          VARCHAR(20),
+    impg_groesse      VARCHAR(10),
+    impg_ek_waehrung  VARCHAR(3),
+    impg_ek_kurs      DECIMAL(10, 5),
+    impg_vk_waehrung  VARCHAR(3),
+    impg_vk_kurs      DECIMAL(10, 5),
+    impg_ek_netto     DECIMAL(12, 2),
+    impg_vk_soll      DECIMAL(12, 2),
+    impg_vk_mond      DECIMAL(12, 2),
+    impg_status       TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    impg_editor       VARCHAR(20),
+    impg_editdat      DATETIME,
+    PRIMARY KEY (impg_mandant, impg_key_impk, impg_key_impa, impg_key_impg)
+);
+
+CREATE TABLE IF NOT EXISTS sais (
+    sais_mandant     TINYINT UNSIGNED NOT NULL,
+    sais_key_saison  INT NOT NULL,
+    sais_bez         VARCHAR(50),
+    sais_jzkz        INT NOT NULL,
+    sais_von         DATE NOT NULL,
+    sais_bis         DATE NOT NULL,
+    sais_neuanlage   TINYINT(1) NOT NULL DEFAULT 0,
+    PRIMARY KEY (sais_mandant, sais_key_saison)
+);
+
+CREATE TABLE IF NOT EXISTS mwkz (
+    mwkz_key_mwkz  SMALLINT NOT NULL,
+    mwkz_mwst_typ  SMALLINT NOT NULL,
+    PRIMARY KEY (mwkz_key_mwkz)
+);
+
+CREATE TABLE IF NOT EXISTS mwst (
+    mwst_mandant   TINYINT UNSIGNED NOT NULL,
+    mwst_key_mwkz  SMALLINT NOT NULL,
+    mwst_proz      DECIMAL(5, 2) NOT NULL,
+    PRIMARY KEY (mwst_mandant, mwst_key_mwkz)
+);
+
+CREATE TABLE IF NOT EXISTS gebe (
+    gebe_mandant   TINYINT UNSIGNED NOT NULL,
+    gebe_key_gebe  INT NOT NULL,
+    gebe_bez       VARCHAR(50),
+    PRIMARY KEY (gebe_mandant, gebe_key_gebe)
+);
+
+CREATE TABLE IF NOT EXISTS lief (
+    lief_mandant   TINYINT UNSIGNED NOT NULL,
+    lief_key_lief  INT NOT NULL,
+    lief_ilnummer  VARCHAR(13),
+    PRIMARY KEY (lief_mandant, lief_key_lief)
+);
+
+CREATE TABLE IF NOT EXISTS lein (
+    lein_mandant                       TINYINT UNSIGNED NOT NULL,
+    lein_key_lief                      INT NOT NULL,
+    lein_key_vert                      INT NOT NULL DEFAULT 0,
+    lein_eans_nach_x_monaten_loeschen  INT NOT NULL DEFAULT 0,
+    PRIMARY KEY (lein_mandant, lein_key_lief)
+);
+
+CREATE TABLE IF NOT EXISTS trmk (
+    trmk_mandant    TINYINT UNSIGNED NOT NULL,
+    trmk_trademark  VARCHAR(20) NOT NULL,
+    trmk_bez        VARCHAR(50),
+    PRIMARY KEY (trmk_mandant, trmk_trademark)
+);
+
+CREATE TABLE IF NOT EXISTS wgru (
+    wgru_mandant   TINYINT UNSIGNED NOT NULL,
+    wgru_warengrp  VARCHAR(10) NOT NULL,
+    wgru_bez       VARCHAR(50),
+    wgru_ober      VARCHAR(10),
+    wgru_editor    VARCHAR(20),
+    wgru_editdat   DATETIME,
+    PRIMARY KEY (wgru_mandant, wgru_warengrp)
+);
+
+CREATE TABLE IF NOT EXISTS farb (
+    farb_mandant   TINYINT UNSIGNED NOT NULL,
+    farb_farbe     VARCHAR(20) NOT NULL,
+    farb_bez       VARCHAR(50),
+    farb_standard  TINYINT(1) NOT NULL DEFAULT 0,
+    PRIMARY KEY (farb_mandant, farb_farbe)
+);
+
+CREATE TABLE IF NOT EXISTS prla (
+    prla_mandant    TINYINT UNSIGNED NOT NULL,
+    prla_preislage  SMALLINT NOT NULL,
+    prla_von        DECIMAL(12, 2) NOT NULL,
+    prla_bis        DECIMAL(12, 2) NOT NULL,
+    PRIMARY KEY (prla_mandant, prla_preislage)
+);
+
+CREATE TABLE IF NOT EXISTS frgg (
+    frgg_gg              VARCHAR(10) NOT NULL,
+    frgg_refgg           VARCHAR(10),
+    frgg_herkunft        TINYINT UNSIGNED NOT NULL,
+    frgg_pos_ref         TINYINT UNSIGNED NOT NULL,
+    frgg_eingabegroesse  VARCHAR(10),
+    frgg_druckgroesse    VARCHAR(10),
+    PRIMARY KEY (frgg_gg, frgg_pos_ref)
+);
+
+CREATE TABLE IF NOT EXISTS fzgg (
+    fzgg_fedas  VARCHAR(10) NOT NULL,
+    fzgg_refgg  VARCHAR(10) NOT NULL,
+    PRIMARY KEY (fzgg_fedas, fzgg_refgg)
+);
+
+CREATE TABLE IF NOT EXISTS grga (
+    grga_mandant      TINYINT UNSIGNED NOT NULL,
+    grga_gg           VARCHAR(10) NOT NULL,
+    grga_gg_herkunft  VARCHAR(10),
+    grga_refgg        VARCHAR(10),
+    grga_herkunft     TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    grga_editor       VARCHAR(20),
+    grga_editdat      DATETIME,
+    PRIMARY KEY (grga_mandant, grga_gg)
+);
+
+CREATE TABLE IF NOT EXISTS agru (
+    agru_mandant              TINYINT UNSIGNED NOT NULL,
+    agru_key_agru             INT NOT NULL,
+    agru_artnr                INT NOT NULL DEFAULT 0,
+    agru_risiko               VARCHAR(5),
+    agru_anlagedatum          DATETIME,
+    agru_schaufensterartikel  TINYINT(1) NOT NULL DEFAULT 0,
+    agru_key_gebe             INT NOT NULL DEFAULT 0,
+    agru_key_lief             INT NOT NULL DEFAULT 0,
+    agru_key_herst            INT NOT NULL DEFAULT 0,
+    agru_trademark            VARCHAR(20),
+    agru_libez                VARCHAR(30),
+    agru_warengrp             VARCHAR(10),
+    agru_gg                   VARCHAR(10),
+    agru_key_saison           INT NOT NULL DEFAULT 0,
+    agru_jzkz                 INT,
+    agru_key_mwkz             SMALLINT NOT NULL DEFAULT 0,
+    agru_editdat              DATETIME,
+    agru_deldat               DATETIME,
+    PRIMARY KEY (agru_mandant, agru_key_agru)
+);
+
+CREATE TABLE IF NOT EXISTS arek (
+    arek_mandant   TINYINT UNSIGNED NOT NULL,
+    arek_key_agru  INT NOT NULL,
+    arek_key_aaus  TINYINT UNSIGNED NOT NULL,
+    arek_pos_ref   TINYINT UNSIGNED NOT NULL,
+    arek_ab        DATETIME NOT NULL,
+    arek_ek_waer   VARCHAR(3),
+    arek_kurs      DECIMAL(10, 5) NOT NULL DEFAULT 1,
+    arek_ek_lief   DECIMAL(12, 2),
+    arek_netto     DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    arek_brutto    DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    arek_kosten    DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    arek_editor    VARCHAR(20),
+    arek_editdat   DATETIME,
+    PRIMARY KEY (arek_mandant, arek_key_agru, arek_key_aaus, arek_pos_ref, arek_ab)
+);
+
+CREATE TABLE IF NOT EXISTS arvk (
+    arvk_mandant     TINYINT UNSIGNED NOT NULL,
+    arvk_key_agru    INT NOT NULL,
+    arvk_key_aaus    TINYINT UNSIGNED NOT NULL,
+    arvk_key_fili    INT NOT NULL,
+    arvk_pos_ref     TINYINT UNSIGNED NOT NULL,
+    arvk_ab          DATETIME NOT NULL,
+    arvk_mond        DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    arvk_vk_soll     DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    arvk_vk_akt      DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    arvk_vk_auswert  DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    arvk_aufs        DECIMAL(8, 2) NOT NULL DEFAULT 0,
+    arvk_preislage   SMALLINT NOT NULL DEFAULT 0,
+    arvk_editor      VARCHAR(20),
+    arvk_editdat     DATETIME,
+    PRIMARY KEY (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_key_fili, arvk_pos_ref, arvk_ab)
+);
+
+ALTER TABLE mans ADD COLUMN IF NOT EXISTS mans_waer VARCHAR(3);
+ALTER TABLE aaus
+    ADD COLUMN IF NOT EXISTS aaus_imp_art       VARCHAR(5),
+    ADD COLUMN IF NOT EXISTS aaus_farbbez       VARCHAR(50),
+    ADD COLUMN IF NOT EXISTS aaus_anlagedatum   DATETIME,
+    ADD COLUMN IF NOT EXISTS aaus_eigenschaft1  VARCHAR(50),
+    ADD COLUMN IF NOT EXISTS aaus_lief_farb_nr  VARCHAR(20),
+    ADD COLUMN IF NOT EXISTS aaus_lief_marke    VARCHAR(20);
+ALTER TABLE aean
+    ADD COLUMN IF NOT EXISTS aean_counter          SMALLINT NOT NULL DEFAULT 1,
+    ADD COLUMN IF NOT EXISTS aean_editdat          DATETIME,
+    ADD COLUMN IF NOT EXISTS aean_ean13_bereinigt  VARCHAR(20) AS (TRIM(LEADING '0' FROM aean_ean13)) PERSISTENT;
+ALTER TABLE grps
+    ADD COLUMN IF NOT EXISTS grps_int_pos  TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS grps_druck    VARCHAR(10),
+    ADD COLUMN IF NOT EXISTS grps_editor   VARCHAR(20),
+    ADD COLUMN IF NOT EXISTS grps_editdat  DATETIME;
+ALTER TABLE attr
+    ADD COLUMN IF NOT EXISTS attr_oss          TINYINT(1) NOT NULL DEFAULT 0,
+    ADD COLUMN IF NOT EXISTS attr_herst_artnr  VARCHAR(50),
+    ADD COLUMN IF NOT EXISTS attr_farb_bez     VARCHAR(50),
+    ADD COLUMN IF NOT EXISTS attr_ofedas       VARCHAR(6);

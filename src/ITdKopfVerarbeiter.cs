@@ -63,8 +63,7 @@ namespace Implementationen
         }
 
         /// <summary>
-        /// Sets empty strings, not null, so a missing document id reaches Convert.ToInt32 as an
-        /// empty string.
+        /// Sets empty strings, not null; a missing document id is stored as 0.
         /// </summary>
         public void SetzeZurueck()
         {

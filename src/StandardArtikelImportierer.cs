@@ -7,7 +7,8 @@ namespace Implementationen
 {
     /// <summary>
     /// Runs one import pass: loads every header with status 0, then feeds each article of each
-    /// header to the creator one at a time.
+    /// header to the creator one at a time and sets the header to status 1, so the next pass does
+    /// not process it again.
     /// </summary>
     public class StandardArtikelImportierer
     {
@@ -62,6 +63,9 @@ namespace Implementationen
             while ((artikel = _ImportArtikelBereitsteller.HoleNaechstenArtikel()) != null) {
                 _Importiere(artikel);
             }
+            kopf.impk_status = 1;
+            kopf.Status = ElementStatus.Geaendert;
+            _ImpkService.Speichere(_ServerParameter, kopf);
         }
 
         private void _Importiere(ImportArtikel artikel)

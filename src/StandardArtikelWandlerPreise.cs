@@ -84,17 +84,17 @@ namespace Implementationen
 
         /// <summary>
         /// Keeps one price per distinct supplier price triple. If no size gives a valid price,
-        /// _Preise is not rebuilt here.
+        /// _Preise stays empty.
         /// </summary>
         private void _ErstelleEindeutigePreisListe()
         {
             var preise = _ErstellePreislisteMitPosRef();
+            _Preise = new List<StandardArtikelPreis>();
             if (!preise.Any())
             {
                 return;
             }
 
-            _Preise = new List<StandardArtikelPreis>();
             // Sorting by PosRef descending keeps the highest PosRef among equal prices. With
             // PosRef 3 and 5 at equal prices, the one at 5 stays.
             foreach (StandardArtikelPreis preis in preise.OrderByDescending(x => x.PosRef))

@@ -11,8 +11,8 @@ namespace Implementationen
 {
     /// <summary>
     /// Collects one header, its articles and their sizes from a single import file and hands them
-    /// to the import storage in one call. The article and size lists are never cleared here, so
-    /// every file read by the same instance adds to them.
+    /// to the import storage in one call. Initialisiere clears the article and size lists, so each
+    /// file stores only its own articles.
     /// </summary>
     public class TdDatenImportierer : ITdDatenImportierer
     {
@@ -64,6 +64,8 @@ namespace Implementationen
         public void Initialisiere(GlobaleDefinitionen.ServerParameter serverParameter)
         {
             _ServerParameter = serverParameter;
+            _ArtikelListe.Clear();
+            _GroessenListe.Clear();
             _HoleHauswaehrung();
             _ErmittleMwstDaten();
         }
@@ -169,7 +171,7 @@ namespace Implementationen
         private void _ErzeugeArtikelUndFuegeInDieListeEin(TdArtikel artikel, IEnumerable<TdModell> groessen)
         {
             _ErmittleFarbWerte(groessen);
-            var saison = _SaisonErmittler.ErmittleAus(_ServerParameter, artikel.AtSaisonBez);
+            var saison = _SaisonErmittler.ErmittleAus(_ServerParameter, artikel.AtSaison);
             var mwstTyp = _ErmittleMwStTyp(artikel.AtMwStStatus);
             _ErmittleWerteAusMwst(mwstTyp);
 
@@ -188,6 +190,7 @@ namespace Implementationen
                 impa_farbe_bez = _FarbBezeichnung,
                 impa_key_saison = saison.sais_key_saison,
                 impa_sais_bez = saison.sais_bez,
+                impa_jzkz = saison.sais_jzkz,
                 impa_trademark = artikel.AtMarke,
                 impa_trademark_bez = artikel.AtMarkeBez,
                 impa_mwst_typ = mwstTyp,
@@ -335,12 +338,12 @@ namespace Implementationen
         }
 
         /// <summary>
-        /// An empty or non-numeric document id makes Convert.ToInt32 throw; only null is mapped to
-        /// 0.
+        /// A missing (null or empty) document id is mapped to 0; a non-numeric one makes
+        /// Convert.ToInt32 throw.
         /// </summary>
         private int _ImpkNachrichtenid(string dokumentId)
         {
-            return dokumentId != null ? Convert.ToInt32(dokumentId) : 0;
+            return !string.IsNullOrEmpty(dokumentId) ? Convert.ToInt32(dokumentId) : 0;
         }
     }
 }

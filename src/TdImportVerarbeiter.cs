@@ -16,6 +16,10 @@ namespace Implementationen
     {
         private readonly ITdDateiImportierer _TdDateiImportierer;
 
+        public TdImportVerarbeiter() : this(new EDI.EdemFtpServerKonfiguration())
+        {
+        }
+
         public TdImportVerarbeiter(IFtpKonfiguration ftpKonfiguration)
             : this(new VerzeichnisBasisOperationen(), new EdemImplementation(), new OptiImplementation(), ftpKonfiguration,
                 new FtpClient(ftpKonfiguration), new TdDateiImportierer(), new DateiBasisOperationen())

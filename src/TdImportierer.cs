@@ -86,9 +86,10 @@ namespace Implementationen
 
         private void _AktualisiereVerarbeiter(ITdVerarbeiter verarbeiter)
         {
-            _Verarbeiter = verarbeiter;
             // The processor is reset each time its section opens, so values from the previous
-            // section do not carry over.
+            // section do not carry over; a MODELL inside MODELLE keeps the models before it.
+            if (_Verarbeiter == verarbeiter && verarbeiter == _ModelleVerarbeiter) { return; }
+            _Verarbeiter = verarbeiter;
             _Verarbeiter.SetzeZurueck();
         }
 

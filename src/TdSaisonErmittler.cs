@@ -9,7 +9,7 @@ using Implementationen;
 namespace Implementationen
 {
   /// <summary>
-  /// Maps a season code such as "F 24" to a season: the first letter selects the year marker (F=1,
+  /// Maps a season code such as "FS 24" to a season: the first letter selects the year marker (F=1,
   /// H=2, anything else=3), characters from index 3 on give the year.
   /// </summary>
   public  class TdSaisonErmittler : ITdSaisonErmittler

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ElvoNex.Backend.Basis;
 using ElvoNex.Datenzugriff.Edi;
 using GlobaleDefinitionen;
 

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Configuration;
 using System.Linq;
-using ElvoNex.Backend.Basis;
 using ElvoNex.Datenzugriff.Edi;
 using GlobaleDefinitionen;
-using ElvoNex.Tools;
 
 namespace Implementationen.EDI
 {

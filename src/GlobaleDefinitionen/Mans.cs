@@ -10,5 +10,6 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public byte mans_mandant { get; set; }
         [DataMember] public string mans_ilnummer { get; set; }
+        [DataMember] public string mans_waer { get; set; }
     }
 }

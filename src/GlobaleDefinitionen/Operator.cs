@@ -11,6 +11,7 @@ namespace GlobaleDefinitionen
         public const string GroesserAls = ">";
         public const string GroesserGleich = ">=";
         public const string KleinerAls = "<";
+        public const string KleinerGleich = "<=";
         public const string IstNull = "IS NULL";
         public const string IstNichtNull = "IS NOT NULL";
         public const string SelectIn = "IN";

@@ -23,5 +23,11 @@ namespace GlobaleDefinitionen
 
         [DataMember]
         public string Sprache { get; set; }
+
+        /// <summary>
+        /// Kundenschalter: die Größengangsuche versucht zuerst die Minus-Größen des Webkatalogs.
+        /// </summary>
+        [DataMember]
+        public bool IposSelviro { get; set; }
     }
 }

@@ -36,16 +36,16 @@ namespace Implementationen.Tests
             Directory.CreateDirectory(ftpZiel);
             Umgebung.Leere("mans", "opti", "edem", "exlo", "fili", "aaus", "aean", "grps", "attr", "redu", "pers", "bkor");
             Umgebung.Sql($@"
-INSERT INTO mans VALUES (1, '4000000000001');
+INSERT INTO mans (mans_mandant, mans_ilnummer) VALUES (1, '4000000000001');
 INSERT INTO opti VALUES (1, 5002, '{transfer}');
 INSERT INTO edem (edem_mandant, edem_edem, edem_format, edem_server, edem_port, edem_benutzer, edem_passwort, edem_verzeichnis)
      VALUES (1, 7, 'TDSLSRPT', '127.0.0.1', {Umgebung.FtpPort}, '{Umgebung.FtpBenutzer}', '{Umgebung.FtpPasswort}', 'tdslsrpt'),
             (1, 8, 'VEMT', '127.0.0.1', 1, 'x', 'x', '');
 INSERT INTO fili VALUES (1, 1, '4000000000101'), (1, 2, '4000000000202');
-INSERT INTO aaus VALUES (1, 100, 1, 'LI-4711', 'ROT');
-INSERT INTO aean VALUES (1, '4006381333931', 100, 1, 3, 55, NULL);
-INSERT INTO grps VALUES (1, 'G1', 3, '42', '42 EU');
-INSERT INTO attr VALUES (1, 100, 1, 'F12');
+INSERT INTO aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_lianr, aaus_farbe) VALUES (1, 100, 1, 'LI-4711', 'ROT');
+INSERT INTO aean (aean_mandant, aean_ean13, aean_key_agru, aean_key_aaus, aean_pos_ref, aean_key_lief, aean_originalgroesse) VALUES (1, '4006381333931', 100, 1, 3, 55, NULL);
+INSERT INTO grps (grps_mandant, grps_gg, grps_pos_ref, grps_groesse, grps_originalgroesse) VALUES (1, 'G1', 3, '42', '42 EU');
+INSERT INTO attr (attr_mandant, attr_key_agru, attr_key_aaus, attr_farb_id) VALUES (1, 100, 1, 'F12');
 INSERT INTO pers VALUES (1, 9, '0815');
 INSERT INTO bkor VALUES (1, 101, '2026-12-01 10:00:00', 1, 100, 1, 3, 'G1', -1, 59.95, 49.95, 'R1', 9, 'B', 9),
                         (1, 102, '2026-12-02 11:00:00', 2, 100, 1, 3, 'G1', 1, 59.95, 59.95, NULL, 16, 'B', NULL),
@@ -79,7 +79,7 @@ INSERT INTO bkor VALUES (1, 101, '2026-12-01 10:00:00', 1, 100, 1, 3, 'G1', -1, 
         public void Exportiere_ohne_neue_Buchungen_meldet_es_und_schreibt_kein_Protokoll()
         {
             Umgebung.Leere("mans", "exlo", "bkor");
-            Umgebung.Sql("INSERT INTO mans VALUES (1, '4000000000001')");
+            Umgebung.Sql("INSERT INTO mans (mans_mandant, mans_ilnummer) VALUES (1, '4000000000001')");
 
             Assert.Equal("Es wurden keine Positionsdaten gefunden.", _Exportierer().Exportiere(Umgebung.Parameter, null));
             Assert.Equal(0L, Convert.ToInt64(Umgebung.Sql("SELECT COUNT(*) FROM exlo")));

@@ -180,9 +180,12 @@ namespace ElvoNex.Datenzugriff
             if (kriterium.Operator == Operator.IstNull || kriterium.Operator == Operator.IstNichtNull)
                 return kriterium.Tabellenfeld + " " + kriterium.Operator;
 
+            // Für IN darf der Wert auch eine Liste als Text sein ("5,0").
             var liste = kriterium.Wert is IEnumerable && !(kriterium.Wert is string)
                 ? ((IEnumerable)kriterium.Wert).Cast<object>().ToList()
-                : new List<object> { kriterium.Wert };
+                : kriterium.Operator == Operator.SelectIn && kriterium.Wert is string
+                    ? ((string)kriterium.Wert).Split(',').Select(x => (object)x.Trim()).ToList()
+                    : new List<object> { kriterium.Wert };
             var namen = liste.Select(wert =>
             {
                 var name = "@f" + werte.Count;

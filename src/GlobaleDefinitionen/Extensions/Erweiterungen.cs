@@ -40,5 +40,26 @@ namespace GlobaleDefinitionen.Extensions
             foreach (var element in folge)
                 aktion(element);
         }
+
+        /// <summary>
+        /// Entfernt führende Nullen einer EAN ("0040" wird "40"); null bleibt null.
+        /// </summary>
+        public static string EntferneFuehrendeNullen(this string text)
+        {
+            return text?.TrimStart('0');
+        }
+
+        /// <summary>
+        /// true, wenn beide Größenlisten dieselben Größen (EAN, Größe, Preise) in derselben
+        /// Reihenfolge enthalten oder beide null sind.
+        /// </summary>
+        public static bool IstGleich(this IList<Impg> liste, IList<Impg> andere)
+        {
+            if (liste == null || andere == null)
+                return liste == andere;
+            return liste.Count == andere.Count && liste.Zip(andere, (a, b) =>
+                a.impg_ean == b.impg_ean && a.impg_groesse == b.impg_groesse && a.impg_ek_netto == b.impg_ek_netto
+                && a.impg_vk_soll == b.impg_vk_soll && a.impg_vk_mond == b.impg_vk_mond).All(x => x);
+        }
     }
 }

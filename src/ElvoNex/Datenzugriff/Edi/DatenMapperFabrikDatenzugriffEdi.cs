@@ -1,3 +1,5 @@
+using ElvoNex.GlobaleDefinitionen.Edi.Backend;
+
 namespace ElvoNex.Datenzugriff.Edi
 {
     /// <summary>
@@ -9,6 +11,10 @@ namespace ElvoNex.Datenzugriff.Edi
         {
             if (typeof(T) == typeof(IEdemMapper))
                 return new EdemMapper() as T;
+            if (typeof(T) == typeof(IFrggMapper))
+                return new FrggMapper() as T;
+            if (typeof(T) == typeof(IFzggMapper))
+                return new FzggMapper() as T;
             return null;
         }
     }

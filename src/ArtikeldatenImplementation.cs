@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    /// <summary>
+    /// Speichert einen Artikel in einer Transaktion: Grunddaten (agru), Ausführung (aaus),
+    /// Attribute (attr), EANs (aean), Einkaufs- (arek) und Verkaufspreise (arvk). Ein Artikel
+    /// ohne agru-Schlüssel ist neu: er bekommt den nächsten Schlüssel aus dem
+    /// Schlüsselgenerator, seine erste Ausführung den Schlüssel 1, und alle seine Teile werden
+    /// eingefügt.
+    /// </summary>
+    public class ArtikeldatenImplementation : IArtikeldatenService
+    {
+        private readonly IDbSessionFactory _DbSessionFactory;
+        private readonly Func<ISchluesselGenerator> _SchluesselGeneratorAgru;
+        private readonly IImplementation<Agru> _AgruService;
+        private readonly IImplementation<Aaus> _AausService;
+        private readonly IImplementation<Attr> _AttrService;
+        private readonly IImplementation<Aean> _AeanService;
+        private readonly IImplementation<Arek> _ArekService;
+        private readonly IImplementation<Arvk> _ArvkService;
+
+        public ArtikeldatenImplementation()
+            : this(new DbSessionFactory(), () => new SchluesselGenerator("agru"), new AgruImplementation(),
+                new ImplementationenBasis<Aaus, IDatenMapper<Aaus>>(new DatenMapper<Aaus>()),
+                new ImplementationenBasis<Attr, IDatenMapper<Attr>>(new DatenMapper<Attr>()), new AeanImplementation(),
+                new ImplementationenBasis<Arek, IDatenMapper<Arek>>(new DatenMapper<Arek>()),
+                new ImplementationenBasis<Arvk, IDatenMapper<Arvk>>(new DatenMapper<Arvk>()))
+        {
+        }
+
+        public ArtikeldatenImplementation(IDbSessionFactory dbSessionFactory, Func<ISchluesselGenerator> schluesselGeneratorAgru,
+            IImplementation<Agru> agruService, IImplementation<Aaus> ausService, IImplementation<Attr> attrService,
+            IImplementation<Aean> aeanService, IImplementation<Arek> arekService, IImplementation<Arvk> arvkService)
+        {
+            _DbSessionFactory = dbSessionFactory;
+            _SchluesselGeneratorAgru = schluesselGeneratorAgru;
+            _AgruService = agruService;
+            _AausService = ausService;
+            _AttrService = attrService;
+            _AeanService = aeanService;
+            _ArekService = arekService;
+            _ArvkService = arvkService;
+        }
+
+        public FehlerObjekt Speichere(ServerParameter serverParameter, Artikel artikel)
+        {
+            if (serverParameter == null) { throw new ArgumentNullException("serverParameter"); }
+            if (artikel == null || artikel.Grunddaten == null || artikel.Ausfuehrung == null) { throw new ArgumentNullException("artikel"); }
+
+            var fehler = _DbSessionFactory.CreateSession().FuehreInTransaktionAus(dbZugriff => _Speichere(dbZugriff, serverParameter, artikel));
+            if (!fehler.HatFehler())
+            {
+                artikel.Status = ElementStatus.Unveraendert;
+            }
+            return fehler;
+        }
+
+        private FehlerObjekt _Speichere(IDbZugriff dbZugriff, ServerParameter parameter, Artikel artikel)
+        {
+            _AgruService.InitialisiereImplementation(dbZugriff);
+            _AausService.InitialisiereImplementation(dbZugriff);
+            _AttrService.InitialisiereImplementation(dbZugriff);
+            _AeanService.InitialisiereImplementation(dbZugriff);
+            _ArekService.InitialisiereImplementation(dbZugriff);
+            _ArvkService.InitialisiereImplementation(dbZugriff);
+
+            _VergibSchluessel(dbZugriff, parameter, artikel);
+
+            var fehler = new FehlerObjekt();
+            fehler.AddRange(_AgruService.Speichere(parameter, artikel.Grunddaten));
+            fehler.AddRange(_AausService.Speichere(parameter, artikel.Ausfuehrung));
+            if (artikel.Attribute != null)
+            {
+                fehler.AddRange(_AttrService.Speichere(parameter, artikel.Attribute));
+            }
+            fehler.AddRange(_AeanService.SpeichereListe(parameter, artikel.AeanGroessenListe ?? new List<Aean>()));
+            var preise = artikel.Artikelpreise?.Preise?.ToList() ?? new List<PreisPosition>();
+            fehler.AddRange(_ArekService.SpeichereListe(parameter, preise.Where(p => p.Ek != null).Select(p => p.Ek).ToList()));
+            fehler.AddRange(_ArvkService.SpeichereListe(parameter, preise.Where(p => p.Vk != null).Select(p => p.Vk).ToList()));
+            return fehler;
+        }
+
+        /// <summary>
+        /// Trägt die Schlüssel des Artikels und seiner Ausführung in alle Teile ein; die EANs
+        /// bekommen den Lieferanten des Artikels.
+        /// </summary>
+        private void _VergibSchluessel(IDbZugriff dbZugriff, ServerParameter parameter, Artikel artikel)
+        {
+            var agru = artikel.Grunddaten;
+            var aaus = artikel.Ausfuehrung;
+            if (agru.agru_key_agru == 0)
+            {
+                var generator = _SchluesselGeneratorAgru();
+                generator.InitialisiereSchluesselGenerator(dbZugriff);
+                agru.agru_key_agru = generator.HoleSchluesselFuer(parameter);
+                agru.Status = ElementStatus.Neu;
+                aaus.Status = ElementStatus.Neu;
+                if (artikel.Attribute != null) { artikel.Attribute.Status = ElementStatus.Neu; }
+            }
+
+            if (aaus.aaus_key_aaus == 0)
+            {
+                var vorhandene = _AausService.HoleAlleFuerFilter(parameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.Gleich, "aaus_key_agru", agru.agru_key_agru));
+                aaus.aaus_key_aaus = (byte)(vorhandene.Select(x => (int)x.aaus_key_aaus).DefaultIfEmpty(0).Max() + 1);
+                aaus.Status = ElementStatus.Neu;
+                if (artikel.Attribute != null) { artikel.Attribute.Status = ElementStatus.Neu; }
+            }
+
+            aaus.aaus_key_agru = agru.agru_key_agru;
+            if (artikel.Attribute != null)
+            {
+                artikel.Attribute.attr_key_agru = agru.agru_key_agru;
+                artikel.Attribute.attr_key_aaus = aaus.aaus_key_aaus;
+            }
+
+            foreach (var aean in artikel.AeanGroessenListe ?? new List<Aean>())
+            {
+                aean.aean_key_agru = agru.agru_key_agru;
+                aean.aean_key_aaus = aaus.aaus_key_aaus;
+                aean.aean_key_lief = agru.agru_key_lief;
+            }
+
+            foreach (var preis in artikel.Artikelpreise?.Preise ?? Enumerable.Empty<PreisPosition>())
+            {
+                if (preis.Ek != null) { preis.Ek.arek_key_agru = agru.agru_key_agru; preis.Ek.arek_key_aaus = aaus.aaus_key_aaus; }
+                if (preis.Vk != null) { preis.Vk.arvk_key_agru = agru.agru_key_agru; preis.Vk.arvk_key_aaus = aaus.aaus_key_aaus; }
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art BteTextil (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerBteTextil : IGgErmittler
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art FedasMinusAufHalbeGroessen (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerFedasMinusAufHalbeGroessen : IGgErmittler
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art FedasOhneSlash (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerFedasOhneSlash : IGgErmittler
+    {
+    }
+}

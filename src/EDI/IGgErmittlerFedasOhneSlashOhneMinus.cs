@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art FedasOhneSlashOhneMinus (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerFedasOhneSlashOhneMinus : IGgErmittler
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art FedasPunktAufKomma (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerFedasPunktAufKomma : IGgErmittler
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art NurMinus (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerNurMinus : IGgErmittler
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art SchuhKommaAufPunkt (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerSchuhKommaAufPunkt : IGgErmittler
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art SchuhMinusAufHalbeGroessen (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerSchuhMinusAufHalbeGroessen : IGgErmittler
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art Unbekannt (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerUnbekannt : IGgErmittler
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art WebOhneMinusOhneSlash (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerWebOhneMinusOhneSlash : IGgErmittler
+    {
+    }
+}

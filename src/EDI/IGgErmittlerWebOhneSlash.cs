@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art WebOhneSlash (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerWebOhneSlash : IGgErmittler
+    {
+    }
+}

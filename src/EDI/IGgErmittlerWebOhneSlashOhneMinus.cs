@@ -1,0 +1,9 @@
+namespace Implementationen.EDI
+{
+    /// <summary>
+    /// Der Größengangermittler der Art WebOhneSlashOhneMinus (GgErmittlerTyp).
+    /// </summary>
+    public interface IGgErmittlerWebOhneSlashOhneMinus : IGgErmittler
+    {
+    }
+}

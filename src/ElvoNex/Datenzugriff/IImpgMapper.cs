@@ -1,0 +1,11 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff
+{
+    /// <summary>
+    /// Der Mapper der Tabelle impg.
+    /// </summary>
+    public interface IImpgMapper : IDatenMapper<Impg>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff
+{
+    /// <summary>
+    /// Liest und speichert die Importgrößen (impg).
+    /// </summary>
+    public class ImpgMapper : DatenMapper<Impg>, IImpgMapper
+    {
+    }
+}

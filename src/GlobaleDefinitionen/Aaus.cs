@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Tabelle aaus: eine Ausführung (Farbe) eines Artikels.
+    /// </summary>
+    [DataContract]
+    public class Aaus : AbbildungBasis
+    {
+        [DataMember] public byte aaus_mandant { get; set; }
+        [DataMember] public int aaus_key_agru { get; set; }
+        [DataMember] public byte aaus_key_aaus { get; set; }
+        [DataMember] public string aaus_imp_art { get; set; }
+        [DataMember] public string aaus_farbe { get; set; }
+        [DataMember] public string aaus_farbbez { get; set; }
+        [DataMember] public DateTime aaus_anlagedatum { get; set; }
+        [DataMember] public string aaus_lianr { get; set; }
+        [DataMember] public string aaus_eigenschaft1 { get; set; }
+        [DataMember] public string aaus_lief_farb_nr { get; set; }
+        [DataMember] public string aaus_lief_marke { get; set; }
+    }
+}

@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Tabelle attr: die Attribute einer Artikelausführung.
+    /// </summary>
+    [DataContract]
+    public class Attr : AbbildungBasis
+    {
+        [DataMember] public byte attr_mandant { get; set; }
+        [DataMember] public int attr_key_agru { get; set; }
+        [DataMember] public byte attr_key_aaus { get; set; }
+        [DataMember] public bool attr_oss { get; set; }
+        [DataMember] public string attr_herst_artnr { get; set; }
+        [DataMember] public string attr_farb_id { get; set; }
+        [DataMember] public string attr_farb_bez { get; set; }
+        [DataMember] public string attr_ofedas { get; set; }
+    }
+}

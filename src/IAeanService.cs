@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    /// <summary>
+    /// Der Datendienst für die EANs (aean).
+    /// </summary>
+    public interface IAeanService : IImplementation<Aean>
+    {
+        /// <summary>
+        /// Löscht alle EANs, die die Filter erfüllen.
+        /// </summary>
+        FehlerObjekt LoescheFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien);
+    }
+}
