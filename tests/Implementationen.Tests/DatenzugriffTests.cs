@@ -81,7 +81,7 @@ namespace Implementationen.Tests
             Umgebung.Leere("mans");
             var session = new DbSessionFactory().CreateSession();
             Func<byte, Func<IDbZugriff, int>> fuegeEin = mandant => db =>
-                db.FuehreBefehlAus("INSERT INTO dbo.mans VALUES (@m, 'x')", new[] { Abfragen.ErzeugeParameter("@m", mandant) });
+                db.FuehreBefehlAus("INSERT INTO dbo.mans (mans_mandant, mans_ilnummer) VALUES (@m, 'x')", new[] { Abfragen.ErzeugeParameter("@m", mandant) });
 
             var ok = session.FuehreInTransaktionAus(db => { fuegeEin(1)(db); return new FehlerObjekt(); });
             var fehler = session.FuehreInTransaktionAus(db => { fuegeEin(2)(db); return new FehlerObjekt("abgelehnt"); });
