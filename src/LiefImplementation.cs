@@ -1,3 +1,4 @@
+using System.Collections.ObjectModel;
 using System.Linq;
 using ElvoNex.Datenzugriff;
 using ElvoNex.Resourcen;
@@ -25,6 +26,11 @@ namespace Implementationen
             if (lieferanten.Count != 1)
                 return Ergebnis<Lief>.Fehlschlag(new FehlerObjekt(string.Format(StaticsResourcen.Resourcen["KeinEindeutigerLieferantFuerIln"], iln, lieferanten.Count)));
             return Ergebnis<Lief>.Erfolg(lieferanten.First());
+        }
+
+        public ObservableCollection<Lief> HoleFuerIln(ServerParameter serverParameter, string iln)
+        {
+            return HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.Gleich, "lief_ilnummer", iln));
         }
     }
 }

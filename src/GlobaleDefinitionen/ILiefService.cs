@@ -1,3 +1,5 @@
+using System.Collections.ObjectModel;
+
 namespace GlobaleDefinitionen
 {
     /// <summary>
@@ -9,5 +11,10 @@ namespace GlobaleDefinitionen
         /// Erfolgreich nur, wenn genau ein Lieferant die ILN trägt.
         /// </summary>
         Ergebnis<Lief> HoleEindeutigenLieferantFuerIln(ServerParameter parameter, string iln);
+
+        /// <summary>
+        /// Die Lieferanten mit dieser GLN (lief_ilnummer).
+        /// </summary>
+        ObservableCollection<Lief> HoleFuerIln(ServerParameter serverParameter, string iln);
     }
 }

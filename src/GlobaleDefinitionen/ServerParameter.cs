@@ -35,5 +35,11 @@ namespace GlobaleDefinitionen
 
         [DataMember]
         public string Haendlerid { get; set; }
+
+        /// <summary>
+        /// Kundenschalter: die Größengangsuche versucht zuerst die Minus-Größen des Webkatalogs.
+        /// </summary>
+        [DataMember]
+        public bool IposSelviro { get; set; }
     }
 }

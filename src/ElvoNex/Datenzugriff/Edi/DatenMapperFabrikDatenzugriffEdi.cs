@@ -1,3 +1,5 @@
+using ElvoNex.GlobaleDefinitionen.Edi.Backend;
+
 namespace ElvoNex.Datenzugriff.Edi
 {
     /// <summary>
@@ -15,6 +17,10 @@ namespace ElvoNex.Datenzugriff.Edi
                 return new OrdkMapper() as T;
             if (typeof(T) == typeof(IDadkMapper))
                 return new DadkMapper() as T;
+            if (typeof(T) == typeof(IFrggMapper))
+                return new FrggMapper() as T;
+            if (typeof(T) == typeof(IFzggMapper))
+                return new FzggMapper() as T;
             return null;
         }
     }
