@@ -1,3 +1,4 @@
+using ElvoNex.GlobaleDefinitionen.Basis.Backend.Interfaces;
 using GlobaleDefinitionen;
 using Implementationen;
 using Implementationen.EDI;
@@ -13,6 +14,26 @@ namespace Server
     {
         public T Erzeuge<T>() where T : class
         {
+            if (typeof(T) == typeof(IVemtVerzeichnisHochlader))
+                return new VemtVerzeichnisHochlader() as T;
+            if (typeof(T) == typeof(IReportVerzeichnisHochlader))
+                return new ReportVerzeichnisHochlader() as T;
+            if (typeof(T) == typeof(ISchaufensterArtikelVerzeichnisHochlader))
+                return new SchaufensterArtikelVerzeichnisHochlader() as T;
+            if (typeof(T) == typeof(Implementationen.EDI.Ftp.IElvoNexSchaufensterDateiHochlader))
+                return new Implementationen.EDI.Ftp.ElvoNexSchaufensterDateiHochlader() as T;
+            if (typeof(T) == typeof(ISchuhe24VerzeichnisHochlader))
+                return new Schuhe24VerzeichnisHochlader() as T;
+            if (typeof(T) == typeof(IShopfair24VerzeichnisHochlader))
+                return new Shopfair24VerzeichnisHochlader() as T;
+            if (typeof(T) == typeof(ISabuVerzeichnisHochlader))
+                return new SabuVerzeichnisHochlader() as T;
+            // Was EdiFabrik.ErzeugeStatisch erzeugt; GlobaleDefinitionen.Fabriken.EdiFabrik
+            // fragt bis dahin hier.
+            if (typeof(T) == typeof(Implementationen.EDI.Ftp.ISchaufensterDateiHochlader))
+                return new Implementationen.EDI.Ftp.SchaufensterDateiHochlader() as T;
+            if (typeof(T) == typeof(ISabuDateiHochlader))
+                return new SabuDateiHochlader() as T;
             if (typeof(T) == typeof(ITdVerzeichnisHochlader))
                 return new TdVerzeichnisHochlader() as T;
             if (typeof(T) == typeof(ITdSalesReportExportierer))

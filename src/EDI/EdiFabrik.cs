@@ -96,8 +96,8 @@ namespace Implementationen.EDI
       if ( typeof( T ) == typeof( ISchaufensterArtikelVerzeichnisHochlader ) )
         return new SchaufensterArtikelVerzeichnisHochlader() as T;
 
-      if (typeof(T) == typeof(IElvoNexSchaufensterArtikelVerzeichnisHochlader))
-        return new Implementationen.EDI.Ftp.ElvoNexSchaufensterArtikelVerzeichnisHochlader() as T;
+      if (typeof(T) == typeof(Implementationen.EDI.Ftp.IElvoNexSchaufensterDateiHochlader))
+        return new Implementationen.EDI.Ftp.ElvoNexSchaufensterDateiHochlader() as T;
 
       if ( typeof( T ) == typeof( ISchuhe24VerzeichnisHochlader ) )
         return new Schuhe24VerzeichnisHochlader() as T;

@@ -1,4 +1,3 @@
-using ElvoNex.Datenzugriff.Edi.Backend;
 using GlobaleDefinitionen;
 
 

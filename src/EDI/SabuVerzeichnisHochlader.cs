@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using ElvoNex;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.Fabriken;
+using BasisFabrik = GlobaleDefinitionen.Fabriken.BasisFabrik;
 
 namespace Implementationen.EDI
 {

@@ -40,6 +40,18 @@ namespace ElvoNex.FTP
             Bildverzeichnis = string.IsNullOrEmpty(konfiguration.edem_bildverzeichnis) ? Verzeichnis : konfiguration.edem_bildverzeichnis;
         }
 
+        public void ReadConfiguration(ServerParameter parameter, decimal edem, Tasks task)
+        {
+            ReadConfiguration(parameter, edem);
+            Verzeichnis = _UnterverzeichnisFuer(Verzeichnis, task);
+            Bildverzeichnis = _UnterverzeichnisFuer(Bildverzeichnis, task);
+        }
+
+        private static string _UnterverzeichnisFuer(string verzeichnis, Tasks task)
+        {
+            return string.IsNullOrEmpty(verzeichnis) ? task.ToString() : verzeichnis.TrimEnd('/') + "/" + task;
+        }
+
         public void SetzeDateiEndungen(string[] dateiEndungen)
         {
             _DateiEndungen = (dateiEndungen ?? new string[0]).ToList();

@@ -16,6 +16,12 @@ namespace ElvoNex.FTP
 
         void ReadConfiguration(ServerParameter parameter, decimal edem);
 
+        /// <summary>
+        /// Wie ReadConfiguration(parameter, edem); Dateien und Bilder gehen in das Unterverzeichnis
+        /// des Tasks (z. B. "sabu/Lieferinformationen").
+        /// </summary>
+        void ReadConfiguration(ServerParameter parameter, decimal edem, Tasks task);
+
         void SetzeDateiEndungen(string[] dateiEndungen);
 
         bool PasstDieDateiEndung(string dateiEndung);
