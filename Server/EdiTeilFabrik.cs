@@ -28,6 +28,10 @@ namespace Server
                 return new Shopfair24VerzeichnisHochlader() as T;
             if (typeof(T) == typeof(ISabuVerzeichnisHochlader))
                 return new SabuVerzeichnisHochlader() as T;
+            if (typeof(T) == typeof(IEdexService))
+                return new EdexImplementation() as T;
+            if (typeof(T) == typeof(IEdiZuordnungAusAenderungAktualisierer))
+                return new EdiZuordnungAusAenderungAktualisierer() as T;
             // Was EdiFabrik.ErzeugeStatisch erzeugt; GlobaleDefinitionen.Fabriken.EdiFabrik
             // fragt bis dahin hier.
             if (typeof(T) == typeof(Implementationen.EDI.Ftp.ISchaufensterDateiHochlader))

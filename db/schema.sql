@@ -57,6 +57,8 @@ CREATE TABLE IF NOT EXISTS aaus (
     aaus_key_aaus   TINYINT UNSIGNED NOT NULL,
     aaus_lianr      VARCHAR(30),
     aaus_farbe      VARCHAR(20),
+    aaus_matr       VARCHAR(20),
+    aaus_weite      VARCHAR(20),
     PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
 );
 
@@ -85,6 +87,9 @@ CREATE TABLE IF NOT EXISTS attr (
     attr_key_agru   INT NOT NULL,
     attr_key_aaus   TINYINT UNSIGNED NOT NULL,
     attr_farb_id    VARCHAR(20),
+    attr_matr_bez   VARCHAR(50),
+    attr_oeas       VARCHAR(20),
+    attr_weite_bez  VARCHAR(50),
     PRIMARY KEY (attr_mandant, attr_key_agru, attr_key_aaus)
 );
 
@@ -428,6 +433,7 @@ CREATE TABLE IF NOT EXISTS agru (
     agru_key_mwkz             SMALLINT NOT NULL DEFAULT 0,
     agru_editdat              DATETIME,
     agru_deldat               DATETIME,
+    agru_edi_artikel          TINYINT(1) NOT NULL DEFAULT 0,
     PRIMARY KEY (agru_mandant, agru_key_agru)
 );
 
@@ -488,3 +494,44 @@ ALTER TABLE attr
     ADD COLUMN IF NOT EXISTS attr_herst_artnr  VARCHAR(50),
     ADD COLUMN IF NOT EXISTS attr_farb_bez     VARCHAR(50),
     ADD COLUMN IF NOT EXISTS attr_ofedas       VARCHAR(6);
+
+-- issue 17: EDI value mappings (kums, fwgr) and the data services edex, sarz
+CREATE TABLE IF NOT EXISTS kums (
+    kums_mandant    TINYINT UNSIGNED NOT NULL,
+    kums_kategorie  VARCHAR(4) NOT NULL,
+    kums_imp_art    VARCHAR(1) NOT NULL,
+    kums_key_dimk   INT NOT NULL,
+    kums_imp_bez    VARCHAR(50) NOT NULL,
+    kums_wawi_key   VARCHAR(20),
+    kums_wawi_bez   VARCHAR(50),
+    kums_status     TINYINT(1) NOT NULL DEFAULT 1,
+    kums_editdat    DATETIME,
+    kums_editor     TINYINT UNSIGNED,
+    PRIMARY KEY (kums_mandant, kums_kategorie, kums_imp_art, kums_key_dimk, kums_imp_bez)
+);
+
+CREATE TABLE IF NOT EXISTS fwgr (
+    fwgr_mandant    TINYINT UNSIGNED NOT NULL,
+    fwgr_fedas      VARCHAR(6) NOT NULL,
+    fwgr_warengrp   VARCHAR(10),
+    fwgr_editor     TINYINT UNSIGNED,
+    fwgr_editdat    DATETIME,
+    PRIMARY KEY (fwgr_mandant, fwgr_fedas)
+);
+
+CREATE TABLE IF NOT EXISTS edex (
+    edex_mandant       TINYINT UNSIGNED NOT NULL,
+    edex_bestnr        INT NOT NULL,
+    edex_key_lief      INT NOT NULL,
+    edex_wiederholung  INT NOT NULL,
+    PRIMARY KEY (edex_mandant, edex_bestnr, edex_key_lief, edex_wiederholung)
+);
+
+CREATE TABLE IF NOT EXISTS sarz (
+    sarz_mandant    TINYINT UNSIGNED NOT NULL,
+    sarz_key_sarz   INT NOT NULL AUTO_INCREMENT,
+    sarz_ean        VARCHAR(20) NOT NULL,
+    sarz_key_agru   INT,
+    sarz_key_aaus   TINYINT UNSIGNED,
+    PRIMARY KEY (sarz_key_sarz)
+);

@@ -54,6 +54,14 @@ namespace Implementationen
         }
 
         /// <summary>
+        /// Ändert die Zeile, die der Filter findet, sonst fügt es das Element ein.
+        /// </summary>
+        public virtual FehlerObjekt SpeichereOderAktualisiere(ServerParameter parameter, T element, IList<Filterkriterium> filterkriterien)
+        {
+            return _FuehreInTransaktionAus(() => Mapper.SpeichereOderAktualisiere(parameter, element, filterkriterien));
+        }
+
+        /// <summary>
         /// In der Transaktion des Aufrufers direkt, sonst in einer eigenen, für die der Mapper
         /// kurz auf deren Zugriff umgestellt wird.
         /// </summary>

@@ -1,7 +1,6 @@
 using ElvoNex.Datenzugriff;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
 using ElvoNex.GlobaleDefinitionen.Basis;
-using ElvoNex.GlobaleDefinitionen.Edi.Frontend;
 using ElvoNex.Implementationen.Artikelverwaltung;
 using GlobaleDefinitionen;
 using EdiZuordnung = ElvoNex.GlobaleDefinitionen.Artikelverwaltung.EdiZuordnung;

@@ -16,5 +16,8 @@ namespace GlobaleDefinitionen
         [DataMember] public string attr_farb_id { get; set; }
         [DataMember] public string attr_farb_bez { get; set; }
         [DataMember] public string attr_ofedas { get; set; }
+        [DataMember] public string attr_matr_bez { get; set; }
+        [DataMember] public string attr_oeas { get; set; }
+        [DataMember] public string attr_weite_bez { get; set; }
     }
 }

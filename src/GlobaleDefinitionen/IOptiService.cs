@@ -5,6 +5,8 @@ namespace GlobaleDefinitionen
     /// </summary>
     public interface IOptiService
     {
+        void InitialisiereImplementation(ElvoNex.Datenzugriff.IDbZugriff dbZugriff);
+
         string HoleStringWert(ServerParameter parameter, int option);
 
         string HoleStringWertMitDefault(ServerParameter parameter, int option, string standard);

@@ -123,6 +123,23 @@ namespace ElvoNex.Datenzugriff
             return fehler;
         }
 
+        /// <summary>
+        /// Findet der Filter eine Zeile, übernimmt das Element deren Primärschlüssel und ändert sie;
+        /// sonst wird es eingefügt.
+        /// </summary>
+        public FehlerObjekt SpeichereOderAktualisiere(ServerParameter parameter, T element, IList<Filterkriterium> filterkriterien)
+        {
+            var vorhanden = HoleAlleFuerFilter(parameter, filterkriterien).FirstOrDefault();
+            if (vorhanden != null)
+            {
+                foreach (var schluessel in _HoleSpalten().Where(s => s.IstSchluessel && s.Eigenschaft != null))
+                    schluessel.Eigenschaft.SetValue(element, schluessel.Eigenschaft.GetValue(vorhanden));
+            }
+            if (element is IAbbildung abbildung)
+                abbildung.Status = vorhanden != null ? ElementStatus.Geaendert : ElementStatus.Neu;
+            return Speichere(parameter, element);
+        }
+
         protected IList<T> _FuehreSqlStatementAus(ServerParameter parameter, IDataParameter[] werte, string sql)
         {
             return _DbZugriff.FuehreAbfrageAus(sql, werte, ErzeugeDatenObjektAus);

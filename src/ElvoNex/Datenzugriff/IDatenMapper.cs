@@ -22,6 +22,11 @@ namespace ElvoNex.Datenzugriff
 
         FehlerObjekt SpeichereListe(ServerParameter parameter, IList<T> liste);
 
+        /// <summary>
+        /// Ändert die Zeile, die der Filter findet, sonst fügt es das Element ein.
+        /// </summary>
+        FehlerObjekt SpeichereOderAktualisiere(ServerParameter parameter, T element, IList<Filterkriterium> filterkriterien);
+
         T ErzeugeDatenObjektAus(IDataRecord datensatz);
     }
 }

@@ -21,6 +21,12 @@ namespace ElvoNex.Datenzugriff.Edi
                 return new FrggMapper() as T;
             if (typeof(T) == typeof(IFzggMapper))
                 return new FzggMapper() as T;
+            if (typeof(T) == typeof(IKumsMapper))
+                return new KumsMapper() as T;
+            if (typeof(T) == typeof(IFwgrMapper))
+                return new FwgrMapper() as T;
+            if (typeof(T) == typeof(IEdexMapper))
+                return new EdexMapper() as T;
             return null;
         }
     }

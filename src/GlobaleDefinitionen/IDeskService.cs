@@ -1,0 +1,9 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Der Datendienst der Tabelle desk.
+    /// </summary>
+    public interface IDeskService : IImplementation<Desk>
+    {
+    }
+}
