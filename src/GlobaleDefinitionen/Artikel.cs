@@ -4,16 +4,14 @@ using System.Runtime.Serialization;
 namespace GlobaleDefinitionen
 {
     /// <summary>
-    /// Ein Artikel mit einer Ausführung: Grunddaten (agru), Ausführung (aaus), Attribute (attr),
-    /// die EANs seiner Größen (aean) und seine Preise (arek/arvk).
+    /// Ein Artikel mit einer Ausführung, wie ihn Import und Speichern bearbeiten: die Stammdaten
+    /// (Artikeldaten) und was beim Anlegen aus Lieferant und Konditionsgruppe dazukommt.
     /// </summary>
     [DataContract]
-    public class Artikel : AbbildungBasis
+    public class Artikel : Artikeldaten
     {
-        [DataMember] public Agru Grunddaten { get; set; }
-        [DataMember] public Aaus Ausfuehrung { get; set; }
-        [DataMember] public Attr Attribute { get; set; }
-        [DataMember] public IList<Aean> AeanGroessenListe { get; set; }
-        [DataMember] public Artikelpreise Artikelpreise { get; set; }
+        [DataMember] public decimal? KonditionsgruppenProzent { get; set; }
+        [DataMember] public decimal Mindestbestellwert { get; set; }
+        [DataMember] public IList<ArtikelSortiment> ArtikelSortimente { get; set; }
     }
 }

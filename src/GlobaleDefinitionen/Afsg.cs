@@ -1,0 +1,19 @@
+using System.Runtime.Serialization;
+
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Tabelle afsg: eine Größenposition eines Festsortiments.
+    /// </summary>
+    [DataContract]
+    public class Afsg : AbbildungBasis
+    {
+        [DataMember] public byte afsg_mandant { get; set; }
+        [DataMember] public int afsg_key_agru { get; set; }
+        [DataMember] public byte afsg_key_aaus { get; set; }
+        [DataMember] public short afsg_sortiment { get; set; }
+        [DataMember] public byte afsg_pos_ref { get; set; }
+        [DataMember] public int afsg_menge { get; set; }
+        [DataMember] public decimal afsg_ek_brutto { get; set; }
+    }
+}
