@@ -57,6 +57,16 @@ CREATE TABLE IF NOT EXISTS aaus (
     aaus_key_aaus   TINYINT UNSIGNED NOT NULL,
     aaus_lianr      VARCHAR(30),
     aaus_farbe      VARCHAR(20),
+    aaus_absa                 VARCHAR(10),
+    aaus_form                 VARCHAR(10),
+    aaus_futter               VARCHAR(10),
+    aaus_katalognr            VARCHAR(50),
+    aaus_lagerplatz           VARCHAR(10),
+    aaus_matr                 VARCHAR(10),
+    aaus_ordernr              VARCHAR(30),
+    aaus_sohle                VARCHAR(10),
+    aaus_weite                VARCHAR(10),
+    aaus_eigenschaft2         VARCHAR(30),
     PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
 );
 
@@ -85,6 +95,20 @@ CREATE TABLE IF NOT EXISTS attr (
     attr_key_agru   INT NOT NULL,
     attr_key_aaus   TINYINT UNSIGNED NOT NULL,
     attr_farb_id    VARCHAR(20),
+    attr_farb_eas             VARCHAR(20),
+    attr_katalog_bez          VARCHAR(50),
+    attr_key_kond             INT NOT NULL DEFAULT 0,
+    attr_key_stkz             INT NOT NULL DEFAULT 0,
+    attr_lief_artnr           VARCHAR(30),
+    attr_masse                VARCHAR(50),
+    attr_matr_bez             VARCHAR(50),
+    attr_matr_id              VARCHAR(20),
+    attr_oeas                 VARCHAR(3),
+    attr_selviro_lieferantenanr VARCHAR(20),
+    attr_sortiert             TINYINT(1) NOT NULL DEFAULT 0,
+    attr_vertriebsstatus      VARCHAR(20),
+    attr_weite_bez            VARCHAR(50),
+    attr_weite_id             VARCHAR(6),
     PRIMARY KEY (attr_mandant, attr_key_agru, attr_key_aaus)
 );
 
@@ -318,6 +342,7 @@ CREATE TABLE IF NOT EXISTS sais (
     sais_von         DATE NOT NULL,
     sais_bis         DATE NOT NULL,
     sais_neuanlage   TINYINT(1) NOT NULL DEFAULT 0,
+    sais_saison               VARCHAR(10),
     PRIMARY KEY (sais_mandant, sais_key_saison)
 );
 
@@ -338,6 +363,8 @@ CREATE TABLE IF NOT EXISTS gebe (
     gebe_mandant   TINYINT UNSIGNED NOT NULL,
     gebe_key_gebe  INT NOT NULL,
     gebe_bez       VARCHAR(50),
+    gebe_fedas                TINYINT(1),
+    gebe_len_wgru             SMALLINT NOT NULL DEFAULT 0,
     PRIMARY KEY (gebe_mandant, gebe_key_gebe)
 );
 
@@ -346,6 +373,15 @@ CREATE TABLE IF NOT EXISTS lein (
     lein_key_lief                      INT NOT NULL,
     lein_key_vert                      INT NOT NULL DEFAULT 0,
     lein_eans_nach_x_monaten_loeschen  INT NOT NULL DEFAULT 0,
+    lein_bemerkungsfeld       TINYINT(1) NOT NULL DEFAULT 0,
+    lein_bestnr_modell_tausch TINYINT(1) NOT NULL DEFAULT 0,
+    lein_default_farb         VARCHAR(20),
+    lein_default_matr         VARCHAR(10),
+    lein_default_wgru         VARCHAR(10),
+    lein_farbid_lief_hinter_bestnr TINYINT(1) NOT NULL DEFAULT 0,
+    lein_mapping_fedas_auf_eas TINYINT(1) NOT NULL DEFAULT 0,
+    lein_stellen_farbid       TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    lein_wgru_keine_umsetzung TINYINT(1) NOT NULL DEFAULT 0,
     PRIMARY KEY (lein_mandant, lein_key_lief)
 );
 
@@ -363,6 +399,7 @@ CREATE TABLE IF NOT EXISTS wgru (
     wgru_ober      VARCHAR(10),
     wgru_editor    TINYINT UNSIGNED,
     wgru_editdat   DATETIME,
+    wgru_key_mwkz             SMALLINT,
     PRIMARY KEY (wgru_mandant, wgru_warengrp)
 );
 
@@ -428,6 +465,15 @@ CREATE TABLE IF NOT EXISTS agru (
     agru_key_mwkz             SMALLINT NOT NULL DEFAULT 0,
     agru_editdat              DATETIME,
     agru_deldat               DATETIME,
+    agru_bez                  VARCHAR(30),
+    agru_branche              VARCHAR(10),
+    agru_erlebnis             VARCHAR(10),
+    agru_key_lief_gh          INT NOT NULL DEFAULT 0,
+    agru_limod                VARCHAR(30),
+    agru_manueller_artikel    TINYINT(1) NOT NULL DEFAULT 0,
+    agru_memo                 TEXT,
+    agru_fedas                VARCHAR(6),
+    agru_saison               VARCHAR(10),
     PRIMARY KEY (agru_mandant, agru_key_agru)
 );
 
@@ -488,3 +534,101 @@ ALTER TABLE attr
     ADD COLUMN IF NOT EXISTS attr_herst_artnr  VARCHAR(50),
     ADD COLUMN IF NOT EXISTS attr_farb_bez     VARCHAR(50),
     ADD COLUMN IF NOT EXISTS attr_ofedas       VARCHAR(6);
+
+-- issue 4 (W6): master data of the property converters (absa ... kond), kums, stkz, fedas, fwgr, arau
+CREATE TABLE IF NOT EXISTS absa (
+    absa_mandant TINYINT UNSIGNED NOT NULL,
+    absa_absa VARCHAR(10) NOT NULL,
+    PRIMARY KEY (absa_mandant, absa_absa)
+);
+CREATE TABLE IF NOT EXISTS bran (
+    bran_mandant TINYINT UNSIGNED NOT NULL,
+    bran_branche VARCHAR(10) NOT NULL,
+    PRIMARY KEY (bran_mandant, bran_branche)
+);
+CREATE TABLE IF NOT EXISTS erle (
+    erle_mandant TINYINT UNSIGNED NOT NULL,
+    erle_erlebnis VARCHAR(10) NOT NULL,
+    PRIMARY KEY (erle_mandant, erle_erlebnis)
+);
+CREATE TABLE IF NOT EXISTS form (
+    form_mandant TINYINT UNSIGNED NOT NULL,
+    form_form VARCHAR(10) NOT NULL,
+    PRIMARY KEY (form_mandant, form_form)
+);
+CREATE TABLE IF NOT EXISTS futt (
+    futt_mandant TINYINT UNSIGNED NOT NULL,
+    futt_futter VARCHAR(10) NOT NULL,
+    PRIMARY KEY (futt_mandant, futt_futter)
+);
+CREATE TABLE IF NOT EXISTS lage (
+    lage_mandant TINYINT UNSIGNED NOT NULL,
+    lage_lagerplatz VARCHAR(10) NOT NULL,
+    PRIMARY KEY (lage_mandant, lage_lagerplatz)
+);
+CREATE TABLE IF NOT EXISTS sohl (
+    sohl_mandant TINYINT UNSIGNED NOT NULL,
+    sohl_sohle VARCHAR(10) NOT NULL,
+    PRIMARY KEY (sohl_mandant, sohl_sohle)
+);
+CREATE TABLE IF NOT EXISTS matr (
+    matr_mandant TINYINT UNSIGNED NOT NULL,
+    matr_matr VARCHAR(10) NOT NULL,
+    matr_bez VARCHAR(50),
+    PRIMARY KEY (matr_mandant, matr_matr)
+);
+CREATE TABLE IF NOT EXISTS weit (
+    weit_mandant TINYINT UNSIGNED NOT NULL,
+    weit_weite VARCHAR(10) NOT NULL,
+    weit_bez VARCHAR(50),
+    PRIMARY KEY (weit_mandant, weit_weite)
+);
+CREATE TABLE IF NOT EXISTS kond (
+    kond_mandant TINYINT UNSIGNED NOT NULL,
+    kond_key_kond INT NOT NULL,
+    kond_kond VARCHAR(10),
+    kond_bez VARCHAR(50),
+    kond_rabatt DECIMAL(8, 2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (kond_mandant, kond_key_kond)
+);
+CREATE TABLE IF NOT EXISTS kums (
+    kums_mandant    TINYINT UNSIGNED NOT NULL,
+    kums_kategorie  VARCHAR(10) NOT NULL,
+    kums_imp_art    VARCHAR(1) NOT NULL,
+    kums_key_dimk   VARCHAR(20) NOT NULL,
+    kums_imp_bez    VARCHAR(100) NOT NULL,
+    kums_wawi_key   VARCHAR(20),
+    kums_wawi_bez   VARCHAR(100),
+    kums_status     VARCHAR(5),
+    kums_editor     TINYINT UNSIGNED,
+    kums_editdat    DATETIME,
+    PRIMARY KEY (kums_mandant, kums_kategorie, kums_imp_art, kums_key_dimk, kums_imp_bez)
+);
+CREATE TABLE IF NOT EXISTS stkz (
+    stkz_mandant   TINYINT UNSIGNED NOT NULL,
+    stkz_key_stkz  INT NOT NULL,
+    stkz_stkz      VARCHAR(6),
+    stkz_bez       VARCHAR(50),
+    PRIMARY KEY (stkz_mandant, stkz_key_stkz)
+);
+CREATE TABLE IF NOT EXISTS fedas (
+    fedas_fedas  VARCHAR(6) NOT NULL,
+    fedas_bez    VARCHAR(100),
+    PRIMARY KEY (fedas_fedas)
+);
+CREATE TABLE IF NOT EXISTS fwgr (
+    fwgr_mandant   TINYINT UNSIGNED NOT NULL,
+    fwgr_fedas     VARCHAR(6) NOT NULL,
+    fwgr_warengrp  VARCHAR(10),
+    fwgr_editor    TINYINT UNSIGNED,
+    fwgr_editdat   DATETIME,
+    PRIMARY KEY (fwgr_mandant, fwgr_fedas)
+);
+CREATE TABLE IF NOT EXISTS arau (
+    arau_mandant      TINYINT UNSIGNED NOT NULL,
+    arau_key_gebe     INT NOT NULL,
+    arau_pos          TINYINT UNSIGNED NOT NULL,
+    arau_eigenschaft  VARCHAR(50),
+    arau_laenge       TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    PRIMARY KEY (arau_mandant, arau_key_gebe, arau_pos)
+);

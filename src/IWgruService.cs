@@ -11,5 +11,10 @@ namespace Implementationen
         /// Legt die Warengruppe und die fehlenden übergeordneten Gruppen an.
         /// </summary>
         FehlerObjekt SpeichereWarengruppeMitHierarchie(ServerParameter serverParameter, string warengruppe, string bezeichnung);
+
+        /// <summary>
+        /// Ob es die Warengruppe gibt.
+        /// </summary>
+        bool WarengruppeExistiert(ServerParameter serverParameter, string warengruppe);
     }
 }

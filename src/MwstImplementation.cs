@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 
@@ -16,6 +17,14 @@ namespace Implementationen
         public ObservableCollection<Mwst> HoleFuerMandant(ServerParameter parameter)
         {
             return Mapper.HoleFuerMandant(parameter);
+        }
+
+        /// <summary>
+        /// Der Steuersatz des Mandanten, dessen Kennzeichen den Mehrwertsteuertyp hat.
+        /// </summary>
+        public Mwst HoleFuerMandantUndMwkzTyp(ServerParameter parameter, short mwkzTyp)
+        {
+            return Mapper.HoleFuerMandant(parameter).FirstOrDefault(m => m.mwkz_mwst_typ == mwkzTyp);
         }
     }
 }

@@ -39,6 +39,12 @@ namespace Implementationen
             return SpeichereListe(serverParameter, neue.Where(w => !vorhandene.Contains(w.wgru_warengrp)).ToList());
         }
 
+        public bool WarengruppeExistiert(ServerParameter serverParameter, string warengruppe)
+        {
+            return !string.IsNullOrEmpty(warengruppe)
+                && HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.Gleich, "wgru_warengrp", warengruppe)).Any();
+        }
+
         private static Wgru _Erzeuge(ServerParameter serverParameter, string warengruppe, string bezeichnung, string ober)
         {
             return new Wgru

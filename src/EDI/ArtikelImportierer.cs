@@ -4,6 +4,7 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using ElvoNex;
 using ElvoNex.Implementationen.Artikelverwaltung;
+using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Backend.Edi;
 using ElvoNex.Resourcen;
 using Implementationen.EDI.Edifact;
 using GlobaleDefinitionen;

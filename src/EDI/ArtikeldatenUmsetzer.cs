@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using ElvoNex.Implementationen.Artikelverwaltung;
+using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Backend.Edi;
 
 namespace Implementationen.EDI
 {

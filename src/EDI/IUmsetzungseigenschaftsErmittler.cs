@@ -1,12 +1,11 @@
 using ElvoNex.GlobaleDefinitionen.WebService;
 using ElvoNex.Implementationen.Artikelverwaltung;
+using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Backend.Edi;
 
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.WebService;
 
-using Implementationen.Artikelverwaltung;
 
-using Ean128Felder = GlobaleDefinitionen.Ean128Felder;
 using System.Collections.Generic;
 
 namespace Implementationen.EDI

@@ -20,6 +20,13 @@ namespace Implementationen.EDI
         {
         }
 
+        protected override void _NichtZugeordneteEigenschaftenMerken(string wert)
+        {
+            // Like the other converters without a memo entry, unmatched trade marks are not
+            // recorded.
+            throw new System.NotSupportedException();
+        }
+
         protected override void _SetzeUm()
         {
             // Nothing is changed unless the first property is a non-empty trade mark; invalid

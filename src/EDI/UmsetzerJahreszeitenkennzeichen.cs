@@ -6,7 +6,6 @@ using System.Linq;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.Artikelverwaltung;
 
-using Implementationen.Artikelverwaltung.Backend.Einkauf;
 
 namespace Implementationen.EDI
 {

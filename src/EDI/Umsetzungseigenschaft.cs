@@ -1,4 +1,5 @@
 using ElvoNex.Implementationen.Artikelverwaltung;
+using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Backend.Edi;
 using GlobaleDefinitionen;
 
 namespace Implementationen.EDI

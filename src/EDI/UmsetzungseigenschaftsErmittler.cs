@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using ElvoNex.Implementationen.Artikelverwaltung;
+using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Backend.Edi;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.WebService;
 

@@ -20,5 +20,15 @@ namespace GlobaleDefinitionen
         [DataMember] public string aaus_eigenschaft1 { get; set; }
         [DataMember] public string aaus_lief_farb_nr { get; set; }
         [DataMember] public string aaus_lief_marke { get; set; }
+        [DataMember] public string aaus_absa { get; set; }
+        [DataMember] public string aaus_form { get; set; }
+        [DataMember] public string aaus_futter { get; set; }
+        [DataMember] public string aaus_katalognr { get; set; }
+        [DataMember] public string aaus_lagerplatz { get; set; }
+        [DataMember] public string aaus_matr { get; set; }
+        [DataMember] public string aaus_ordernr { get; set; }
+        [DataMember] public string aaus_sohle { get; set; }
+        [DataMember] public string aaus_weite { get; set; }
+        [DataMember] public string aaus_eigenschaft2 { get; set; }
     }
 }

@@ -27,5 +27,31 @@ namespace GlobaleDefinitionen
         [DataMember] public short agru_key_mwkz { get; set; }
         [DataMember] public DateTime? agru_editdat { get; set; }
         [DataMember] public DateTime? agru_deldat { get; set; }
+        [DataMember] public string agru_bez { get; set; }
+        [DataMember] public string agru_branche { get; set; }
+        [DataMember] public string agru_erlebnis { get; set; }
+        [DataMember] public int agru_key_lief_gh { get; set; }
+        [DataMember] public string agru_limod { get; set; }
+        [DataMember] public bool agru_manueller_artikel { get; set; }
+        [DataMember] public string agru_memo { get; set; }
+        [DataMember] public string agru_fedas { get; set; }
+        [DataMember] public string agru_saison { get; set; }
+
+        /// <summary>
+        /// Setzt Saison und Saisonschlüssel zusammen.
+        /// </summary>
+        public void SetzeArtikelsaison(string saison, int keySaison)
+        {
+            agru_saison = saison;
+            agru_key_saison = keySaison;
+        }
+
+        /// <summary>
+        /// Setzt die FEDAS-Warengruppe des Artikels.
+        /// </summary>
+        public void SetzeFedas(string fedas)
+        {
+            agru_fedas = fedas;
+        }
     }
 }

@@ -13,5 +13,6 @@ namespace GlobaleDefinitionen
         [DataMember] public decimal? KonditionsgruppenProzent { get; set; }
         [DataMember] public decimal Mindestbestellwert { get; set; }
         [DataMember] public IList<ArtikelSortiment> ArtikelSortimente { get; set; }
+        [DataMember] public string ShopLangtext { get; set; }
     }
 }

@@ -11,5 +11,7 @@ namespace GlobaleDefinitionen
         [DataMember] public byte gebe_mandant { get; set; }
         [DataMember] public int gebe_key_gebe { get; set; }
         [DataMember] public string gebe_bez { get; set; }
+        [DataMember] public bool? gebe_fedas { get; set; }
+        [DataMember] public short gebe_len_wgru { get; set; }
     }
 }

@@ -16,5 +16,6 @@ namespace GlobaleDefinitionen
         [DataMember] public DateTime sais_von { get; set; }
         [DataMember] public DateTime sais_bis { get; set; }
         [DataMember] public bool sais_neuanlage { get; set; }
+        [DataMember] public string sais_saison { get; set; }
     }
 }

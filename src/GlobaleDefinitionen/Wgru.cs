@@ -15,5 +15,6 @@ namespace GlobaleDefinitionen
         [DataMember] public string wgru_ober { get; set; }
         [DataMember] public byte wgru_editor { get; set; }
         [DataMember] public DateTime? wgru_editdat { get; set; }
+        [DataMember] public short? wgru_key_mwkz { get; set; }
     }
 }

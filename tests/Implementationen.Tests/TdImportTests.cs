@@ -104,7 +104,7 @@ namespace Implementationen.Tests
         public void ErmittleAus_liest_Jahreszeit_und_Jahr_aus_dem_Saisoncode_sonst_die_Saison_fuer_Neuanlagen()
         {
             _LegeStammdatenAn();
-            Umgebung.Sql("INSERT INTO sais VALUES (1, 270, 'HW 2026', 2, '2026-08-01', '2027-01-31', 1)");
+            Umgebung.Sql("INSERT INTO sais (sais_mandant, sais_key_saison, sais_bez, sais_jzkz, sais_von, sais_bis, sais_neuanlage) VALUES (1, 270, 'HW 2026', 2, '2026-08-01', '2027-01-31', 1)");
             var ermittler = new TdSaisonErmittler();
 
             Assert.Equal(261, ermittler.ErmittleAus(Umgebung.Parameter, "FS 26").sais_key_saison);

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Resources;
 
@@ -12,6 +13,11 @@ namespace ElvoNex.Resourcen
         private static readonly ResourceManager _Resourcen =
             new ResourceManager("ElvoNex.Resourcen.Resourcen", typeof(WinWaResourcenManager).Assembly);
 
+        private static readonly Dictionary<string, string> _Sprachkulturen = new Dictionary<string, string>
+        {
+            { "D", "de-DE" }, { "E", "en-GB" }, { "F", "fr-FR" }, { "I", "it-IT" }, { "NL", "nl-NL" }
+        };
+
         private CultureInfo _Kultur = CultureInfo.InvariantCulture;
 
         public string this[string schluessel]
@@ -19,9 +25,24 @@ namespace ElvoNex.Resourcen
             get { return _Resourcen.GetString(schluessel, _Kultur) ?? schluessel; }
         }
 
+        /// <summary>
+        /// Ein Resourcenmanager, dessen Kultur schon aus der Sprache gesetzt ist.
+        /// </summary>
+        public static WinWaResourcenManager ErstelleResourcenManager(string sprache)
+        {
+            var manager = new WinWaResourcenManager();
+            manager.SetzeKulturAusSprache(sprache);
+            return manager;
+        }
+
         public void SetzeKulturAusSprache(string sprache)
         {
-            _Kultur = string.IsNullOrEmpty(sprache) ? CultureInfo.InvariantCulture : new CultureInfo(sprache);
+            // The program's language codes are letters ("D" for German), not culture names.
+            string kultur;
+            if (string.IsNullOrEmpty(sprache))
+                _Kultur = CultureInfo.InvariantCulture;
+            else
+                _Kultur = new CultureInfo(_Sprachkulturen.TryGetValue(sprache.ToUpperInvariant(), out kultur) ? kultur : sprache);
         }
     }
 }

@@ -21,6 +21,8 @@ namespace ElvoNex.Datenzugriff.Edi
                 return new FrggMapper() as T;
             if (typeof(T) == typeof(IFzggMapper))
                 return new FzggMapper() as T;
+            if (typeof(T) == typeof(IKumsMapper))
+                return new KumsMapper() as T;
             return null;
         }
     }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using ElvoNex.Datenzugriff;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Backend;
@@ -17,6 +19,7 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
     {
         private const int _NummernJeLieferant = 100000;
         private readonly IAgruService _AgruService;
+        private readonly IList<Arau> _Aufbau;
 
         public ArtikelnummerVerwalter() : this(new AgruImplementation())
         {
@@ -25,6 +28,23 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
         public ArtikelnummerVerwalter(IAgruService agruService)
         {
             _AgruService = agruService;
+            _Aufbau = new List<Arau>();
+        }
+
+        /// <summary>
+        /// Mit dem Aufbau der Artikelnummer (arau): welche Eigenschaft wie viele Stellen belegt.
+        /// </summary>
+        public ArtikelnummerVerwalter(ObservableCollection<Arau> aufbau) : this(new AgruImplementation())
+        {
+            _Aufbau = aufbau ?? new ObservableCollection<Arau>();
+        }
+
+        /// <summary>
+        /// Die Stellen, die die Eigenschaft in der Artikelnummer belegt; 0, wenn sie nicht dazu gehört.
+        /// </summary>
+        public int ErmittleEigenschaftsbreiteFuer(Artikeleigenschaft eigenschaft)
+        {
+            return _Aufbau.Where(a => a.arau_eigenschaft == eigenschaft.ToString()).Sum(a => (int)a.arau_laenge);
         }
 
         public void SetzeArtikelnummerIn(ServerParameter serverParameter, Artikel artikel, bool nummernkreisJeLieferant)

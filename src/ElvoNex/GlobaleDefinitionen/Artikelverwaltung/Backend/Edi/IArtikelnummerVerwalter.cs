@@ -8,5 +8,10 @@ namespace ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Backend.Edi
     public interface IArtikelnummerVerwalter
     {
         void SetzeArtikelnummerIn(ServerParameter serverParameter, Artikel artikel, bool nummernkreisJeLieferant);
+
+        /// <summary>
+        /// Die Stellen, die die Eigenschaft in der Artikelnummer belegt; 0, wenn sie nicht dazu gehört.
+        /// </summary>
+        int ErmittleEigenschaftsbreiteFuer(Artikeleigenschaft eigenschaft);
     }
 }
