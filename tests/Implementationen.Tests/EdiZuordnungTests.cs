@@ -22,7 +22,7 @@ namespace Implementationen.Tests
                 Grunddaten = new Agru { agru_edi_artikel = ediArtikel, agru_key_lief = 55, agru_warengrp = "4711" },
                 Ausfuehrung = new Aaus { aaus_farbe = "012", aaus_matr = "L1", aaus_weite = "G" },
                 Attribute = new Attr { attr_farb_bez = "Navy", attr_matr_bez = "Leather", attr_oeas = "SHOE-D", attr_weite_bez = "Wide", attr_ofedas = "123456" },
-                Weitere = new WeitereArtikeldaten { farb_bez = "Blau", matr_bez = "Glattleder", wgru_bez = "Damenschuhe", weit_bez = "Weite G" }
+                Weitere = new ArtikelWeitereDaten { farb_bez = "Blau", matr_bez = "Glattleder", wgru_bez = "Damenschuhe", weit_bez = "Weite G" }
             };
         }
 
