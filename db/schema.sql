@@ -5,6 +5,7 @@ CREATE TABLE IF NOT EXISTS mans (
     mans_mandant    TINYINT UNSIGNED NOT NULL,
     mans_ilnummer   VARCHAR(13),
     mans_vertriebskundennr VARCHAR(20),
+    mans_mitg       VARCHAR(10),
     PRIMARY KEY (mans_mandant)
 );
 
@@ -488,3 +489,14 @@ ALTER TABLE attr
     ADD COLUMN IF NOT EXISTS attr_herst_artnr  VARCHAR(50),
     ADD COLUMN IF NOT EXISTS attr_farb_bez     VARCHAR(50),
     ADD COLUMN IF NOT EXISTS attr_ofedas       VARCHAR(6);
+
+-- issue 13: Lanvoro users (benu; mans_mitg in mans above)
+CREATE TABLE IF NOT EXISTS benu (
+    benu_userid     INT NOT NULL,
+    benu_recordtyp  TINYINT,
+    benu_domainlogin VARCHAR(100),
+    benu_web_passwort VARCHAR(200),
+    benu_DelDat     DATETIME,
+    benu_DelEditor  TINYINT UNSIGNED,
+    PRIMARY KEY (benu_userid)
+);

@@ -26,6 +26,11 @@ namespace Implementationen
             return zeile?.opti_wert ?? standard;
         }
 
+        public string HoleStringWertMitDefault(ServerParameter parameter, OptiEintraege option, string standard)
+        {
+            return HoleStringWertMitDefault(parameter, (int)option, standard);
+        }
+
         public int HoleIntWert(ServerParameter parameter, int option)
         {
             int wert;

@@ -1,8 +1,4 @@
-using ElvoNex.Global;
 using ElvoNex.GlobaleDefinitionen.WebService;
-using ElvoNex.Implementationen.WebService;
-using ElvoNex.Tools.Logging;
-using ElvoNex.Translations;
 using GlobaleDefinitionen;
 using System.ServiceModel;
 

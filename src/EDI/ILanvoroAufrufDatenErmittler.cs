@@ -1,6 +1,4 @@
 using ElvoNex.GlobaleDefinitionen.WebService;
-using ElvoNex.Tools.Logging;
-using ElvoNex.Translations;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.WebService;
 using System.Collections.Generic;

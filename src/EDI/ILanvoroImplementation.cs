@@ -1,9 +1,5 @@
 using ElvoNex.Datenzugriff;
-using ElvoNex.Global;
 using ElvoNex.GlobaleDefinitionen.WebService;
-using ElvoNex.Implementationen.WebService;
-using ElvoNex.Tools.Logging;
-using ElvoNex.Translations;
 using GlobaleDefinitionen;
 using System.Data.Common;
 using System.ServiceModel;

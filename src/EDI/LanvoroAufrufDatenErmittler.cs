@@ -210,9 +210,9 @@ namespace Implementationen.EDI
                 // The stored web password is the encrypted form of a fresh GUID, and the same
                 // encrypted value is passed on in the account data.
                 benutzer.benu_web_passwort = _ErzeugePasswort();
-                // The user is marked as new, so the caller can store the generated password for
-                // this user.
-                benutzer.Status = ElementStatus.NEU;
+                // The user row exists already, so it is marked as changed: saving it updates the
+                // row with the generated password.
+                benutzer.Status = ElementStatus.Geaendert;
 
                 _AnlageParameter.Benutzer.Add(_Erzeuge(benutzer));
             }

@@ -3,13 +3,10 @@ using GlobaleDefinitionen;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Data.Common;
-using ElvoNex.Tools.Logging;
-using ElvoNex.Translations;
 using System.ServiceModel;
 using ElvoNex.GlobaleDefinitionen.WebService;
 using System;
 using ElvoNex.Tools;
-using ElvoNex.Implementationen.WebService;
 
 namespace Implementationen.EDI
 {

@@ -9,6 +9,8 @@ namespace GlobaleDefinitionen
 
         string HoleStringWertMitDefault(ServerParameter parameter, int option, string standard);
 
+        string HoleStringWertMitDefault(ServerParameter parameter, OptiEintraege option, string standard);
+
         int HoleIntWert(ServerParameter parameter, int option);
 
         bool HoleBoolWertMitDefault(ServerParameter parameter, int option, bool standard);

@@ -42,6 +42,17 @@ namespace GlobaleDefinitionen.Extensions
         }
 
         /// <summary>
+        /// Entfernt das Ende, wenn der Text darauf endet ("4711.JPG" ohne ".JPG" wird "4711");
+        /// null bleibt null.
+        /// </summary>
+        public static string EntferneAmEnde(this string text, string ende)
+        {
+            return text != null && !string.IsNullOrEmpty(ende) && text.EndsWith(ende, StringComparison.Ordinal)
+                ? text.Substring(0, text.Length - ende.Length)
+                : text;
+        }
+
+        /// <summary>
         /// Entfernt führende Nullen einer EAN ("0040" wird "40"); null bleibt null.
         /// </summary>
         public static string EntferneFuehrendeNullen(this string text)

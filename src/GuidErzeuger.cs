@@ -1,0 +1,13 @@
+using System;
+
+namespace Implementationen
+{
+    /// <inheritdoc/>
+    public class GuidErzeuger : IGuidErzeuger
+    {
+        public Guid ErzeugeGuid()
+        {
+            return Guid.NewGuid();
+        }
+    }
+}
