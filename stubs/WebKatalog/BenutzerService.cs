@@ -2,6 +2,7 @@
 // memory for the run of the program.
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.ServiceModel;
 using GlobaleDefinitionen.WebService;
 
@@ -9,12 +10,16 @@ namespace WebKatalog
 {
     /// <summary>
     /// Der Benutzerdienst: legt jeden Benutzer mit Domainlogin, Benutzername und Passwort an, den
-    /// es noch nicht gibt; für einen nicht erlaubten Kunden wird niemand angelegt.
+    /// es noch nicht gibt; für einen nicht erlaubten Kunden wird niemand angelegt. Das Portal nimmt
+    /// nur Benutzernamen aus Buchstaben, Ziffern, Punkt, Bindestrich und Unterstrich an (ein
+    /// Domainlogin wie FILIALE\anna wird abgewiesen).
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Single, IncludeExceptionDetailInFaults = true)]
     public class BenutzerService : IBenutzerService
     {
         private readonly Katalogdaten _Daten;
+        private static readonly Regex _GueltigerBenutzername = new Regex("^[A-Za-z0-9._-]+$");
+
         private readonly Dictionary<string, LanvoroBenutzerAnlage> _Benutzer = new Dictionary<string, LanvoroBenutzerAnlage>();
 
         public BenutzerService(Katalogdaten daten)
@@ -30,6 +35,7 @@ namespace WebKatalog
                 var angelegt = erlaubt
                                && !string.IsNullOrWhiteSpace(b.Domainlogin)
                                && !string.IsNullOrWhiteSpace(b.Username)
+                               && _GueltigerBenutzername.IsMatch(b.Username)
                                && !string.IsNullOrWhiteSpace(b.Passwort)
                                && !_Benutzer.ContainsKey(b.Username);
                 if (angelegt)
