@@ -61,8 +61,10 @@ namespace Server
                          .Where(t => t.IsClass && !t.IsAbstract && t.GetCustomAttributes(typeof(ServiceBehaviorAttribute), false).Any()))
             {
                 var host = new ServiceHost(dienst, new Uri(_Basisadresse + dienst.Name + ".svc"));
+                // Ein Binding je Dienst: mehrere Verträge unter derselben Adresse brauchen dieselbe Instanz.
+                var binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue };
                 foreach (var vertrag in dienst.GetInterfaces().Where(i => i.GetCustomAttributes(typeof(ServiceContractAttribute), false).Any()))
-                    host.AddServiceEndpoint(vertrag, new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, string.Empty);
+                    host.AddServiceEndpoint(vertrag, binding, string.Empty);
                 host.Open();
                 hosts.Add(host);
                 Console.WriteLine(host.BaseAddresses[0]);

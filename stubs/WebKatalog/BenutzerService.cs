@@ -17,9 +17,9 @@ namespace WebKatalog
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Single, IncludeExceptionDetailInFaults = true)]
     public class BenutzerService : IBenutzerService
     {
-        private readonly Katalogdaten _Daten;
         private static readonly Regex _GueltigerBenutzername = new Regex("^[A-Za-z0-9._-]+$");
 
+        private readonly Katalogdaten _Daten;
         private readonly Dictionary<string, LanvoroBenutzerAnlage> _Benutzer = new Dictionary<string, LanvoroBenutzerAnlage>();
 
         public BenutzerService(Katalogdaten daten)
