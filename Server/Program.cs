@@ -13,6 +13,9 @@ namespace Server
     ///   Server.exe dienste        hostet jeden [ServiceBehavior]-Dienst unter
     ///                             http://127.0.0.1:8733/&lt;Klasse&gt;.svc, bis Enter oder Eingabeende
     ///   Server.exe task NAME      führt den Task Tasks.NAME aus
+    ///   Server.exe email DATEI    ruft wie der COM-Aufrufer von ElvoNex.InterOp.Email
+    ///                             EmailClient.RufeMailsMitAnhaengenAb mit dem XML der Datei auf
+    ///                             und gibt das Ergebnis aus
     /// Mandant, UserId und Editor kommen aus Server.exe.config.
     /// </summary>
     public static class Program
@@ -35,8 +38,12 @@ namespace Server
                     return _HosteDienste();
                 case "task" when argumente.Length == 2:
                     return _FuehreTaskAus(argumente[1], parameter);
+                case "email" when argumente.Length == 2:
+                    var ergebnis = new Implementationen.EmailClient().RufeMailsMitAnhaengenAb(System.IO.File.ReadAllText(argumente[1]));
+                    Console.WriteLine(ergebnis);
+                    return string.IsNullOrEmpty(ergebnis) ? 0 : 1;
                 default:
-                    Console.Error.WriteLine("Aufruf: Server.exe dienste | task NAME");
+                    Console.Error.WriteLine("Aufruf: Server.exe dienste | task NAME | email PARAMETERDATEI");
                     return 2;
             }
         }

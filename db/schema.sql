@@ -240,3 +240,18 @@ CREATE TABLE IF NOT EXISTS dadp (
     dadp_status               TINYINT UNSIGNED NOT NULL DEFAULT 0,
     PRIMARY KEY (dadp_key_dadp)
 );
+
+-- issue 10: POP3 mailboxes whose attachments are fetched (MailVerarbeiter, EmailClient)
+CREATE TABLE IF NOT EXISTS mail (
+    mail_mandant          TINYINT UNSIGNED NOT NULL,
+    mail_mail             INT NOT NULL,
+    mail_verarbeitungsart TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    mail_server           VARCHAR(100),
+    mail_login            VARCHAR(100),
+    mail_password         VARCHAR(100),
+    mail_ssl              TINYINT(1) NOT NULL DEFAULT 0,
+    mail_loeschen         TINYINT(1) NOT NULL DEFAULT 0,
+    mail_dateiextension   VARCHAR(20),
+    mail_dateifilter      VARCHAR(200),
+    PRIMARY KEY (mail_mandant, mail_mail)
+);

@@ -48,9 +48,7 @@ namespace Implementationen
             {
                 var mail = _Mails[i];
                 var list = mail.FindAllAttachments();
-                // The method name reads inverted: it returns true when there are no attachments,
-                // so this branch runs only when attachments exist.
-                if (!_HatDieMailAnhaenge(list))
+                if (_HatDieMailAnhaenge(list))
                 {
                     spAnzahl += _SpeichereAlleAnhaenge(list);
                 }
@@ -61,7 +59,7 @@ namespace Implementationen
 
         private bool _HatDieMailAnhaenge(List<IIposMessagePart> liste)
         {
-            return liste == null || (liste.Count == 0);
+            return liste != null && (liste.Count > 0);
         }
 
         private void _ErstelleSuchdateinamenListe()
@@ -72,9 +70,8 @@ namespace Implementationen
             {
                 return;
             }
-            // Splits on '#' and trims each piece; "ARTIKELNEU#TOFBUG#" yields "ARTIKELNEU",
-            // "TOFBUG" and a trailing "". The empty piece matches every name, because IndexOf("")
-            // returns 0.
+            // Splits on '#' and trims each piece; "ARTIKELNEU#TOFBUG#" yields "ARTIKELNEU" and
+            // "TOFBUG". Empty pieces are dropped, because IndexOf("") returns 0 for every name.
             while (true)
             {
                 int pos = dateinamenString.IndexOf("#", StringComparison.Ordinal);
@@ -89,6 +86,7 @@ namespace Implementationen
                 _SuchDatinamen.Add(dateiname.Trim());
                 dateinamenString = dateinamenString.Substring(pos);
             }
+            _SuchDatinamen.RemoveAll(string.IsNullOrEmpty);
         }
 
         private int _SpeichereAlleAnhaenge(IEnumerable<IIposMessagePart> liste)
@@ -133,11 +131,11 @@ namespace Implementationen
                 return true;
             }
             // Checks that the extension's last occurrence ends the name; for "a.cml" with ".cml",
-            // vgl = 5 - 4 = 1 and LastIndexOf returns 1.
+            // vgl = 5 - 4 = 1 and LastIndexOf returns 1. A name shorter than the extension fails.
             var suchPos = dateiErweiterung.Trim().Length;
             var dateiName = anhang.FileName.Trim();
             var vgl = dateiName.Length - suchPos;
-            return dateiName.LastIndexOf(dateiErweiterung.Trim(), StringComparison.CurrentCultureIgnoreCase) == vgl;
+            return vgl >= 0 && dateiName.LastIndexOf(dateiErweiterung.Trim(), StringComparison.CurrentCultureIgnoreCase) == vgl;
         }
 
         private bool _PruefesuchDateinamen(IIposMessagePart anhang)

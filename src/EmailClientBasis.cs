@@ -72,12 +72,13 @@ namespace Implementationen
             _Durchfuehrer = new BackgroundWorker {WorkerSupportsCancellation = true};
             _Durchfuehrer.DoWork += _Aktion;
             _Durchfuehrer.RunWorkerCompleted += _AktionWurdeBeendet;
+            // Set before the start, so a quick action's end cannot be overwritten.
+            _AktionAktiv = true;
             _Durchfuehrer.RunWorkerAsync();
         }
 
         private void _WarteBisDieAktionBeendetWird()
         {
-            _AktionAktiv = true;
             var durchlauf = 0;
             LogSchreiber.SchreibeLogEintrag(LogLevel.Debug, $"_AktionAktiv {_AktionAktiv}, Durchlauf {durchlauf}, _MaximaleDauer {_MaximaleDauer} ", "Email", "IPOS");
             // Each pass sleeps 1000 ms, so durchlauf counts seconds; with Timeout 300 the wait
@@ -89,7 +90,7 @@ namespace Implementationen
                 LogSchreiber.SchreibeLogEintrag(LogLevel.Debug, $"_AktionAktiv {_AktionAktiv}, Durchlauf {durchlauf}, _MaximaleDauer {_MaximaleDauer} ", "Email", "IPOS");
             }
             // On timeout the result is cleared and a second wait of up to _MaximaleDauer seconds
-            // follows.
+            // for the action's end follows.
             if ((durchlauf >= _MaximaleDauer) && !_AktionIstAbbruch)
             {
                 _BrichDieAktionAb();
@@ -125,6 +126,7 @@ namespace Implementationen
         private void _AktionWurdeBeendet(object sender, RunWorkerCompletedEventArgs e)
         {
             _AktionAktiv = false;
+            _AbbruchAktiv = false;
             _Durchfuehrer.RunWorkerCompleted -= _AktionWurdeBeendet;
             _Durchfuehrer.DoWork -= _Aktion;
             LogSchreiber.SchreibeLogEintrag(LogLevel.Debug, "Aktion wurde Beendet", "EMail", "IPOS");
@@ -134,8 +136,8 @@ namespace Implementationen
         {
             _AbbruchAktiv = true;
             var durchlauf = 0;
-            // Nothing in the shown code clears _AbbruchAktiv, so this loop always runs the full
-            // timeout again.
+            // _AktionWurdeBeendet clears _AbbruchAktiv, so this loop ends when the action ends or
+            // after a second full timeout.
             while (_AbbruchAktiv && (durchlauf < _MaximaleDauer))
             {
                 System.Threading.Thread.Sleep(1000);

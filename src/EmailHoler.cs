@@ -68,7 +68,7 @@ namespace Implementationen
                 {
                     // Errors are collected per mail, so one failure does not stop the remaining
                     // deletions.
-                    _Nachrichten += $"MailsLoeschen: Löschen der Mail {i} fehlgeschlagen: {exception.Message}\\r\\nStack trace:\\r\\n {exception.StackTrace}";
+                    _Nachrichten += $"MailsLoeschen: Löschen der Mail {i} fehlgeschlagen: {exception.Message}\r\nStack trace:\r\n {exception.StackTrace}";
                 }
             }
         }
@@ -97,7 +97,7 @@ namespace Implementationen
                 }
                 catch (Exception exception)
                 {
-                    _Nachrichten += $"HoleMails: Mail {i} Abruf fehlgeschlagen: {exception.Message}\\r\\nStack trace:\\r\\n {exception.StackTrace}";
+                    _Nachrichten += $"HoleMails: Mail {i} Abruf fehlgeschlagen: {exception.Message}\r\nStack trace:\r\n {exception.StackTrace}";
                 }
             }
         }
