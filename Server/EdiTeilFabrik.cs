@@ -34,6 +34,8 @@ namespace Server
                 return new Implementationen.EDI.Ftp.SchaufensterDateiHochlader() as T;
             if (typeof(T) == typeof(ISabuDateiHochlader))
                 return new SabuDateiHochlader() as T;
+            if (typeof(T) == typeof(ElvoNex.Datenzugriff.Edi.IAttrStkzAktualisiererMapper))
+                return new ElvoNex.Datenzugriff.Edi.AttrStkzAktualisiererMapper() as T;
             if (typeof(T) == typeof(ITdVerzeichnisHochlader))
                 return new TdVerzeichnisHochlader() as T;
             if (typeof(T) == typeof(ITdSalesReportExportierer))
@@ -49,6 +51,8 @@ namespace Server
                     return new TdImportTaskAusfuehrer(new EdemFtpServerKonfiguration()) as T;
                 case Tasks.TGD_SALES_REPORTS:
                     return new TdSalesReportTaskAusfuehrer() as T;
+                case Tasks.SORTIMENTKENNZEICHEN_UMBENENNEN:
+                    return new SortimentkennzeichenTaskAusfuehrer() as T;
                 default:
                     return null;
             }

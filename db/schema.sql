@@ -85,6 +85,9 @@ CREATE TABLE IF NOT EXISTS attr (
     attr_key_agru   INT NOT NULL,
     attr_key_aaus   TINYINT UNSIGNED NOT NULL,
     attr_farb_id    VARCHAR(20),
+    attr_key_stkz   INT,
+    attr_editor     TINYINT UNSIGNED,
+    attr_editdat    DATETIME,
     PRIMARY KEY (attr_mandant, attr_key_agru, attr_key_aaus)
 );
 
@@ -488,3 +491,48 @@ ALTER TABLE attr
     ADD COLUMN IF NOT EXISTS attr_herst_artnr  VARCHAR(50),
     ADD COLUMN IF NOT EXISTS attr_farb_bez     VARCHAR(50),
     ADD COLUMN IF NOT EXISTS attr_ofedas       VARCHAR(6);
+
+-- issue 6: assortment codes (T10/W7): table stkz and the procedure Sp_update_attr_stkz
+CREATE TABLE IF NOT EXISTS stkz (
+    stkz_mandant   TINYINT UNSIGNED NOT NULL,
+    stkz_key_stkz  INT NOT NULL,
+    stkz_stkz      VARCHAR(6) NOT NULL,
+    PRIMARY KEY (stkz_mandant, stkz_key_stkz)
+);
+
+-- Sets attr_key_stkz (with attr_editor/attr_editdat) of the articles whose EAN (aean) stands in
+-- the temporary table vcTempTableName (columns ean, stkz) to the stkz row of that code, for the
+-- given Mandant and Editor. Returns one row per failure (column fehler): an EAN unknown to aean
+-- or a code unknown to stkz; no rows mean success.
+DROP PROCEDURE IF EXISTS Sp_update_attr_stkz;
+DELIMITER //
+CREATE PROCEDURE Sp_update_attr_stkz(IN vcTempTableName VARCHAR(64), IN viMandant TINYINT UNSIGNED, IN viEditor TINYINT UNSIGNED)
+BEGIN
+    IF vcTempTableName IS NULL OR vcTempTableName NOT REGEXP '^[A-Za-z0-9_]+$' THEN
+        SIGNAL SQLSTATE '45000' SET MESSAGE_TEXT = 'Sp_update_attr_stkz: ungültiger Tabellenname';
+    END IF;
+    SET @viMandant = viMandant, @viEditor = viEditor;
+
+    SET @sql = CONCAT('UPDATE attr',
+        ' JOIN aean ON aean_mandant = attr_mandant AND aean_key_agru = attr_key_agru AND aean_key_aaus = attr_key_aaus',
+        ' JOIN `', vcTempTableName, '` t ON t.ean = aean_ean13',
+        ' JOIN stkz ON stkz_mandant = attr_mandant AND stkz_stkz = t.stkz',
+        ' SET attr_key_stkz = stkz_key_stkz, attr_editor = ?, attr_editdat = NOW()',
+        ' WHERE attr_mandant = ?');
+    PREPARE befehl FROM @sql;
+    EXECUTE befehl USING @viEditor, @viMandant;
+    DEALLOCATE PREPARE befehl;
+
+    SET @sql = CONCAT('SELECT CASE WHEN aean_ean13 IS NULL',
+        ' THEN CONCAT(''Die EAN '', t.ean, '' ist nicht vorhanden.'')',
+        ' ELSE CONCAT(''Das Sortimentskennzeichen '', IFNULL(t.stkz, ''''), '' der EAN '', t.ean, '' ist nicht vorhanden.'') END AS fehler',
+        ' FROM `', vcTempTableName, '` t',
+        ' LEFT JOIN aean ON aean_mandant = ? AND aean_ean13 = t.ean',
+        ' LEFT JOIN stkz ON stkz_mandant = ? AND stkz_stkz = t.stkz',
+        ' WHERE aean_ean13 IS NULL OR stkz_key_stkz IS NULL',
+        ' ORDER BY t.ean');
+    PREPARE befehl FROM @sql;
+    EXECUTE befehl USING @viMandant, @viMandant;
+    DEALLOCATE PREPARE befehl;
+END //
+DELIMITER ;

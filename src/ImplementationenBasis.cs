@@ -17,6 +17,11 @@ namespace Implementationen
 
         protected IDbZugriff _DbZugriff;
 
+        /// <summary>
+        /// Eine neue Sitzung für eine eigene Transaktion.
+        /// </summary>
+        protected IDbSession DbSession => _SessionFactory.CreateSession();
+
         public ImplementationenBasis(TMapper mapper) : this(mapper, new DbSessionFactory())
         {
         }

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Implementationen.EDI.Interfaces;
-using ElvoNex.Datenzugriff.Edi.Interfaces;
-using ElvoNex.EDI;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
 using ElvoNex.Resourcen;
 using GlobaleDefinitionen;

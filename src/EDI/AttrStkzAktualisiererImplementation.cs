@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ServiceModel;
 
 using GlobaleDefinitionen;
+using GlobaleDefinitionen.Fabriken;
 using GlobaleDefinitionen.WebService;
 
 using ElvoNex.Datenzugriff.Edi;
@@ -13,6 +15,7 @@ namespace Implementationen.EDI
     /// Updates article assortment codes in two steps inside one transaction: the mapper fills a
     /// temporary table from the EAN list, then a stored procedure executor applies it.
     /// </summary>
+    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
     public class AttrStkzAktualisiererImplementation : ImplementationenBasis<IAbbildung, IAttrStkzAktualisiererMapper>, Interfaces.IAttrStkzAktualisiererService
     {
         private readonly ISpAusfuehrerSortimentskennzeichenAktualisierer _SpAusfuehrerSortimentskennzeichenAktualisierer;

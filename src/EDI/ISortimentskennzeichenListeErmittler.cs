@@ -1,4 +1,3 @@
-using ElvoNex.Global;
 using ElvoNex.GlobaleDefinitionen.WebService;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.WebService;

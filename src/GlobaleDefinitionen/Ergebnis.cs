@@ -19,6 +19,14 @@ namespace GlobaleDefinitionen
             return new Ergebnis<T> { Fehler = fehler };
         }
 
+        /// <summary>
+        /// Ein Fehlschlag durch einen unerwarteten Fehler (eine Ausnahme).
+        /// </summary>
+        public static Ergebnis<T> UnerwarteterFehler(FehlerObjekt fehler)
+        {
+            return Fehlschlag(fehler);
+        }
+
         public bool Erfolgreich()
         {
             return !Fehler.HatFehler();

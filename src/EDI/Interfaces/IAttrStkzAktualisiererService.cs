@@ -14,6 +14,7 @@ namespace Implementationen.EDI.Interfaces
         /// <summary>
         /// WCF operation that updates the assortment codes of the articles found by the given EANs.
         /// </summary>
+        [OperationContract]
         FehlerObjekt AktualisiereArtikelSortimentskennzeichen(ServerParameter serverparameter, IList<StkzEan> eansMitStkz);
     }
 }
