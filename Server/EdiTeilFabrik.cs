@@ -38,6 +38,10 @@ namespace Server
                 return new TdVerzeichnisHochlader() as T;
             if (typeof(T) == typeof(ITdSalesReportExportierer))
                 return new TdSalesReportExportierer() as T;
+            if (typeof(T) == typeof(ElvoNex.FTP.IFtpKonfiguration))
+                return new EdemFtpServerKonfiguration() as T;
+            if (typeof(T) == typeof(IWebBildProxy))
+                return new Implementationen.EDI.ManuelleArtikel.WebBildProxy() as T;
             return null;
         }
 

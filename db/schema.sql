@@ -5,6 +5,7 @@ CREATE TABLE IF NOT EXISTS mans (
     mans_mandant    TINYINT UNSIGNED NOT NULL,
     mans_ilnummer   VARCHAR(13),
     mans_vertriebskundennr VARCHAR(20),
+    mans_land       VARCHAR(3),
     PRIMARY KEY (mans_mandant)
 );
 
@@ -57,6 +58,8 @@ CREATE TABLE IF NOT EXISTS aaus (
     aaus_key_aaus   TINYINT UNSIGNED NOT NULL,
     aaus_lianr      VARCHAR(30),
     aaus_farbe      VARCHAR(20),
+    aaus_bild_name  VARCHAR(50),
+    aaus_editdat    DATETIME,
     PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
 );
 
@@ -428,6 +431,9 @@ CREATE TABLE IF NOT EXISTS agru (
     agru_key_mwkz             SMALLINT NOT NULL DEFAULT 0,
     agru_editdat              DATETIME,
     agru_deldat               DATETIME,
+    agru_anr                  VARCHAR(20),
+    agru_matchcode            VARCHAR(20),
+    agru_edi_artikel          TINYINT(1) NOT NULL DEFAULT 0,
     PRIMARY KEY (agru_mandant, agru_key_agru)
 );
 

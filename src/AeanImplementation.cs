@@ -21,5 +21,10 @@ namespace Implementationen
         {
             return _FuehreInTransaktionAus(() => Mapper.LoescheFuerFilter(serverParameter, filterkriterien));
         }
+
+        public IList<Aean> HoleEdiArtikelOhneBilder(ServerParameter serverParameter)
+        {
+            return Mapper.HoleEdiArtikelOhneBilder(serverParameter);
+        }
     }
 }

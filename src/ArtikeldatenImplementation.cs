@@ -11,7 +11,7 @@ namespace Implementationen
     /// Attribute (attr), EANs (aean), Einkaufs- (arek) und Verkaufspreise (arvk). Ein Artikel
     /// ohne agru-Schlüssel ist neu: er bekommt den nächsten Schlüssel aus dem
     /// Schlüsselgenerator, seine erste Ausführung den Schlüssel 1, und alle seine Teile werden
-    /// eingefügt.
+    /// eingefügt. Gelesen werden Artikel je Ausführung als Artikeldaten.
     /// </summary>
     public class ArtikeldatenImplementation : IArtikeldatenService
     {
@@ -23,19 +23,21 @@ namespace Implementationen
         private readonly IImplementation<Aean> _AeanService;
         private readonly IImplementation<Arek> _ArekService;
         private readonly IImplementation<Arvk> _ArvkService;
+        private readonly IImplementation<Lief> _LiefService;
 
         public ArtikeldatenImplementation()
             : this(new DbSessionFactory(), () => new SchluesselGenerator("agru"), new AgruImplementation(),
                 new ImplementationenBasis<Aaus, IDatenMapper<Aaus>>(new DatenMapper<Aaus>()),
                 new ImplementationenBasis<Attr, IDatenMapper<Attr>>(new DatenMapper<Attr>()), new AeanImplementation(),
                 new ImplementationenBasis<Arek, IDatenMapper<Arek>>(new DatenMapper<Arek>()),
-                new ImplementationenBasis<Arvk, IDatenMapper<Arvk>>(new DatenMapper<Arvk>()))
+                new ImplementationenBasis<Arvk, IDatenMapper<Arvk>>(new DatenMapper<Arvk>()), new LiefImplementation())
         {
         }
 
         public ArtikeldatenImplementation(IDbSessionFactory dbSessionFactory, Func<ISchluesselGenerator> schluesselGeneratorAgru,
             IImplementation<Agru> agruService, IImplementation<Aaus> ausService, IImplementation<Attr> attrService,
-            IImplementation<Aean> aeanService, IImplementation<Arek> arekService, IImplementation<Arvk> arvkService)
+            IImplementation<Aean> aeanService, IImplementation<Arek> arekService, IImplementation<Arvk> arvkService,
+            IImplementation<Lief> liefService)
         {
             _DbSessionFactory = dbSessionFactory;
             _SchluesselGeneratorAgru = schluesselGeneratorAgru;
@@ -45,6 +47,54 @@ namespace Implementationen
             _AeanService = aeanService;
             _ArekService = arekService;
             _ArvkService = arvkService;
+            _LiefService = liefService;
+        }
+
+        /// <summary>
+        /// Kriterien auf aaus-Felder wählen die Ausführungen, alle anderen die Grunddaten (agru).
+        /// Je Ausführung ein Artikeldaten mit Grunddaten, Ausführung, Attributen und den
+        /// Kurzbezeichnungen von Lieferant und Hersteller (Weitere).
+        /// </summary>
+        public IList<Artikel> HoleAlleFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien)
+        {
+            var kriterien = filterkriterien ?? new List<Filterkriterium>();
+            var artikelListe = new List<Artikel>();
+            var grunddaten = _AgruService.HoleAlleFuerFilter(serverParameter, kriterien.Where(k => !_IstAausFeld(k)).ToList());
+            if (!grunddaten.Any())
+            {
+                return artikelListe;
+            }
+
+            var keysAgru = grunddaten.Select(g => g.agru_key_agru).Distinct().ToList();
+            var aausKriterien = kriterien.Where(_IstAausFeld).ToList();
+            aausKriterien.Add(Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.SelectIn, "aaus_key_agru", keysAgru));
+            var ausfuehrungen = _AausService.HoleAlleFuerFilter(serverParameter, aausKriterien);
+            var attribute = _AttrService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "attr_key_agru", keysAgru));
+            var keysLief = grunddaten.SelectMany(g => new[] { g.agru_key_lief, g.agru_key_herst }).Distinct().ToList();
+            var lieferanten = _LiefService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "lief_key_lief", keysLief));
+
+            foreach (var aaus in ausfuehrungen.OrderBy(a => a.aaus_key_agru).ThenBy(a => a.aaus_key_aaus))
+            {
+                var agru = grunddaten.First(g => g.agru_key_agru == aaus.aaus_key_agru);
+                artikelListe.Add(new Artikeldaten
+                {
+                    Grunddaten = agru,
+                    Ausfuehrung = aaus,
+                    Attribute = attribute.FirstOrDefault(a => a.attr_key_agru == aaus.aaus_key_agru && a.attr_key_aaus == aaus.aaus_key_aaus),
+                    Weitere = new ArtikeldatenWeitere
+                    {
+                        lief_kurz = lieferanten.Where(l => l.lief_key_lief == agru.agru_key_lief).Select(l => l.lief_kurz).FirstOrDefault(),
+                        lief_herst_kurz = lieferanten.Where(l => l.lief_key_lief == agru.agru_key_herst).Select(l => l.lief_kurz).FirstOrDefault()
+                    },
+                    Status = ElementStatus.Unveraendert
+                });
+            }
+            return artikelListe;
+        }
+
+        private static bool _IstAausFeld(Filterkriterium kriterium)
+        {
+            return kriterium.Tabellenfeld != null && kriterium.Tabellenfeld.StartsWith("aaus_");
         }
 
         public FehlerObjekt Speichere(ServerParameter serverParameter, Artikel artikel)

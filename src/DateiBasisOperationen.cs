@@ -24,5 +24,10 @@ namespace Implementationen
                 File.Delete(ziel);
             File.Move(quelle, ziel);
         }
+
+        public FileInfo HoleFileInfo(string datei)
+        {
+            return new FileInfo(datei);
+        }
     }
 }

@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace Implementationen
 {
     public interface IDateiBasisOperationen
@@ -7,5 +9,7 @@ namespace Implementationen
         void DateiLoeschen(string datei);
 
         void DateiVerschieben(string quelle, string ziel);
+
+        FileInfo HoleFileInfo(string datei);
     }
 }

@@ -20,5 +20,7 @@ namespace Implementationen
         IEnumerable<FileSystemInfo> ErstelleDateiListeAusDemVerzeichnis(string verzeichnis, string maske);
 
         List<string> LoescheAusVerzeichnis(string verzeichnis, string maske);
+
+        IList<string> ErstelleDateiNameListeAusDemTopVerzeichnisFuer(string verzeichnis, string maske);
     }
 }

@@ -50,6 +50,15 @@ namespace Implementationen
         }
 
         /// <summary>
+        /// Die Namen (mit Pfad) der Dateien des Verzeichnisses selbst, die die Maske treffen, nach
+        /// Namen sortiert.
+        /// </summary>
+        public IList<string> ErstelleDateiNameListeAusDemTopVerzeichnisFuer(string verzeichnis, string maske)
+        {
+            return Directory.GetFiles(verzeichnis, maske, SearchOption.TopDirectoryOnly).OrderBy(d => d).ToList();
+        }
+
+        /// <summary>
         /// Löscht die Dateien, die die Maske treffen, und gibt die Fehler als Texte zurück.
         /// </summary>
         public List<string> LoescheAusVerzeichnis(string verzeichnis, string maske)

@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Installs what is missing (Debian: mono-complete, mariadb-server, python3-pyftpdlib, unixodbc,
-# odbc-mariadb), sets up the ODBC DSN ElvoNex, starts MariaDB, creates the database dbo anew from db/datenbank.sql and
+# odbc-mariadb, libgdiplus), sets up the ODBC DSN ElvoNex, starts MariaDB, creates the database dbo anew from db/datenbank.sql and
 # db/schema.sql, builds everything and runs all tests.
 set -euo pipefail
 cd "$(dirname "$0")/.."
@@ -11,6 +11,8 @@ command -v mariadbd >/dev/null || fehlt+=(mariadb-server)
 /usr/bin/python3 -c 'import pyftpdlib' 2>/dev/null || fehlt+=(python3-pyftpdlib)
 command -v odbcinst >/dev/null || fehlt+=(unixodbc)
 [ -e /usr/lib/x86_64-linux-gnu/odbc/libmaodbc.so ] || fehlt+=(odbc-mariadb)
+# System.Drawing under Mono (picture scaling, issue 5)
+ls /usr/lib/libgdiplus.so* /usr/lib/*/libgdiplus.so* >/dev/null 2>&1 || fehlt+=(libgdiplus)
 if [ ${#fehlt[@]} -gt 0 ]; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${fehlt[@]}" >/dev/null

@@ -20,5 +20,7 @@ namespace GlobaleDefinitionen
         [DataMember] public string aaus_eigenschaft1 { get; set; }
         [DataMember] public string aaus_lief_farb_nr { get; set; }
         [DataMember] public string aaus_lief_marke { get; set; }
+        [DataMember] public string aaus_bild_name { get; set; }
+        [DataMember] public DateTime? aaus_editdat { get; set; }
     }
 }

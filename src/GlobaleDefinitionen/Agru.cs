@@ -27,5 +27,8 @@ namespace GlobaleDefinitionen
         [DataMember] public short agru_key_mwkz { get; set; }
         [DataMember] public DateTime? agru_editdat { get; set; }
         [DataMember] public DateTime? agru_deldat { get; set; }
+        [DataMember] public string agru_anr { get; set; }
+        [DataMember] public string agru_matchcode { get; set; }
+        [DataMember] public bool agru_edi_artikel { get; set; }
     }
 }

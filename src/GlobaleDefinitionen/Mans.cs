@@ -12,5 +12,6 @@ namespace GlobaleDefinitionen
         [DataMember] public string mans_ilnummer { get; set; }
         [DataMember] public string mans_vertriebskundennr { get; set; }
         [DataMember] public string mans_waer { get; set; }
+        [DataMember] public string mans_land { get; set; }
     }
 }

@@ -15,5 +15,17 @@ namespace ElvoNex.Datenzugriff
             _DbZugriff.FuehreBefehlAus("DELETE FROM dbo.aean WHERE " + _ErstelleWhere(parameter, filterkriterien, werte), werte);
             return new FehlerObjekt();
         }
+
+        public IList<Aean> HoleEdiArtikelOhneBilder(ServerParameter parameter)
+        {
+            return _FuehreSqlStatementAus(parameter, new[] { Abfragen.ErzeugeParameter("@Mandant", parameter.Mandant) },
+                "SELECT e.* FROM dbo.aean e " +
+                "JOIN dbo.agru g ON g.agru_mandant = e.aean_mandant AND g.agru_key_agru = e.aean_key_agru " +
+                "JOIN dbo.aaus a ON a.aaus_mandant = e.aean_mandant AND a.aaus_key_agru = e.aean_key_agru AND a.aaus_key_aaus = e.aean_key_aaus " +
+                "WHERE e.aean_mandant = @Mandant AND g.agru_edi_artikel = 1 AND (a.aaus_bild_name IS NULL OR a.aaus_bild_name = '') " +
+                "AND e.aean_ean13 = (SELECT MIN(x.aean_ean13) FROM dbo.aean x WHERE x.aean_mandant = e.aean_mandant " +
+                "AND x.aean_key_agru = e.aean_key_agru AND x.aean_key_aaus = e.aean_key_aaus) " +
+                "ORDER BY e.aean_key_agru, e.aean_key_aaus");
+        }
     }
 }

@@ -9,5 +9,10 @@ namespace ElvoNex.Datenzugriff
     public interface IAeanMapper : IDatenMapper<Aean>
     {
         FehlerObjekt LoescheFuerFilter(ServerParameter parameter, IList<Filterkriterium> filterkriterien);
+
+        /// <summary>
+        /// Je Ausführung eines EDI-Artikels ohne Bildnamen deren kleinste EAN.
+        /// </summary>
+        IList<Aean> HoleEdiArtikelOhneBilder(ServerParameter parameter);
     }
 }

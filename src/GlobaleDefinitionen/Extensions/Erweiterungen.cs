@@ -50,6 +50,22 @@ namespace GlobaleDefinitionen.Extensions
         }
 
         /// <summary>
+        /// Der Text, oder der Ersatz, wenn er null ist.
+        /// </summary>
+        public static string ErsetzeNullMit(this string text, string ersatz)
+        {
+            return text ?? ersatz;
+        }
+
+        /// <summary>
+        /// Entfernt das Ende, wenn der Text darauf endet ("1234.JPG" ohne ".JPG" wird "1234").
+        /// </summary>
+        public static string EntferneAmEnde(this string text, string ende)
+        {
+            return text != null && !string.IsNullOrEmpty(ende) && text.EndsWith(ende) ? text.Substring(0, text.Length - ende.Length) : text;
+        }
+
+        /// <summary>
         /// true, wenn beide Größenlisten dieselben Größen (EAN, Größe, Preise) in derselben
         /// Reihenfolge enthalten oder beide null sind.
         /// </summary>
