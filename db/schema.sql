@@ -6,6 +6,7 @@ CREATE TABLE IF NOT EXISTS mans (
     mans_ilnummer   VARCHAR(13),
     mans_vertriebskundennr VARCHAR(20),
     mans_mitg       VARCHAR(10),
+    mans_land       VARCHAR(3),
     PRIMARY KEY (mans_mandant)
 );
 
@@ -68,6 +69,8 @@ CREATE TABLE IF NOT EXISTS aaus (
     aaus_sohle                VARCHAR(10),
     aaus_weite                VARCHAR(10),
     aaus_eigenschaft2         VARCHAR(30),
+    aaus_bild_name  VARCHAR(50),
+    aaus_editdat    DATETIME,
     PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
 );
 
@@ -478,6 +481,8 @@ CREATE TABLE IF NOT EXISTS agru (
     agru_memo                 TEXT,
     agru_fedas                VARCHAR(6),
     agru_saison               VARCHAR(10),
+    agru_anr                  VARCHAR(20),
+    agru_matchcode            VARCHAR(20),
     PRIMARY KEY (agru_mandant, agru_key_agru)
 );
 

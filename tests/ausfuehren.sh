@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Installs what is missing (Debian: mono-complete, mariadb-server, python3-pyftpdlib, unixodbc,
-# odbc-mariadb, dovecot-pop3d), sets up the ODBC DSN ElvoNex, starts MariaDB and a POP3 server
-# (dovecot on 127.0.0.1:1110 and :110, user edi/geheim), creates the database dbo anew from
+# odbc-mariadb, dovecot-pop3d, libgdiplus), sets up the ODBC DSN ElvoNex, starts MariaDB and a POP3
+# server (dovecot on 127.0.0.1:1110 and :110, user edi/geheim), creates the database dbo anew from
 # db/datenbank.sql and db/schema.sql, builds everything and runs all tests.
 set -euo pipefail
 cd "$(dirname "$0")/.."
@@ -13,6 +13,8 @@ command -v mariadbd >/dev/null || fehlt+=(mariadb-server)
 command -v odbcinst >/dev/null || fehlt+=(unixodbc)
 [ -e /usr/lib/x86_64-linux-gnu/odbc/libmaodbc.so ] || fehlt+=(odbc-mariadb)
 [ -e /usr/lib/dovecot/pop3 ] || fehlt+=(dovecot-pop3d)
+# System.Drawing under Mono (picture scaling, issue 5)
+ls /usr/lib/libgdiplus.so* /usr/lib/*/libgdiplus.so* >/dev/null 2>&1 || fehlt+=(libgdiplus)
 if [ ${#fehlt[@]} -gt 0 ]; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${fehlt[@]}" >/dev/null

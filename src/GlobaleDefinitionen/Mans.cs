@@ -13,5 +13,6 @@ namespace GlobaleDefinitionen
         [DataMember] public string mans_vertriebskundennr { get; set; }
         [DataMember] public string mans_waer { get; set; }
         [DataMember] public string mans_mitg { get; set; }
+        [DataMember] public string mans_land { get; set; }
     }
 }

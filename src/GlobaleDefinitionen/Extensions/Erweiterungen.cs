@@ -61,6 +61,14 @@ namespace GlobaleDefinitionen.Extensions
         }
 
         /// <summary>
+        /// Der Text, oder der Ersatz, wenn er null ist.
+        /// </summary>
+        public static string ErsetzeNullMit(this string text, string ersatz)
+        {
+            return text ?? ersatz;
+        }
+
+        /// <summary>
         /// true, wenn beide Größenlisten dieselben Größen (EAN, Größe, Preise) in derselben
         /// Reihenfolge enthalten oder beide null sind.
         /// </summary>
