@@ -38,6 +38,8 @@ namespace Server
                 return new TdVerzeichnisHochlader() as T;
             if (typeof(T) == typeof(ITdSalesReportExportierer))
                 return new TdSalesReportExportierer() as T;
+            if (typeof(T) == typeof(Implementationen.EDI.Edifact.IAuftragsErmittler))
+                return new Implementationen.EDI.Edifact.AuftragsErmittler() as T;
             return null;
         }
 
@@ -49,6 +51,8 @@ namespace Server
                     return new TdImportTaskAusfuehrer(new EdemFtpServerKonfiguration()) as T;
                 case Tasks.TGD_SALES_REPORTS:
                     return new TdSalesReportTaskAusfuehrer() as T;
+                case Tasks.ORDRSP:
+                    return new OrdRspTaskAusfuehrer() as T;
                 default:
                     return null;
             }

@@ -48,6 +48,7 @@ CREATE TABLE IF NOT EXISTS fili (
     fili_mandant    TINYINT UNSIGNED NOT NULL,
     fili_key_fili   INT NOT NULL,
     fili_ilnummer   VARCHAR(13),
+    fili_fili       INT NOT NULL DEFAULT 0,
     PRIMARY KEY (fili_mandant, fili_key_fili)
 );
 
@@ -55,6 +56,7 @@ CREATE TABLE IF NOT EXISTS aaus (
     aaus_mandant    TINYINT UNSIGNED NOT NULL,
     aaus_key_agru   INT NOT NULL,
     aaus_key_aaus   TINYINT UNSIGNED NOT NULL,
+    aaus_nos_aktiv  TINYINT(1) NOT NULL DEFAULT 0,
     aaus_lianr      VARCHAR(30),
     aaus_farbe      VARCHAR(20),
     PRIMARY KEY (aaus_mandant, aaus_key_agru, aaus_key_aaus)
@@ -207,7 +209,7 @@ CREATE TABLE IF NOT EXISTS ordp (
     ordp_key_ordk     INT NOT NULL,
     ordp_ean          VARCHAR(35),
     ordp_katalognr    VARCHAR(35),
-    ordp_menge        DECIMAL(15, 3),
+    ordp_menge        INT NOT NULL DEFAULT 0,
     ordp_liefertermin DATETIME,
     ordp_ek_brutto    DECIMAL(15, 4),
     ordp_ek_netto     DECIMAL(15, 4),
@@ -346,6 +348,14 @@ CREATE TABLE IF NOT EXISTS lein (
     lein_key_lief                      INT NOT NULL,
     lein_key_vert                      INT NOT NULL DEFAULT 0,
     lein_eans_nach_x_monaten_loeschen  INT NOT NULL DEFAULT 0,
+    lein_ek_uebernehmen                TINYINT(1) NOT NULL DEFAULT 0,
+    lein_keine_ekbrutto_aenderung      TINYINT(1) NOT NULL DEFAULT 0,
+    lein_keine_eknetto_aenderung       TINYINT(1) NOT NULL DEFAULT 0,
+    lein_keine_ordrsp                  TINYINT(1) NOT NULL DEFAULT 0,
+    lein_keine_ordrspaenderung         TINYINT(1) NOT NULL DEFAULT 0,
+    lein_lieferort                     INT NOT NULL DEFAULT 0,
+    lein_auftragssplitting             TINYINT(1) NOT NULL DEFAULT 0,
+    lein_lego                          TINYINT(1) NOT NULL DEFAULT 0,
     PRIMARY KEY (lein_mandant, lein_key_lief)
 );
 
@@ -440,9 +450,10 @@ CREATE TABLE IF NOT EXISTS arek (
     arek_ek_waer   VARCHAR(3),
     arek_kurs      DECIMAL(10, 5) NOT NULL DEFAULT 1,
     arek_ek_lief   DECIMAL(12, 2),
-    arek_netto     DECIMAL(12, 2) NOT NULL DEFAULT 0,
-    arek_brutto    DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    arek_netto     DECIMAL(12, 2),
+    arek_brutto    DECIMAL(12, 2),
     arek_kosten    DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    arek_rabatt    DECIMAL(9, 4) NOT NULL DEFAULT 0,
     arek_editor    TINYINT UNSIGNED,
     arek_editdat   DATETIME,
     PRIMARY KEY (arek_mandant, arek_key_agru, arek_key_aaus, arek_pos_ref, arek_ab)
@@ -456,7 +467,7 @@ CREATE TABLE IF NOT EXISTS arvk (
     arvk_pos_ref     TINYINT UNSIGNED NOT NULL,
     arvk_ab          DATETIME NOT NULL,
     arvk_mond        DECIMAL(12, 2) NOT NULL DEFAULT 0,
-    arvk_vk_soll     DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    arvk_vk_soll     DECIMAL(12, 2),
     arvk_vk_akt      DECIMAL(12, 2) NOT NULL DEFAULT 0,
     arvk_vk_auswert  DECIMAL(12, 2) NOT NULL DEFAULT 0,
     arvk_aufs        DECIMAL(8, 2) NOT NULL DEFAULT 0,
@@ -488,3 +499,169 @@ ALTER TABLE attr
     ADD COLUMN IF NOT EXISTS attr_herst_artnr  VARCHAR(50),
     ADD COLUMN IF NOT EXISTS attr_farb_bez     VARCHAR(50),
     ADD COLUMN IF NOT EXISTS attr_ofedas       VARCHAR(6);
+
+-- issue 8: ORDRSP processing (orders bkop/bpar/bpag/bafs, order overview bpla, NOS abes/nosl,
+-- change log ordc, supplier discounts rabf, conditions akek/akez, currency rates kurs, print
+-- presets drvo)
+CREATE TABLE IF NOT EXISTS bkop (
+    bkop_mandant             TINYINT UNSIGNED NOT NULL,
+    bkop_bestnr              INT NOT NULL,
+    bkop_key_lief            INT NOT NULL DEFAULT 0,
+    bkop_auftragsnr          VARCHAR(30),
+    bkop_auftrag_edi         VARCHAR(35),
+    bkop_auftrag_lief        VARCHAR(35),
+    bkop_beig                TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    bkop_key_fili_lieferort  INT,
+    bkop_key_vert            INT,
+    bkop_statuswe            TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    bkop_vorl_auftrag        TINYINT(1) NOT NULL DEFAULT 0,
+    bkop_hinweis             VARCHAR(255),
+    bkop_datum               DATETIME,
+    bkop_editdat             DATETIME,
+    bkop_editor              TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    PRIMARY KEY (bkop_mandant, bkop_bestnr)
+);
+
+CREATE TABLE IF NOT EXISTS bpar (
+    bpar_mandant    TINYINT UNSIGNED NOT NULL,
+    bpar_bestnr     INT NOT NULL,
+    bpar_lfd_nr     SMALLINT NOT NULL,
+    bpar_key_agru   INT NOT NULL DEFAULT 0,
+    bpar_key_aaus   TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    bpar_katalognr  VARCHAR(35),
+    bpar_fs_anzahl  SMALLINT,
+    bpar_fs_eannr   VARCHAR(14),
+    bpar_fs_name    VARCHAR(50),
+    bpar_fs_nr      INT,
+    bpar_kurs       DECIMAL(12, 6) NOT NULL DEFAULT 1,
+    bpar_waer       VARCHAR(3),
+    bpar_liefzeit   DATETIME NOT NULL,
+    PRIMARY KEY (bpar_mandant, bpar_bestnr, bpar_lfd_nr)
+);
+
+CREATE TABLE IF NOT EXISTS bpag (
+    bpag_mandant         TINYINT UNSIGNED NOT NULL,
+    bpag_bestnr          INT NOT NULL,
+    bpag_lfd_nr          SMALLINT NOT NULL,
+    bpag_key_fili        INT NOT NULL,
+    bpag_pos_ref         TINYINT UNSIGNED NOT NULL,
+    bpag_key_agru        INT NOT NULL DEFAULT 0,
+    bpag_key_aaus        TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    bpag_menge           DECIMAL(12, 3) NOT NULL DEFAULT 0,
+    bpag_eing_menge      DECIMAL(12, 3),
+    bpag_ek              DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    bpag_ek_brutto       DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    bpag_ek_kosten       DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    bpag_ek_lief         DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    bpag_vk_soll_brutto  DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    bpag_key_akez        INT,
+    bpag_liefzeit        DATETIME NOT NULL,
+    PRIMARY KEY (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref)
+);
+
+CREATE TABLE IF NOT EXISTS bafs (
+    bafs_mandant   TINYINT UNSIGNED NOT NULL,
+    bafs_bestnr    INT NOT NULL,
+    bafs_lfd_nr    SMALLINT NOT NULL,
+    bafs_pos_ref   TINYINT UNSIGNED NOT NULL,
+    bafs_key_agru  INT NOT NULL DEFAULT 0,
+    bafs_menge     DECIMAL(12, 3),
+    PRIMARY KEY (bafs_mandant, bafs_bestnr, bafs_lfd_nr, bafs_pos_ref)
+);
+
+CREATE TABLE IF NOT EXISTS bpla (
+    bpla_mandant               TINYINT UNSIGNED NOT NULL,
+    bpla_bestnr                INT NOT NULL,
+    bpla_lfd_nr                SMALLINT NOT NULL,
+    bpla_auftragsnr_lieferant  VARCHAR(35),
+    PRIMARY KEY (bpla_mandant, bpla_bestnr, bpla_lfd_nr)
+);
+
+CREATE TABLE IF NOT EXISTS abes (
+    abes_mandant      TINYINT UNSIGNED NOT NULL,
+    abes_key_agru     INT NOT NULL,
+    abes_key_aaus     TINYINT UNSIGNED NOT NULL,
+    abes_key_fili     INT NOT NULL,
+    abes_pos_ref      TINYINT UNSIGNED NOT NULL,
+    abes_min_best     DECIMAL(12, 3) NOT NULL DEFAULT 0,
+    abes_max_best     DECIMAL(12, 3) NOT NULL DEFAULT 0,
+    abes_editdat      DATETIME,
+    abes_editdat_nos  DATETIME,
+    PRIMARY KEY (abes_mandant, abes_key_agru, abes_key_aaus, abes_key_fili, abes_pos_ref)
+);
+
+CREATE TABLE IF NOT EXISTS nosl (
+    nosl_mandant   TINYINT UNSIGNED NOT NULL,
+    nosl_key_agru  INT NOT NULL,
+    nosl_key_aaus  TINYINT UNSIGNED NOT NULL,
+    nosl_key_lief  INT NOT NULL DEFAULT 0,
+    nosl_editdat   DATETIME,
+    nosl_editor    TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    PRIMARY KEY (nosl_mandant, nosl_key_agru, nosl_key_aaus)
+);
+
+CREATE TABLE IF NOT EXISTS ordc (
+    ordc_mandant      TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    ordc_key_ordc     INT NOT NULL AUTO_INCREMENT,
+    ordc_key_ordk     INT NOT NULL,
+    ordc_bestnr       INT NOT NULL,
+    ordc_lfd_nr       SMALLINT NOT NULL,
+    ordc_key_agru     INT NOT NULL DEFAULT 0,
+    ordc_key_aaus     TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    ordc_key_fili     INT NOT NULL DEFAULT 0,
+    ordc_pos_ref      TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    ordc_menge        DECIMAL(12, 3),
+    ordc_liefertermin DATETIME,
+    ordc_ek_lief      DECIMAL(12, 2),
+    ordc_ek_brutto    DECIMAL(12, 2),
+    ordc_ek_netto     DECIMAL(12, 2),
+    ordc_vk_soll      DECIMAL(12, 2),
+    ordc_kurs         DECIMAL(12, 6),
+    ordc_waer         VARCHAR(3),
+    ordc_anlagedatum  DATETIME,
+    PRIMARY KEY (ordc_key_ordc)
+);
+
+CREATE TABLE IF NOT EXISTS rabf (
+    rabf_mandant      TINYINT UNSIGNED NOT NULL,
+    rabf_key_lief     INT NOT NULL,
+    rabf_reihenfolge  SMALLINT NOT NULL,
+    rabf_rabatt       DECIMAL(9, 4) NOT NULL DEFAULT 0,
+    rabf_bezeichnung  VARCHAR(50),
+    PRIMARY KEY (rabf_mandant, rabf_key_lief, rabf_reihenfolge)
+);
+
+CREATE TABLE IF NOT EXISTS akez (
+    akez_mandant   TINYINT UNSIGNED NOT NULL,
+    akez_key_akez  INT NOT NULL,
+    akez_editdat   DATETIME,
+    PRIMARY KEY (akez_mandant, akez_key_akez)
+);
+
+CREATE TABLE IF NOT EXISTS akek (
+    akek_mandant      TINYINT UNSIGNED NOT NULL,
+    akek_key_akek     INT NOT NULL,
+    akek_key_akez     INT NOT NULL DEFAULT 0,
+    akek_key_lief     INT NOT NULL DEFAULT 0,
+    akek_key_kond     INT,
+    akek_bezeichnung  VARCHAR(50),
+    akek_rabatt       DECIMAL(9, 4) NOT NULL DEFAULT 0,
+    akek_reihenfolge  SMALLINT NOT NULL DEFAULT 0,
+    PRIMARY KEY (akek_mandant, akek_key_akek)
+);
+
+CREATE TABLE IF NOT EXISTS kurs (
+    kurs_mandant     TINYINT UNSIGNED NOT NULL,
+    kurs_waervon     VARCHAR(3) NOT NULL,
+    kurs_waerin      VARCHAR(3) NOT NULL,
+    kurs_key_saison  INT NOT NULL DEFAULT 0,
+    kurs_kurs        DECIMAL(12, 6) NOT NULL DEFAULT 1,
+    PRIMARY KEY (kurs_mandant, kurs_waervon, kurs_waerin, kurs_key_saison)
+);
+
+CREATE TABLE IF NOT EXISTS drvo (
+    drvo_mandant   TINYINT UNSIGNED NOT NULL,
+    drvo_key_fili  INT NOT NULL,
+    drvo_referenz  VARCHAR(50),
+    PRIMARY KEY (drvo_mandant, drvo_key_fili)
+);

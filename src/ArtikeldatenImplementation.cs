@@ -47,6 +47,30 @@ namespace Implementationen
             _ArvkService = arvkService;
         }
 
+        public IList<Artikel> HoleAlleFuerFilterUndErweitereArtikelDaten(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien)
+        {
+            var agruFilter = filterkriterien.Where(f => f.Tabellenfeld.StartsWith("agru_")).ToList();
+            var aausFilter = filterkriterien.Where(f => f.Tabellenfeld.StartsWith("aaus_")).ToList();
+            var artikel = new List<Artikel>();
+            foreach (var agru in _AgruService.HoleAlleFuerFilter(serverParameter, agruFilter))
+            {
+                var filter = new List<Filterkriterium>(aausFilter)
+                {
+                    Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "aaus_key_agru", agru.agru_key_agru)
+                };
+                foreach (var aaus in _AausService.HoleAlleFuerFilter(serverParameter, filter))
+                {
+                    artikel.Add(new Artikel
+                    {
+                        Grunddaten = agru,
+                        Ausfuehrung = aaus,
+                        Attribute = _AttrService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.Gleich, "attr_key_agru", agru.agru_key_agru)).FirstOrDefault()
+                    });
+                }
+            }
+            return artikel;
+        }
+
         public FehlerObjekt Speichere(ServerParameter serverParameter, Artikel artikel)
         {
             if (serverParameter == null) { throw new ArgumentNullException("serverParameter"); }

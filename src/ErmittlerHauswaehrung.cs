@@ -19,6 +19,11 @@ namespace Implementationen
             _MansService = mansService;
         }
 
+        public void Initialisiere(ElvoNex.Datenzugriff.IDbZugriff dbZugriff)
+        {
+            _MansService.InitialisiereImplementation(dbZugriff);
+        }
+
         public string ErmittleHauswaehrungFuer(ServerParameter serverParameter)
         {
             return _MansService.HoleAlle(serverParameter).FirstOrDefault()?.mans_waer ?? string.Empty;

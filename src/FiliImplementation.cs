@@ -18,6 +18,11 @@ namespace Implementationen
         {
         }
 
+        public IList<Fili> HoleSortierteKurzlisteDerFilialen(ServerParameter parameter)
+        {
+            return HoleAlle(parameter).OrderBy(f => f.fili_fili).ToList();
+        }
+
         public IList<Fili> HoleFuerIln(ServerParameter parameter, string iln)
         {
             return HoleAlleFuerFilter(parameter,

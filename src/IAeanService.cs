@@ -12,5 +12,11 @@ namespace Implementationen
         /// Löscht alle EANs, die die Filter erfüllen.
         /// </summary>
         FehlerObjekt LoescheFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien);
+
+        /// <summary>Die Barcodes mit dieser EAN.</summary>
+        IList<Aean> HoleAlleFuer(ServerParameter serverParameter, string ean);
+
+        /// <summary>Die Barcodes einer Ausführung.</summary>
+        IList<Aean> HoleBarcodesFuer(ServerParameter serverParameter, int keyAgru, byte keyAaus);
     }
 }

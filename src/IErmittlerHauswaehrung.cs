@@ -8,5 +8,8 @@ namespace Implementationen
     public interface IErmittlerHauswaehrung
     {
         string ErmittleHauswaehrungFuer(ServerParameter serverParameter);
+
+        /// <summary>Liest in der Transaktion des Aufrufers.</summary>
+        void Initialisiere(ElvoNex.Datenzugriff.IDbZugriff dbZugriff);
     }
 }

@@ -12,5 +12,16 @@ namespace Implementationen
         /// null.
         /// </summary>
         Lein HoleEinstellungenFuer(ServerParameter serverParameter, int keyLief);
+
+        /// <summary>
+        /// Die Einstellungen des eindeutigen Lieferanten mit dieser GLN (wie
+        /// HoleEinstellungenFuer), null ohne eindeutigen Lieferanten.
+        /// </summary>
+        Lein HoleLein(ServerParameter serverParameter, string glnLieferant);
+
+        /// <summary>
+        /// Ob der Lieferant mit dieser GLN Aufträge je Filiale teilt.
+        /// </summary>
+        bool LieferantArbeitetMitAuftragssplitting(ServerParameter serverParameter, string glnLieferant);
     }
 }

@@ -1,5 +1,4 @@
 using ElvoNex;
-using ElvoNex.Tools;
 using GlobaleDefinitionen;
 using Implementationen.EDI;
 

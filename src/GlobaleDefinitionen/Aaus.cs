@@ -20,5 +20,6 @@ namespace GlobaleDefinitionen
         [DataMember] public string aaus_eigenschaft1 { get; set; }
         [DataMember] public string aaus_lief_farb_nr { get; set; }
         [DataMember] public string aaus_lief_marke { get; set; }
+        [DataMember] public bool aaus_nos_aktiv { get; set; }
     }
 }

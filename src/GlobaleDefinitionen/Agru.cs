@@ -12,6 +12,8 @@ namespace GlobaleDefinitionen
         [DataMember] public byte agru_mandant { get; set; }
         [DataMember] public int agru_key_agru { get; set; }
         [DataMember] public int agru_artnr { get; set; }
+        /// <summary>Die Artikelnummer (agru_artnr) für Meldungen.</summary>
+        public int agru_anr => agru_artnr;
         [DataMember] public string agru_risiko { get; set; }
         [DataMember] public DateTime agru_anlagedatum { get; set; }
         [DataMember] public bool agru_schaufensterartikel { get; set; }

@@ -16,7 +16,7 @@ namespace GlobaleDefinitionen
         [DataMember] public byte arvk_pos_ref { get; set; }
         [DataMember] public DateTime arvk_ab { get; set; }
         [DataMember] public decimal arvk_mond { get; set; }
-        [DataMember] public decimal arvk_vk_soll { get; set; }
+        [DataMember] public decimal? arvk_vk_soll { get; set; }
         [DataMember] public decimal arvk_vk_akt { get; set; }
         [DataMember] public decimal arvk_vk_auswert { get; set; }
         [DataMember] public decimal arvk_aufs { get; set; }

@@ -37,7 +37,7 @@ namespace GlobaleDefinitionen
         [DataMember] public byte KeyAaus { get; set; }
         [DataMember] public int KeyLief { get; set; }
         [DataMember] public string Lieferant { get; set; }
-        [DataMember] public int KeyKond { get; set; }
+        [DataMember] public int? KeyKond { get; set; }
         [DataMember] public decimal? KonditionsgruppenProzent { get; set; }
         [DataMember] public bool NosFaehig { get; set; }
         [DataMember] public string KatalogNummer { get; set; }

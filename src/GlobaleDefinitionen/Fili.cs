@@ -10,6 +10,8 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public byte fili_mandant { get; set; }
         [DataMember] public int fili_key_fili { get; set; }
+        /// <summary>Die Filialnummer.</summary>
+        [DataMember] public int fili_fili { get; set; }
         [DataMember] public string fili_ilnummer { get; set; }
     }
 }

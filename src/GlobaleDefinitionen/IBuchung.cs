@@ -5,5 +5,9 @@ namespace GlobaleDefinitionen
     /// </summary>
     public interface IBuchung
     {
+        /// <summary>
+        /// Die Angaben des Aufrufers (Mandant, Benutzer), unter denen gebucht wird.
+        /// </summary>
+        ServerParameter Parameter { get; set; }
     }
 }

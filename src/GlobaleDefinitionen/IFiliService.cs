@@ -11,5 +11,10 @@ namespace GlobaleDefinitionen
         /// Alle Filialen mit der angegebenen ILN.
         /// </summary>
         IList<Fili> HoleFuerIln(ServerParameter parameter, string iln);
+
+        /// <summary>
+        /// Alle Filialen des Mandanten, nach Filialnummer sortiert.
+        /// </summary>
+        IList<Fili> HoleSortierteKurzlisteDerFilialen(ServerParameter parameter);
     }
 }

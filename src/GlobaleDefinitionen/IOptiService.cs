@@ -3,7 +3,7 @@ namespace GlobaleDefinitionen
     /// <summary>
     /// Liest die nummerierten Optionen des Mandanten (Tabelle opti).
     /// </summary>
-    public interface IOptiService
+    public interface IOptiService : IImplementation<Opti>
     {
         string HoleStringWert(ServerParameter parameter, int option);
 

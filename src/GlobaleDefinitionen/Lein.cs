@@ -12,5 +12,21 @@ namespace GlobaleDefinitionen
         [DataMember] public int lein_key_lief { get; set; }
         [DataMember] public int lein_key_vert { get; set; }
         [DataMember] public int lein_eans_nach_x_monaten_loeschen { get; set; }
+        /// <summary>Einkaufspreise aus Auftragsbestätigungen als neue Preisstufe übernehmen.</summary>
+        [DataMember] public bool lein_ek_uebernehmen { get; set; }
+        /// <summary>Der bestätigte EK brutto ändert die Disposition nicht.</summary>
+        [DataMember] public bool lein_keine_ekbrutto_aenderung { get; set; }
+        /// <summary>Der bestätigte EK netto ändert die Disposition nicht.</summary>
+        [DataMember] public bool lein_keine_eknetto_aenderung { get; set; }
+        /// <summary>Auftragsbestätigungen des Lieferanten nicht verarbeiten.</summary>
+        [DataMember] public bool lein_keine_ordrsp { get; set; }
+        /// <summary>Änderungen von Auftragsbestätigungen des Lieferanten nicht verarbeiten.</summary>
+        [DataMember] public bool lein_keine_ordrspaenderung { get; set; }
+        /// <summary>Die Filiale, an die der Lieferant liefert, wenn die Bestätigung keine nennt.</summary>
+        [DataMember] public int lein_lieferort { get; set; }
+        /// <summary>Der Lieferant teilt Aufträge je Filiale (Auftragsnummer "NV#Nr#Filiale").</summary>
+        [DataMember] public bool lein_auftragssplitting { get; set; }
+        /// <summary>Der Lieferant schickt Auftragsnummern in der Form von Lego.</summary>
+        [DataMember] public bool lein_lego { get; set; }
     }
 }

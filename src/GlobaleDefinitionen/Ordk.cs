@@ -26,5 +26,13 @@ namespace GlobaleDefinitionen
         [DataMember] public bool ordk_nos_aktiv { get; set; }
         [DataMember] public byte ordk_status { get; set; }
         [DataMember] public bool ordk_vorl_auftrag { get; set; }
+
+        /// <summary>
+        /// Der Liefertermin des Kopfes, ohne einen DateTime.MinValue.
+        /// </summary>
+        public DateTime ErmittleJuengsteLiefertermin()
+        {
+            return ordk_liefertermin ?? DateTime.MinValue;
+        }
     }
 }

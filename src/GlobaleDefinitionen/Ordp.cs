@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.Serialization;
+using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Abbildungen.Artikel;
 
 namespace GlobaleDefinitionen
 {
@@ -15,7 +16,7 @@ namespace GlobaleDefinitionen
         [DataMember] public int ordp_key_ordk { get; set; }
         [DataMember] public string ordp_ean { get; set; }
         [DataMember] public string ordp_katalognr { get; set; }
-        [DataMember] public decimal? ordp_menge { get; set; }
+        [DataMember] public int ordp_menge { get; set; }
         [DataMember] public DateTime? ordp_liefertermin { get; set; }
         [DataMember] public decimal? ordp_ek_brutto { get; set; }
         [DataMember] public decimal? ordp_ek_netto { get; set; }
@@ -23,5 +24,15 @@ namespace GlobaleDefinitionen
         [DataMember] public decimal? ordp_vk_soll { get; set; }
         [DataMember] public string ordp_vk_waer { get; set; }
         [DataMember] public byte ordp_status { get; set; }
+
+        // Keine Spalten: beim Verarbeiten aus den Artikeldaten ermittelt.
+        public int? KeyAgru { get; set; }
+        public byte? KeyAaus { get; set; }
+        public byte? PosRef { get; set; }
+        public string Warengruppe { get; set; }
+        public LieferantenRabatt LieferantenRabatt { get; set; }
+        public decimal EkBruttoInHauswaehrung { get; set; }
+        public decimal EkNettoInHauswaehrung { get; set; }
+        public decimal VkSollInHauswaehrung { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.Serialization;
 
 namespace GlobaleDefinitionen
@@ -10,5 +11,32 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public Arek Ek { get; set; }
         [DataMember] public Arvk Vk { get; set; }
+
+        /// <summary>
+        /// Setzt den Status der Preisposition und ihrer EK- und VK-Zeile.
+        /// </summary>
+        public void SetzePreisStatus(ElementStatus status)
+        {
+            Status = status;
+            if (Ek != null) Ek.Status = status;
+            if (Vk != null) Vk.Status = status;
+        }
+
+        /// <summary>
+        /// Setzt das Gültig-ab-Datum (Tag) und das Bearbeitungsdatum von EK und VK.
+        /// </summary>
+        public void SetzeAbDatumUndEditdatAuf(DateTime datum)
+        {
+            if (Ek != null)
+            {
+                Ek.arek_ab = datum.Date;
+                Ek.arek_editdat = datum;
+            }
+            if (Vk != null)
+            {
+                Vk.arvk_ab = datum.Date;
+                Vk.arvk_editdat = datum;
+            }
+        }
     }
 }

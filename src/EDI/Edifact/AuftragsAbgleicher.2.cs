@@ -1,28 +1,15 @@
 
 using ElvoNex.Datenzugriff;
-using ElvoNex.Global;
 using ElvoNex.GlobaleDefinitionen.WebService;
 using ElvoNex.Implementationen.Artikelverwaltung;
-using ElvoNex.Tools.Logging;
 
 using GlobaleDefinitionen;
 
-using OrdnungsMerkmale = GlobaleDefinitionen.Artikelverwaltung.Auswahllisten.OrdnungsMerkmale;
 
-using Pel = ElvoNex.Implementationen.Artikelverwaltung.Pel;
-using PelAufbereiter = ElvoNex.Implementationen.Artikelverwaltung.PelAufbereiter;
-using PelKalkulationComputer = ElvoNex.Implementationen.Artikelverwaltung.PelKalkulationComputer;
-using PelKalkulationsBerechner = ElvoNex.Implementationen.Artikelverwaltung.PelKalkulationsBerechner;
-using PreiseRepariererUndErgaenzerErsteller = ElvoNex.Implementationen.Artikelverwaltung.PreiseRepariererUndErgaenzerErsteller;
 
 using System.Collections.Generic;
 
-using Transportart = GlobaleDefinitionen.Artikelverwaltung.Transportart;
-using VkKalkulation = GlobaleDefinitionen.VkKalkulation;
-using VkKalkulationsDatenErsteller = ElvoNex.Implementationen.Artikelverwaltung.VkKalkulationsDatenErsteller;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
-using GlobaleDefinitionen.Artikelverwaltung.Preislogik;
-using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Preislogik;
 
 namespace Implementationen.EDI.Edifact
 {

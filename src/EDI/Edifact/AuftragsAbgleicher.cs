@@ -6,8 +6,6 @@ using ElvoNex.Backend;
 using ElvoNex.Datenzugriff;
 using ElvoNex.Implementationen.Artikelverwaltung;
 using ElvoNex.Implementationen.Edifact.Import;
-using ElvoNex.Implementationen.FibuPrivat.Zahlungseingaenge;
-using ElvoNex.NativesProtokoll;
 using ElvoNex.Resourcen;
 using GlobaleDefinitionen;
 using Implementationen.EDI;

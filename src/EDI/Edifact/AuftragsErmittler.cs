@@ -1,10 +1,7 @@
 using System;
 using ElvoNex;
 using ElvoNex.Datenzugriff;
-using ElvoNex.Implementationen.Artikelverwaltung.Buchungen;
 using ElvoNex.Implementationen.Edifact.Import;
-using ElvoNex.Implementationen.FibuPrivat.Zahlungseingaenge;
-using ElvoNex.NativesProtokoll;
 using GlobaleDefinitionen;
 
 namespace Implementationen.EDI.Edifact

@@ -5,10 +5,8 @@ using System.Linq;
 using ElvoNex;
 using ElvoNex.Datenzugriff;
 using ElvoNex.Implementationen.Buchungen;
-using ElvoNex.Tools;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.Extensions;
-using Implementationen.Buchungen;
 
 namespace Implementationen.EDI.Edifact
 {

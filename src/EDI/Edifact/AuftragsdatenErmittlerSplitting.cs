@@ -5,7 +5,6 @@ using System.Linq;
 using ElvoNex;
 using ElvoNex.Datenzugriff;
 using ElvoNex.Implementationen.Buchungen;
-using ElvoNex.Tools;
 using GlobaleDefinitionen;
 
 namespace Implementationen.EDI.Edifact

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using ElvoNex;
 using ElvoNex.Datenzugriff;
-using ElvoNex.Implementationen.Artikelverwaltung.Buchungen;
 using ElvoNex.Implementationen.Buchungen;
 using GlobaleDefinitionen;
 using Implementationen;

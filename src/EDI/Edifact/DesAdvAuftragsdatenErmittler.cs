@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GlobaleDefinitionen;
-using Implementationen.Buchungen;
 
 namespace Implementationen.EDI.Edifact
 {

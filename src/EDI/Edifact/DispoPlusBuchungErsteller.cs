@@ -4,7 +4,6 @@ using System.Linq;
 using ElvoNex.Backend.Basis;
 using ElvoNex.Datenzugriff;
 using ElvoNex.GlobaleDefinitionen.Edi.Backend;
-using ElvoNex.Tools;
 using GlobaleDefinitionen;
 
 namespace Implementationen.EDI.Edifact

@@ -1,4 +1,3 @@
-using ElvoNex.Global;
 using ElvoNex.Datenzugriff;
 using ElvoNex.GlobaleDefinitionen.Edi;
 using GlobaleDefinitionen;

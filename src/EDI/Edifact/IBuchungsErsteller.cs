@@ -3,8 +3,6 @@ using ElvoNex.Datenzugriff;
 using ElvoNex.GlobaleDefinitionen.Artikelverwaltung;
 using ElvoNex.GlobaleDefinitionen.WebService;
 using ElvoNex.Implementationen.Artikelverwaltung;
-using ElvoNex.Implementationen.Artikelverwaltung.Preisice.US7;
-using ElvoNex.Tools.Logging;
 
 using GlobaleDefinitionen;
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GlobaleDefinitionen;
-using GlobaleDefinitionen.Backend;
-using Datenzugriff.Backend;
 using System.IO;
 
 namespace Implementationen.EDI.Edifact

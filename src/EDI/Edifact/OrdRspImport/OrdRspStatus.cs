@@ -10,8 +10,12 @@ namespace Implementationen.EDI.Edifact.OrdRspImport
         /// not 3.
         /// </summary>
         Erfolgreich = 0,
+        /// <summary>Gleichbedeutend mit Erfolgreich.</summary>
+        Ok = Erfolgreich,
         Doppelt = 1,
         Fehlerhaft = 2,
+        /// <summary>Eine vom Lieferanten stornierte Position.</summary>
+        Storno = 3,
         Gebucht = 9
     }
 }

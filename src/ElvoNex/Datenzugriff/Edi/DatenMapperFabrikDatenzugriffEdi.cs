@@ -21,6 +21,8 @@ namespace ElvoNex.Datenzugriff.Edi
                 return new FrggMapper() as T;
             if (typeof(T) == typeof(IFzggMapper))
                 return new FzggMapper() as T;
+            if (typeof(T) == typeof(IOrdcMapper))
+                return new OrdcMapper() as T;
             return null;
         }
     }

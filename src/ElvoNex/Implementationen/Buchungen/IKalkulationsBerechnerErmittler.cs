@@ -8,5 +8,8 @@ namespace ElvoNex.Implementationen.Buchungen
     public interface IKalkulationsBerechnerErmittler
     {
         IKalkulationsBerechner ErmittleKalkulationsBerechnerMit(ServerParameter serverParameter);
+
+        /// <summary>Gibt den erzeugten Berechnern den Datenzugriff des Aufrufers.</summary>
+        void InitialisiereKalkulationsBerechnerErmittler(ServerParameter serverParameter, ElvoNex.Datenzugriff.IDbZugriff dbZugriff);
     }
 }

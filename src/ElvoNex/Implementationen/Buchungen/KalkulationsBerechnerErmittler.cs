@@ -13,5 +13,14 @@ namespace ElvoNex.Implementationen.Buchungen
             if (serverParameter == null) { throw new ArgumentNullException("serverParameter"); }
             return new KalkulationsBerechner();
         }
+
+        /// <summary>
+        /// Der Kalkulationsberechner rechnet ohne Datenbank; es gibt nichts weiterzugeben.
+        /// </summary>
+        public void InitialisiereKalkulationsBerechnerErmittler(ServerParameter serverParameter, ElvoNex.Datenzugriff.IDbZugriff dbZugriff)
+        {
+            if (serverParameter == null) { throw new ArgumentNullException("serverParameter"); }
+            if (dbZugriff == null) { throw new ArgumentNullException("dbZugriff"); }
+        }
     }
 }

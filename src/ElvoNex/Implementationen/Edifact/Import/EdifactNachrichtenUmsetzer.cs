@@ -64,7 +64,7 @@ namespace ElvoNex.Implementationen.Edifact.Import
                         break;
                     case "QTY":
                         if (position != null)
-                            position.ordp_menge = _Zahl(segment, 0, 1);
+                            position.ordp_menge = (int)_Zahl(segment, 0, 1);
                         break;
                     case "PRI":
                         if (position != null)

@@ -1,0 +1,11 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff.Edi
+{
+    /// <summary>
+    /// Mapper des Änderungsprotokolls der Auftragsbestätigungen (Tabelle ordc).
+    /// </summary>
+    public class OrdcMapper : DatenMapper<Ordc>, IOrdcMapper
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+using Implementationen;
+
+namespace ElvoNex.Implementationen.Buchungen
+{
+    /// <summary>
+    /// Mindest- und Höchstbestände (Tabelle abes).
+    /// </summary>
+    public class AbesImplementation : ImplementationenBasis<Abes, IDatenMapper<Abes>>, IAbesService
+    {
+        public AbesImplementation() : base(new DatenMapper<Abes>())
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace GlobaleDefinitionen
+{
+    /// <summary>
+    /// Die neuen Einkaufspreise einer Größe einer Filiale.
+    /// </summary>
+    public class BuchungsparameterDispoAenderungPosition
+    {
+        public int KeyFili { get; set; }
+        public byte PosRef { get; set; }
+        public decimal EkLief { get; set; }
+        public decimal Kurs { get; set; }
+        public decimal EkNetto { get; set; }
+        public decimal EkBrutto { get; set; }
+        public decimal EkKosten { get; set; }
+        public decimal VkSollBrutto { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using ElvoNex.Datenzugriff;
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    /// <summary>
+    /// Bucht Dispositionen in Aufträge (bpar/bpag).
+    /// </summary>
+    public interface IDispoImplementation
+    {
+        /// <summary>
+        /// Bucht in der Transaktion des Aufrufers; ohne Aufruf jede Buche-Liste in einer eigenen.
+        /// </summary>
+        void InitialisiereDispoImplementation(IDbZugriff dbZugriff);
+
+        /// <summary>
+        /// DispoPlus legt Positionen an oder erhöht Mengen, DispoMinus setzt Mengen herab,
+        /// DispoAenderung ändert Liefertermin oder Preise.
+        /// </summary>
+        FehlerObjekt Buche(IList<IBuchung> buchungen);
+    }
+}

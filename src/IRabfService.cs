@@ -1,0 +1,11 @@
+using GlobaleDefinitionen;
+
+namespace Implementationen
+{
+    /// <summary>
+    /// Die Rabatte der Lieferanten (Tabelle rabf).
+    /// </summary>
+    public interface IRabfService : IImplementation<Rabf>
+    {
+    }
+}
