@@ -53,7 +53,7 @@ namespace Implementationen.Tests
             Umgebung.Leere("desk", "desp", "dipr", "lief", "fili", "aean");
             Umgebung.Sql($@"
 INSERT INTO lief (lief_mandant, lief_key_lief, lief_ilnummer) VALUES (1, 55, '{_Lieferant}');
-INSERT INTO fili VALUES (1, 3, '{_Filiale}');
+INSERT INTO fili (fili_mandant, fili_key_fili, fili_ilnummer) VALUES (1, 3, '{_Filiale}');
 INSERT INTO aean (aean_mandant, aean_ean13, aean_key_agru, aean_key_aaus, aean_pos_ref) VALUES (1, '4006381333931', 100, 1, 3);");
         }
 

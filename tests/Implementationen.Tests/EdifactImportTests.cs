@@ -65,7 +65,7 @@ VALUES (1, 7, 'DCC', '127.0.0.1', {Umgebung.FtpPort}, '{Umgebung.FtpBenutzer}', 
 
             Assert.Equal("AB-1|29|B-1|4012345000009;AB-2|4||4012345000009", Umgebung.Sql(
                 "SELECT GROUP_CONCAT(CONCAT_WS('|', ordk_auftragsnummer_lieferant, ordk_funktion, IFNULL(ordk_auftragsnummer_haendler, ''), ordk_gln_lieferant) ORDER BY ordk_key_ordk SEPARATOR ';') FROM ordk"));
-            Assert.Equal("AB-1|4012345678901|12.000|24.5000|EUR;AB-2|4012345678918|3.000", Umgebung.Sql(
+            Assert.Equal("AB-1|4012345678901|12|24.5000|EUR;AB-2|4012345678918|3", Umgebung.Sql(
                 "SELECT GROUP_CONCAT(CONCAT_WS('|', ordk_auftragsnummer_lieferant, ordp_ean, ordp_menge, ordp_ek_netto, ordp_ek_waer) ORDER BY ordp_key_ordp SEPARATOR ';') FROM ordp JOIN ordk ON ordk_key_ordk = ordp_key_ordk"));
             Assert.Equal("LS-1|2024-01-22|4012345678901|12.000|B-1", Umgebung.Sql(
                 "SELECT CONCAT_WS('|', dadk_lieferscheinnummer, DATE(dadk_lieferdatum), dadp_ean, dadp_menge, dadp_auftragsnummer_kunde) FROM dadk JOIN dadp ON dadp_key_dadk = dadk_key_dadk"));

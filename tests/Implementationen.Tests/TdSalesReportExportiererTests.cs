@@ -41,7 +41,7 @@ INSERT INTO opti VALUES (1, 5002, '{transfer}');
 INSERT INTO edem (edem_mandant, edem_edem, edem_format, edem_server, edem_port, edem_benutzer, edem_passwort, edem_verzeichnis)
      VALUES (1, 7, 'TDSLSRPT', '127.0.0.1', {Umgebung.FtpPort}, '{Umgebung.FtpBenutzer}', '{Umgebung.FtpPasswort}', 'tdslsrpt'),
             (1, 8, 'VEMT', '127.0.0.1', 1, 'x', 'x', '');
-INSERT INTO fili VALUES (1, 1, '4000000000101'), (1, 2, '4000000000202');
+INSERT INTO fili (fili_mandant, fili_key_fili, fili_ilnummer) VALUES (1, 1, '4000000000101'), (1, 2, '4000000000202');
 INSERT INTO aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_lianr, aaus_farbe) VALUES (1, 100, 1, 'LI-4711', 'ROT');
 INSERT INTO aean (aean_mandant, aean_ean13, aean_key_agru, aean_key_aaus, aean_pos_ref, aean_key_lief, aean_originalgroesse) VALUES (1, '4006381333931', 100, 1, 3, 55, NULL);
 INSERT INTO grps (grps_mandant, grps_gg, grps_pos_ref, grps_groesse, grps_originalgroesse) VALUES (1, 'G1', 3, '42', '42 EU');

@@ -6,7 +6,7 @@ INSERT INTO opti VALUES (1, 5002, @transfer), (1, 516, '1');
 INSERT INTO edem (edem_mandant, edem_edem, edem_format, edem_server, edem_port, edem_benutzer, edem_passwort, edem_verzeichnis)
      VALUES (1, 3, 'TDIMPORT', '127.0.0.1', @port, 'edi', 'geheim', 'tdimport');
 INSERT INTO lief (lief_mandant, lief_key_lief, lief_ilnummer) VALUES (1, 12, '4012345000009');
-INSERT INTO lein VALUES (1, 0, 0, 6);
+INSERT INTO lein (lein_mandant, lein_key_lief, lein_key_vert, lein_eans_nach_x_monaten_loeschen) VALUES (1, 0, 0, 6);
 INSERT INTO gebe VALUES (1, 1, 'Schuhe');
 INSERT INTO sais VALUES (1, 251, 'HW 2025', 2, '2025-08-01', '2026-01-31', 0),
                         (1, 261, 'FS 2026', 1, '2026-02-01', '2026-07-31', 0);
