@@ -192,7 +192,7 @@ CREATE TABLE IF NOT EXISTS ordk (
     ordk_auftragsnummer_lieferant VARCHAR(35),
     ordk_funktion                 VARCHAR(3),
     ordk_bestnr                   INT,
-    ordk_editdat                  DATETIME,
+    ordk_editdat                  DATETIME(3),
     ordk_liefertermin             DATETIME,
     ordk_gln_lieferant            VARCHAR(13),
     ordk_gln_lieferort            VARCHAR(13),
