@@ -48,6 +48,8 @@ namespace Server
                 return new EdemFtpServerKonfiguration() as T;
             if (typeof(T) == typeof(IWebBildProxy))
                 return new Implementationen.EDI.ManuelleArtikel.WebBildProxy() as T;
+            if (typeof(T) == typeof(Implementationen.EDI.Edifact.IAuftragsErmittler))
+                return new Implementationen.EDI.Edifact.AuftragsErmittler() as T;
             return null;
         }
 
@@ -61,6 +63,8 @@ namespace Server
                     return new TdSalesReportTaskAusfuehrer() as T;
                 case Tasks.SORTIMENTKENNZEICHEN_UMBENENNEN:
                     return new SortimentkennzeichenTaskAusfuehrer() as T;
+                case Tasks.ORDRSP:
+                    return new OrdRspTaskAusfuehrer() as T;
                 default:
                     return null;
             }

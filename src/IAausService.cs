@@ -18,5 +18,10 @@ namespace Implementationen
         /// diesen Artikelnummern (Photobox-Import).
         /// </summary>
         FehlerObjekt AktualilsiereBilderFuer(ServerParameter serverParameter, IList<int> identNummern);
+
+        /// <summary>
+        /// Kennzeichnet die Ausführung als NOS-Artikel (aaus_nos_aktiv).
+        /// </summary>
+        FehlerObjekt AktualisiereNosAktivFuer(ServerParameter parameter, byte keyAaus, int keyAgru);
     }
 }

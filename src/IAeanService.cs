@@ -18,5 +18,10 @@ namespace Implementationen
         /// eine EAN.
         /// </summary>
         IList<Aean> HoleEdiArtikelOhneBilder(ServerParameter serverParameter);
+        /// <summary>Die Barcodes mit dieser EAN.</summary>
+        IList<Aean> HoleAlleFuer(ServerParameter serverParameter, string ean);
+
+        /// <summary>Die Barcodes einer Ausführung.</summary>
+        IList<Aean> HoleBarcodesFuer(ServerParameter serverParameter, int keyAgru, byte keyAaus);
     }
 }

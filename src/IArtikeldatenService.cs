@@ -14,5 +14,12 @@ namespace Implementationen
         /// Die Artikel (je Ausführung ein Artikeldaten) zu Filtern auf agru- und aaus-Felder.
         /// </summary>
         IList<Artikel> HoleAlleFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien);
+
+        /// <summary>
+        /// Die Artikel (Grunddaten und Ausführung), die die Filter auf agru_ und aaus_ Spalten
+        /// treffen, mit Attributen und Preisen.
+        /// </summary>
+        System.Collections.Generic.IList<Artikel> HoleAlleFuerFilterUndErweitereArtikelDaten(ServerParameter serverParameter,
+            System.Collections.Generic.IList<Filterkriterium> filterkriterien);
     }
 }

@@ -32,5 +32,6 @@ namespace GlobaleDefinitionen
         [DataMember] public string aaus_eigenschaft2 { get; set; }
         [DataMember] public string aaus_bild_name { get; set; }
         [DataMember] public DateTime? aaus_editdat { get; set; }
+        [DataMember] public bool aaus_nos_aktiv { get; set; }
     }
 }

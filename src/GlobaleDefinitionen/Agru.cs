@@ -12,6 +12,8 @@ namespace GlobaleDefinitionen
         [DataMember] public byte agru_mandant { get; set; }
         [DataMember] public int agru_key_agru { get; set; }
         [DataMember] public int agru_artnr { get; set; }
+        /// <summary>Die Artikelnummer (agru_artnr) für Meldungen.</summary>
+        public string agru_anr => agru_artnr.ToString(System.Globalization.CultureInfo.InvariantCulture);
         [DataMember] public string agru_risiko { get; set; }
         [DataMember] public DateTime agru_anlagedatum { get; set; }
         [DataMember] public bool agru_schaufensterartikel { get; set; }
@@ -27,7 +29,6 @@ namespace GlobaleDefinitionen
         [DataMember] public short agru_key_mwkz { get; set; }
         [DataMember] public DateTime? agru_editdat { get; set; }
         [DataMember] public DateTime? agru_deldat { get; set; }
-        [DataMember] public string agru_anr { get; set; }
         [DataMember] public string agru_matchcode { get; set; }
         [DataMember] public bool agru_edi_artikel { get; set; }
         [DataMember] public string agru_bez { get; set; }

@@ -60,7 +60,7 @@ namespace Implementationen.Tests
             Umgebung.Sql("INSERT INTO dbo.mans (mans_mandant, mans_ilnummer, mans_vertriebskundennr, mans_land) VALUES (1, '4000000000017', 'K-4711', 'DE')");
             Umgebung.Sql($"INSERT INTO dbo.opti (opti_mandant, opti_nummer, opti_wert) VALUES (1, 5000, '{bildpfad}')");
             Umgebung.Sql("INSERT INTO dbo.lief (lief_mandant, lief_key_lief, lief_kurz) VALUES (1, 1, 'ALPSCHUH'), (1, 2, 'ALPSPORT')");
-            Umgebung.Sql(@"INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_anr, agru_matchcode, agru_libez, agru_key_lief, agru_key_herst, agru_edi_artikel) VALUES
+            Umgebung.Sql(@"INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_artnr, agru_matchcode, agru_libez, agru_key_lief, agru_key_herst, agru_edi_artikel) VALUES
                 (1, 1, '100', '100', 'Trekking Pro', 1, 1, 1), (1, 2, '200', '200', 'Trekking Light', 1, 2, 1),
                 (1, 3, '300', '300', 'Fleece', 1, 1, 1), (1, 4, '400', '400', 'Eigener Artikel', 1, 1, 0), (1, 5, '500', '500', 'Mit Bild', 1, 1, 1)");
             Umgebung.Sql(@"INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_lianr, aaus_bild_name) VALUES
