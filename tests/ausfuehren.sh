@@ -14,7 +14,7 @@ command -v odbcinst >/dev/null || fehlt+=(unixodbc)
 [ -e /usr/lib/x86_64-linux-gnu/odbc/libmaodbc.so ] || fehlt+=(odbc-mariadb)
 [ -e /usr/lib/dovecot/pop3 ] || fehlt+=(dovecot-pop3d)
 # System.Drawing under Mono (picture scaling, issue 5)
-ls /usr/lib/libgdiplus.so* /usr/lib/*/libgdiplus.so* >/dev/null 2>&1 || fehlt+=(libgdiplus)
+ls /usr/lib/libgdiplus.so* /usr/lib/*/libgdiplus.so* 2>/dev/null | grep -q . || fehlt+=(libgdiplus)
 if [ ${#fehlt[@]} -gt 0 ]; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${fehlt[@]}" >/dev/null
