@@ -751,6 +751,7 @@ CREATE TABLE IF NOT EXISTS bkop (
     bkop_statuswe            TINYINT UNSIGNED NOT NULL DEFAULT 0,
     bkop_vorl_auftrag        TINYINT(1) NOT NULL DEFAULT 0,
     bkop_hinweis             VARCHAR(255),
+    bkop_bemerkung           VARCHAR(255),
     bkop_datum               DATETIME,
     bkop_editdat             DATETIME,
     bkop_editor              TINYINT UNSIGNED NOT NULL DEFAULT 0,

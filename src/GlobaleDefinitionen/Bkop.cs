@@ -21,6 +21,8 @@ namespace GlobaleDefinitionen
         [DataMember] public byte bkop_statuswe { get; set; }
         [DataMember] public bool bkop_vorl_auftrag { get; set; }
         [DataMember] public string bkop_hinweis { get; set; }
+        /// <summary>Die Bemerkung des Benutzers zum Auftrag (Auftragshistorie).</summary>
+        [DataMember] public string bkop_bemerkung { get; set; }
         [DataMember] public DateTime? bkop_datum { get; set; }
         [DataMember] public DateTime? bkop_editdat { get; set; }
         [DataMember] public byte bkop_editor { get; set; }

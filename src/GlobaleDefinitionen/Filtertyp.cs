@@ -2,8 +2,8 @@ namespace GlobaleDefinitionen
 {
     /// <summary>
     /// Die Art eines Filterkriteriums. Die Datenzugriffsschicht verknüpft Kriterien mit UND;
-    /// ein Kriterium mit FilterListe bildet eine Klammer, deren Glieder bei Oder, FilterListe und
-    /// MitFilterListe mit ODER, sonst mit UND verknüpft werden. Aufeinanderfolgende einfache
+    /// ein Kriterium mit FilterListe bildet eine Klammer, deren Glieder bei Oder, FilterListe,
+    /// MitFilterListe und GruppierenBeginn mit ODER, sonst mit UND verknüpft werden. Aufeinanderfolgende einfache
     /// Kriterien mit Oder bilden ebenso eine ODER-Klammer. Die übrigen Namen stehen so im
     /// Code und werden wie ein einfaches Feldkriterium behandelt.
     /// </summary>

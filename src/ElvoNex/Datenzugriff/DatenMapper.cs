@@ -170,8 +170,8 @@ namespace ElvoNex.Datenzugriff
 
         /// <summary>
         /// Baut die WHERE-Bedingung: der Mandant, dann jedes Kriterium mit UND. Ein Kriterium mit
-        /// FilterListe wird eine Klammer, ihre Glieder bei Oder, FilterListe und MitFilterListe
-        /// mit ODER verknüpft, sonst mit UND; aufeinanderfolgende einfache Oder-Kriterien bilden
+        /// FilterListe wird eine Klammer, ihre Glieder bei Oder, FilterListe, MitFilterListe und
+        /// GruppierenBeginn mit ODER verknüpft, sonst mit UND; aufeinanderfolgende einfache Oder-Kriterien bilden
         /// ebenso eine ODER-Klammer. Jeder Wert geht als Parameter ein.
         /// </summary>
         protected string _ErstelleWhere(ServerParameter parameter, IList<Filterkriterium> filterkriterien, List<IDataParameter> werte)
@@ -213,7 +213,7 @@ namespace ElvoNex.Datenzugriff
         {
             if (kriterium.FilterListe != null && kriterium.FilterListe.Any())
             {
-                var oder = kriterium.Filtertyp == Filtertyp.Oder || kriterium.Filtertyp == Filtertyp.FilterListe || kriterium.Filtertyp == Filtertyp.MitFilterListe;
+                var oder = kriterium.Filtertyp == Filtertyp.Oder || kriterium.Filtertyp == Filtertyp.FilterListe || kriterium.Filtertyp == Filtertyp.MitFilterListe || kriterium.Filtertyp == Filtertyp.GruppierenBeginn;
                 return "(" + string.Join(oder ? " OR " : " AND ", kriterium.FilterListe.Select(k => _ErstelleBedingung(k, werte))) + ")";
             }
 

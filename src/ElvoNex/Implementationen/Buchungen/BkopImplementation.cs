@@ -85,5 +85,19 @@ namespace ElvoNex.Implementationen.Buchungen
             bkop.Status = ElementStatus.Geaendert;
             return Speichere(parameter, bkop);
         }
+
+        public FehlerObjekt AktualisiereBemerkung(ServerParameter parameter, int bestellnummer, string bemerkung)
+        {
+            Bkop bkop = HoleBkopFuerBestellnummer(parameter, bestellnummer);
+            if (bkop == null)
+            {
+                return new FehlerObjekt("Auftrag " + bestellnummer + " nicht gefunden.");
+            }
+            bkop.bkop_bemerkung = bemerkung;
+            bkop.bkop_editdat = DatumsBereitsteller.Jetzt();
+            bkop.bkop_editor = parameter.Editor;
+            bkop.Status = ElementStatus.Geaendert;
+            return Speichere(parameter, bkop);
+        }
     }
 }

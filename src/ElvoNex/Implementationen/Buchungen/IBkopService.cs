@@ -31,5 +31,10 @@ namespace ElvoNex.Implementationen.Buchungen
         /// Schreibt den Wareneingangsstatus, die Auftragsnummer des Lieferanten und den Hinweis.
         /// </summary>
         FehlerObjekt AktualisiereMitStatusWeUndAuftragsNrLieferant(ServerParameter parameter, int bestellnummer, byte statusWe, string auftragsNrLieferant, string hinweis);
+
+        /// <summary>
+        /// Schreibt die Bemerkung des Benutzers zum Auftrag (bkop_bemerkung).
+        /// </summary>
+        FehlerObjekt AktualisiereBemerkung(ServerParameter parameter, int bestellnummer, string bemerkung);
     }
 }

@@ -14,5 +14,11 @@ namespace ElvoNex.Implementationen.Edifact
         Dictionary<byte, int> ErmittleOrdRspStatus(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien, string sortierung);
 
         bool OrdkIstAenderung(ServerParameter serverParameter, Ordk ordk);
+
+        /// <summary>
+        /// Je Bestellnummer die erste Auftragsbestätigung (kleinster Schlüssel) unter denen, die
+        /// die Filter treffen.
+        /// </summary>
+        IList<Ordk> ErmittelErsteOrdRsp(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien);
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using ElvoNex.Datenzugriff.Edi;
 using GlobaleDefinitionen;
 using Implementationen;
@@ -41,6 +42,14 @@ namespace ElvoNex.Implementationen.Edifact
         public bool OrdkIstAenderung(ServerParameter serverParameter, Ordk ordk)
         {
             return ordk != null && ordk.ordk_funktion == _FunktionAenderung;
+        }
+
+        public IList<Ordk> ErmittelErsteOrdRsp(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien)
+        {
+            return HoleAlleFuerFilter(serverParameter, filterkriterien)
+                .GroupBy(o => o.ordk_bestnr)
+                .Select(g => g.OrderBy(o => o.ordk_key_ordk).First())
+                .ToList();
         }
     }
 }
