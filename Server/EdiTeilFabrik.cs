@@ -38,6 +38,8 @@ namespace Server
                 return new Implementationen.EDI.Ftp.SchaufensterDateiHochlader() as T;
             if (typeof(T) == typeof(ISabuDateiHochlader))
                 return new SabuDateiHochlader() as T;
+            if (typeof(T) == typeof(ElvoNex.FTP.IInvoicFtpClient))
+                return new ElvoNex.FTP.InvoicFtpClient(new ElvoNex.Implementationen.Edifact.Import.InvoicFtpUploadServerKonfiguration(), new DateiBasisOperationen()) as T;
             if (typeof(T) == typeof(ElvoNex.Datenzugriff.Edi.IAttrStkzAktualisiererMapper))
                 return new ElvoNex.Datenzugriff.Edi.AttrStkzAktualisiererMapper() as T;
             if (typeof(T) == typeof(ITdVerzeichnisHochlader))
@@ -65,6 +67,8 @@ namespace Server
                     return new SortimentkennzeichenTaskAusfuehrer() as T;
                 case Tasks.ORDRSP:
                     return new OrdRspTaskAusfuehrer() as T;
+                case Tasks.INVOIC:
+                    return new InvoicTaskAusfuehrer() as T;
                 default:
                     return null;
             }

@@ -900,3 +900,30 @@ CREATE TABLE IF NOT EXISTS drvo (
     drvo_referenz  VARCHAR(50),
     PRIMARY KEY (drvo_mandant, drvo_key_fili)
 );
+
+-- issue 10: invoices (INVOIC, files IV*.ASC): heads invk, positions invp, assigned to the
+-- despatch advice positions dadp (goods receipts)
+CREATE TABLE IF NOT EXISTS invk (
+    invk_key_invk        INT NOT NULL AUTO_INCREMENT,
+    invk_mandant         TINYINT UNSIGNED NOT NULL,
+    invk_rechnungsnummer VARCHAR(35),
+    invk_rechnungsdatum  DATETIME,
+    invk_gln_lieferant   VARCHAR(13),
+    invk_key_lief        INT,
+    invk_editdat         DATETIME,
+    invk_status          TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    PRIMARY KEY (invk_key_invk)
+);
+
+CREATE TABLE IF NOT EXISTS invp (
+    invp_key_invp             INT NOT NULL AUTO_INCREMENT,
+    invp_mandant              TINYINT UNSIGNED NOT NULL,
+    invp_key_invk             INT NOT NULL,
+    invp_ean                  VARCHAR(35),
+    invp_menge                DECIMAL(15, 3) NOT NULL DEFAULT 0,
+    invp_preis                DECIMAL(15, 4) NOT NULL DEFAULT 0,
+    invp_auftragsnummer_kunde VARCHAR(35),
+    invp_key_dadp             INT,
+    invp_status               TINYINT UNSIGNED NOT NULL DEFAULT 0,
+    PRIMARY KEY (invp_key_invp)
+);

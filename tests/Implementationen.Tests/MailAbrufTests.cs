@@ -66,7 +66,7 @@ VALUES (1, 3, '127.0.0.1', 'edi', 'geheim', 0, 1, '.asc', 'IV#')");
             Assert.Equal("The server did not accept the user credentials!", ergebnis);
         }
 
-        private static void _LeerePostfach()
+        internal static void _LeerePostfach()
         {
             foreach (var datei in Directory.GetFiles(Path.Combine(_Postfach, "new")).Concat(Directory.GetFiles(Path.Combine(_Postfach, "cur"))))
                 File.Delete(datei);
@@ -75,7 +75,7 @@ VALUES (1, 3, '127.0.0.1', 'edi', 'geheim', 0, 1, '.asc', 'IV#')");
         /// <summary>
         /// Eine Mail mit Text und den Anhängen (Name, Inhalt) in Base64.
         /// </summary>
-        private static string _Mail(params (string Name, string Inhalt)[] anhaenge)
+        internal static string _Mail(params (string Name, string Inhalt)[] anhaenge)
         {
             var mail = new StringBuilder("From: lieferant@example.org\r\nTo: edi@example.org\r\nSubject: Rechnungen\r\nMIME-Version: 1.0\r\n" +
                 "Content-Type: multipart/mixed; boundary=\"grenze\"\r\n\r\n--grenze\r\nContent-Type: text/plain\r\n\r\nAnbei.\r\n");

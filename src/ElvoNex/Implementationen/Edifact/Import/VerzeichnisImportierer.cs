@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using ElvoNex.Implementationen.Edifact.Import.DesAdv;
+using ElvoNex.Implementationen.Edifact.Import.Invoic;
 using ElvoNex.Implementationen.Edifact.Import.OrdRsp;
 using GlobaleDefinitionen;
 using Implementationen;
@@ -14,7 +15,8 @@ namespace ElvoNex.Implementationen.Edifact.Import
     /// <summary>
     /// Liest die EDIFACT-Dateien der Transferverzeichnisse ein: unter dem Transferpfad hat jeder
     /// FTP-Server (edem) sein Verzeichnis, darin den Ordner der Nachrichtenart. Jede Nachricht
-    /// einer Datei wird ein Kopf mit Positionen (ORDRSP: ordk/ordp, DESADV: dadk/dadp). Eine
+    /// einer Datei wird ein Kopf mit Positionen (ORDRSP: ordk/ordp, DESADV: dadk/dadp); die
+    /// Rechnungsdateien (INVOIC) sind Text im Aufbau des InvoicLeser, jede Rechnung wird invk/invp. Eine
     /// eingelesene Datei kommt nach Old; eine, die sich nicht lesen oder speichern lässt, wird
     /// gemeldet und bleibt für den nächsten Lauf liegen.
     /// </summary>
@@ -30,6 +32,8 @@ namespace ElvoNex.Implementationen.Edifact.Import
         private readonly IEdifactPathProvider _EdifactPathProvider;
         private readonly IVerzeichnisBasisOperationen _VerzeichnisBasisOperationen;
         private readonly IDateiBasisOperationen _DateiBasisOperationen;
+        private readonly IInvoicLeser _InvoicLeser;
+        private readonly IInvoiceService _InvoiceService;
 
         private string _TransferPfad;
         private int _AnzahlDateien;
@@ -45,7 +49,17 @@ namespace ElvoNex.Implementationen.Edifact.Import
         public VerzeichnisImportierer(IEdifactLeser leser, EdifactNachrichtenUmsetzer umsetzer, IOrdRspService ordRspService,
             IDesAdvService desAdvService, IEdifactPathProvider edifactPathProvider, IVerzeichnisBasisOperationen verzeichnisBasisOperationen,
             IDateiBasisOperationen dateiBasisOperationen)
+            : this(leser, umsetzer, ordRspService, desAdvService, edifactPathProvider, verzeichnisBasisOperationen, dateiBasisOperationen,
+                new InvoicLeser(), new InvoiceImplementation())
         {
+        }
+
+        public VerzeichnisImportierer(IEdifactLeser leser, EdifactNachrichtenUmsetzer umsetzer, IOrdRspService ordRspService,
+            IDesAdvService desAdvService, IEdifactPathProvider edifactPathProvider, IVerzeichnisBasisOperationen verzeichnisBasisOperationen,
+            IDateiBasisOperationen dateiBasisOperationen, IInvoicLeser invoicLeser, IInvoiceService invoiceService)
+        {
+            _InvoicLeser = invoicLeser;
+            _InvoiceService = invoiceService;
             _Leser = leser;
             _Umsetzer = umsetzer;
             _OrdRspService = ordRspService;
@@ -109,7 +123,11 @@ namespace ElvoNex.Implementationen.Edifact.Import
             var fehler = new FehlerObjekt();
             try
             {
-                var nachrichten = _Leser.Lies(File.ReadAllText(datei.FullName, Encoding.GetEncoding("ISO-8859-1")));
+                var inhalt = File.ReadAllText(datei.FullName, Encoding.GetEncoding("ISO-8859-1"));
+                if (task == Tasks.INVOIC)
+                    return _ImportiereInvoice(serverParameter, ordner, datei, inhalt);
+
+                var nachrichten = _Leser.Lies(inhalt);
                 var erwartet = _ErmittleNachrichtenart(task);
                 var fremd = nachrichten.FirstOrDefault(n => n.Typ != erwartet);
                 if (fremd != null)
@@ -141,6 +159,23 @@ namespace ElvoNex.Implementationen.Edifact.Import
             var meldung = $"EDI-Datei {datei.Name}: {string.Join(" ", fehler.Fehlermeldungen.Select(f => f.Fehlermeldung))}";
             LogSchreiber.SchreibeLogEintrag(LogLevel.Fehler, meldung, serverParameter.UserId, "IPOS");
             return new FehlerObjekt(meldung);
+        }
+
+        /// <summary>
+        /// Die Rechnungen einer Datei werden zusammen gespeichert; ein Lese- oder Speicherfehler
+        /// geht als Ausnahme an _ImportiereDatei, das die Datei als fehlerhaft meldet.
+        /// </summary>
+        private FehlerObjekt _ImportiereInvoice(ServerParameter serverParameter, string ordner, FileInfo datei, string inhalt)
+        {
+            var rechnungen = _InvoicLeser.Lies(inhalt);
+            var fehler = _InvoiceService.Speichere(serverParameter, rechnungen);
+            if (fehler.HatFehler())
+                throw new InvalidDataException(string.Join(" ", fehler.Fehlermeldungen.Select(f => f.Fehlermeldung)));
+
+            _VerschiebeNachOld(ordner, datei);
+            _AnzahlDateien++;
+            _AnzahlNachrichten += rechnungen.Count;
+            return fehler;
         }
 
         private static string _ErmittleNachrichtenart(Tasks task)
