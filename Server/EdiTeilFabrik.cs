@@ -48,8 +48,10 @@ namespace Server
                 return new EdemFtpServerKonfiguration() as T;
             if (typeof(T) == typeof(IWebBildProxy))
                 return new Implementationen.EDI.ManuelleArtikel.WebBildProxy() as T;
-            if (typeof(T) == typeof(Implementationen.EDI.Edifact.IAuftragsErmittler))
+            if (typeof(T) == typeof(ElvoNex.Implementationen.Edifact.Import.IAuftragsErmittler))
                 return new Implementationen.EDI.Edifact.AuftragsErmittler() as T;
+            if (typeof(T) == typeof(ElvoNex.Implementationen.Edifact.Import.IDesAdvAuftragsErmittler))
+                return new Implementationen.EDI.Edifact.DesAdvAuftragsErmittler() as T;
             return null;
         }
 
@@ -65,6 +67,8 @@ namespace Server
                     return new SortimentkennzeichenTaskAusfuehrer() as T;
                 case Tasks.ORDRSP:
                     return new OrdRspTaskAusfuehrer() as T;
+                case Tasks.DESADV:
+                    return new DesAdvTaskAusfuehrer() as T;
                 default:
                     return null;
             }

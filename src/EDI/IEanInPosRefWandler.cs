@@ -1,4 +1,4 @@
-namespace Implementationen.EDI
+namespace GlobaleDefinitionen
 {
   /// <summary>
   /// Maps an EAN to the position reference of its size.

@@ -18,5 +18,9 @@ namespace GlobaleDefinitionen
         [DataMember] public string dadp_auftragsnummer_kunde { get; set; }
         [DataMember] public DateTime? dadp_nachlieferdatum { get; set; }
         [DataMember] public byte dadp_status { get; set; }
+        /// <summary>Der Artikel zur EAN (aean), wenn sie genau einen Barcode trifft; keine Spalte.</summary>
+        public int? KeyAgru { get; set; }
+        public byte? KeyAaus { get; set; }
+        public byte? PosRef { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using GlobaleDefinitionen;
 using System.Linq;
+using ElvoNex.Implementationen.Edifact;
 using ElvoNex.Implementationen.Edifact.Import;
 
 namespace Implementationen.EDI.Edifact

@@ -1,6 +1,5 @@
 using System;
 using ElvoNex.Datenzugriff;
-using ElvoNex.Implementationen.Edifact.Import.DesAdv;
 using GlobaleDefinitionen;
 
 namespace ElvoNex.Implementationen.Edifact

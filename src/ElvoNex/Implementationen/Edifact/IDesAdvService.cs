@@ -1,4 +1,3 @@
-using ElvoNex.Implementationen.Edifact.Import.DesAdv;
 using GlobaleDefinitionen;
 
 namespace ElvoNex.Implementationen.Edifact

@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using ElvoNex.Implementationen.Edifact.Import.DesAdv;
 using ElvoNex.Implementationen.Edifact.Import.OrdRsp;
 using GlobaleDefinitionen;
 using Implementationen;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
-using ElvoNex.Implementationen.Edifact.Import.DesAdv;
 using ElvoNex.Implementationen.Edifact.Import.OrdRsp;
 using GlobaleDefinitionen;
 using Implementationen;

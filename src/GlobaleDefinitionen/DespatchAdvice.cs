@@ -1,7 +1,6 @@
 using System.Collections.Generic;
-using GlobaleDefinitionen;
 
-namespace ElvoNex.Implementationen.Edifact.Import.DesAdv
+namespace GlobaleDefinitionen
 {
     /// <summary>
     /// Eine Lieferavis (DESADV): der Kopf (dadk) mit seinen Positionen (dadp).

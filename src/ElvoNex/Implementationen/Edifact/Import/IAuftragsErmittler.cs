@@ -1,7 +1,7 @@
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 
-namespace Implementationen.EDI.Edifact
+namespace ElvoNex.Implementationen.Edifact.Import
 {
     /// <summary>
     /// Findet den Auftrag zu einer Auftragsbestätigung oder legt ihn an.
