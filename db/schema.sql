@@ -259,7 +259,7 @@ CREATE TABLE IF NOT EXISTS dadk (
     dadk_auftragsnummer_lieferant VARCHAR(35),
     dadk_gln_lieferant            VARCHAR(13),
     dadk_lieferdatum              DATETIME,
-    dadk_editdat                  DATETIME,
+    dadk_editdat                  DATETIME(3),
     dadk_status                   TINYINT UNSIGNED NOT NULL DEFAULT 0,
     PRIMARY KEY (dadk_key_dadk)
 );
