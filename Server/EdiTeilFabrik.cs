@@ -50,8 +50,10 @@ namespace Server
                 return new EdemFtpServerKonfiguration() as T;
             if (typeof(T) == typeof(IWebBildProxy))
                 return new Implementationen.EDI.ManuelleArtikel.WebBildProxy() as T;
-            if (typeof(T) == typeof(Implementationen.EDI.Edifact.IAuftragsErmittler))
+            if (typeof(T) == typeof(ElvoNex.Implementationen.Edifact.Import.IAuftragsErmittler))
                 return new Implementationen.EDI.Edifact.AuftragsErmittler() as T;
+            if (typeof(T) == typeof(ElvoNex.Implementationen.Edifact.Import.IDesAdvAuftragsErmittler))
+                return new Implementationen.EDI.Edifact.DesAdvAuftragsErmittler() as T;
             return null;
         }
 
@@ -69,6 +71,8 @@ namespace Server
                     return new OrdRspTaskAusfuehrer() as T;
                 case Tasks.INVOIC:
                     return new InvoicTaskAusfuehrer() as T;
+                case Tasks.DESADV:
+                    return new DesAdvTaskAusfuehrer() as T;
                 default:
                     return null;
             }
