@@ -73,6 +73,14 @@ namespace Server
                     return new InvoicTaskAusfuehrer() as T;
                 case Tasks.DESADV:
                     return new DesAdvTaskAusfuehrer() as T;
+                case Tasks.FUNORDRSP:
+                    return new FunOrdRspTaskAusfuehrer() as T;
+                case Tasks.FUNDESADV:
+                    return new FunDesAdvTaskAusfuehrer() as T;
+                case Tasks.BTEORDRSP:
+                    return new BteOrdRspTaskAusfuehrer() as T;
+                case Tasks.BTEDESADV:
+                    return new BteDesAdvTaskAusfuehrer() as T;
                 default:
                     return null;
             }
