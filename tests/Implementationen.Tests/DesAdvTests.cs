@@ -81,7 +81,7 @@ VALUES (1, 7, 'DCC', '127.0.0.1', {Umgebung.FtpPort}, '{Umgebung.FtpBenutzer}', 
             return new DesAdvDatenAbgleicher(new DesAdvAuftragsErmittler(), new DbSessionFactory());
         }
 
-        private static string _Nachricht(int nummer, string datum, string ean, int menge)
+        internal static string _Nachricht(int nummer, string datum, string ean, int menge)
         {
             return $"UNH+{nummer}+DESADV:D:96A:UN'BGM+351+LS-{nummer}+9'DTM+17:{datum}:102'RFF+ON:B-1'LIN+1++{ean}:EN'QTY+12:{menge}'UNT+7+{nummer}'";
         }
@@ -90,7 +90,7 @@ VALUES (1, 7, 'DCC', '127.0.0.1', {Umgebung.FtpPort}, '{Umgebung.FtpBenutzer}', 
         /// Auftrag B-1 des Lieferanten 4012345000009: 12 Stück der Größe 2 von Artikel 100/1 für
         /// Filiale 3; die zweite EAN gehört zu einem anderen Artikel. Option 3207: 10 Tage.
         /// </summary>
-        private static string _Auftrag()
+        internal static string _Auftrag()
         {
             var transfer = Umgebung.NeuesVerzeichnis();
             Umgebung.Leere("opti", "edem", "dadk", "dadp", "lief", "lein", "fili", "bkop", "bpar", "bpag", "aean");
