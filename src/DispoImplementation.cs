@@ -4,6 +4,7 @@ using System.Linq;
 using ElvoNex.Datenzugriff;
 using ElvoNex.Implementationen.Buchungen;
 using GlobaleDefinitionen;
+using Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung;
 
 namespace Implementationen
 {
@@ -14,13 +15,15 @@ namespace Implementationen
     /// erhöht oder eine Zeile angelegt. DispoMinus setzt die Mengen herab und entfernt Zeilen
     /// ohne Menge und ohne Eingang, danach Positionen ohne Zeilen. DispoAenderung schreibt einen
     /// Liefertermin nach DatumsHelper.MinDateTime in Position und Zeilen, sonst die Preise der
-    /// Zeile von Filiale und Größe.
+    /// Zeile von Filiale und Größe. Mit erweiterten Rabatten bekommt jede DispoPlus-Buchung mit
+    /// Einkaufskonditionen vor dem Buchen eine eigene Zuordnung (akez/akek) in bpag_key_akez.
     /// </summary>
     public class DispoImplementation : IDispoImplementation
     {
         private readonly IBparService _BparService;
         private readonly IBpagService _BpagService;
         private readonly IDbSessionFactory _DbSessionFactory;
+        private readonly IDispoPlusEkZuordnungErmittler _EkZuordnungErmittler;
         private IDbZugriff _DbZugriff;
 
         public DispoImplementation() : this(new BparImplementation(), new BpagImplementation(), new DbSessionFactory())
@@ -28,10 +31,16 @@ namespace Implementationen
         }
 
         public DispoImplementation(IBparService bparService, IBpagService bpagService, IDbSessionFactory dbSessionFactory)
+            : this(bparService, bpagService, dbSessionFactory, new DispoPlusEkZuordnungErmittler())
+        {
+        }
+
+        public DispoImplementation(IBparService bparService, IBpagService bpagService, IDbSessionFactory dbSessionFactory, IDispoPlusEkZuordnungErmittler ekZuordnungErmittler)
         {
             _BparService = bparService;
             _BpagService = bpagService;
             _DbSessionFactory = dbSessionFactory;
+            _EkZuordnungErmittler = ekZuordnungErmittler;
         }
 
         public void InitialisiereDispoImplementation(IDbZugriff dbZugriff)
@@ -50,6 +59,31 @@ namespace Implementationen
                 return _BucheInTransaktion(_DbZugriff, buchungen);
             }
             return _DbSessionFactory.CreateSession().FuehreInTransaktionAus(dbZugriff => _BucheInTransaktion(dbZugriff, buchungen));
+        }
+
+        public FehlerObjekt BucheDispoplusMitErweitertenRabatten(IList<IBuchung> buchungen)
+        {
+            if (buchungen == null || !buchungen.Any())
+            {
+                return new FehlerObjekt();
+            }
+            if (_DbZugriff != null)
+            {
+                return _BucheMitErweitertenRabattenInTransaktion(_DbZugriff, buchungen);
+            }
+            return _DbSessionFactory.CreateSession().FuehreInTransaktionAus(dbZugriff => _BucheMitErweitertenRabattenInTransaktion(dbZugriff, buchungen));
+        }
+
+        private FehlerObjekt _BucheMitErweitertenRabattenInTransaktion(IDbZugriff dbZugriff, IList<IBuchung> buchungen)
+        {
+            _EkZuordnungErmittler.Initialisiere(dbZugriff);
+            var plusBuchungen = buchungen.OfType<BuchungDispoPlus>().ToList();
+            var fehler = plusBuchungen.Any() ? _EkZuordnungErmittler.TrageEkZuordnungenEin(plusBuchungen[0].Parameter, plusBuchungen) : new FehlerObjekt();
+            if (fehler.HatFehler())
+            {
+                return fehler;
+            }
+            return _BucheInTransaktion(dbZugriff, buchungen);
         }
 
         private FehlerObjekt _BucheInTransaktion(IDbZugriff dbZugriff, IList<IBuchung> buchungen)

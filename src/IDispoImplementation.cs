@@ -19,5 +19,11 @@ namespace Implementationen
         /// DispoAenderung ändert Liefertermin oder Preise.
         /// </summary>
         FehlerObjekt Buche(IList<IBuchung> buchungen);
+
+        /// <summary>
+        /// Wie Buche; vorher bekommt jede DispoPlus-Buchung mit Einkaufskonditionen eine neue
+        /// Zuordnung (akez mit Kopien der akek-Zeilen), deren Schlüssel in ihre Positionen geht.
+        /// </summary>
+        FehlerObjekt BucheDispoplusMitErweitertenRabatten(IList<IBuchung> buchungen);
     }
 }

@@ -15,7 +15,7 @@ namespace GlobaleDefinitionen
         [DataMember] public byte arek_pos_ref { get; set; }
         [DataMember] public DateTime arek_ab { get; set; }
         [DataMember] public string arek_ek_waer { get; set; }
-        [DataMember] public decimal arek_kurs { get; set; }
+        [DataMember] public decimal? arek_kurs { get; set; }
         [DataMember] public decimal? arek_ek_lief { get; set; }
         [DataMember] public decimal? arek_netto { get; set; }
         [DataMember] public decimal? arek_brutto { get; set; }

@@ -15,12 +15,15 @@ namespace GlobaleDefinitionen
         [DataMember] public string bkop_auftragsnr { get; set; }
         [DataMember] public string bkop_auftrag_edi { get; set; }
         [DataMember] public string bkop_auftrag_lief { get; set; }
-        [DataMember] public byte bkop_beig { get; set; }
+        [DataMember] public string bkop_beig { get; set; }
         [DataMember] public int? bkop_key_fili_lieferort { get; set; }
         [DataMember] public int? bkop_key_vert { get; set; }
         [DataMember] public byte bkop_statuswe { get; set; }
         [DataMember] public bool bkop_vorl_auftrag { get; set; }
         [DataMember] public string bkop_hinweis { get; set; }
+        /// <summary>Der Auftrag wurde beim Lieferanten bestellt (die Bestellung geschrieben).</summary>
+        [DataMember] public bool bkop_bestellt { get; set; }
+        [DataMember] public DateTime? bkop_bestelldatum { get; set; }
         [DataMember] public DateTime? bkop_datum { get; set; }
         [DataMember] public DateTime? bkop_editdat { get; set; }
         [DataMember] public byte bkop_editor { get; set; }

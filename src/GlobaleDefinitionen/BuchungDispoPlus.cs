@@ -24,6 +24,8 @@ namespace GlobaleDefinitionen
         public string Waehrung { get; set; }
         public string Warengruppe { get; set; }
         public ErweiterteRabattParameter Einkaufskonditionen { get; set; }
+        /// <summary>Der Verteiler des Auftrags (bkop_key_vert).</summary>
+        public int? KeyVert { get; set; }
 
         /// <summary>
         /// Die Sortiments-EAN der Positionen; eine Buchung hält nur Positionen eines Sortiments.

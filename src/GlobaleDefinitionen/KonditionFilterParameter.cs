@@ -9,7 +9,7 @@ namespace GlobaleDefinitionen
     {
         public int KeyLief { get; set; }
         public int BestellNr { get; set; }
-        public byte Bestelleigenschaft { get; set; }
+        public string Bestelleigenschaft { get; set; }
         public int AktuelleSaison { get; set; }
         public int KeyAgru { get; set; }
         public string Warengruppe { get; set; }

@@ -13,6 +13,8 @@ namespace GlobaleDefinitionen
         [DataMember] public int nosl_key_agru { get; set; }
         [DataMember] public byte nosl_key_aaus { get; set; }
         [DataMember] public int nosl_key_lief { get; set; }
+        /// <summary>Der Artikel wird ohne Startvorgang nachbestellt.</summary>
+        [DataMember] public bool nosl_ohne_startvorgang { get; set; }
         [DataMember] public DateTime? nosl_editdat { get; set; }
         [DataMember] public byte nosl_editor { get; set; }
     }

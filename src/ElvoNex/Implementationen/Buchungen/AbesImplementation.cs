@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 using Implementationen;
@@ -5,12 +6,27 @@ using Implementationen;
 namespace ElvoNex.Implementationen.Buchungen
 {
     /// <summary>
-    /// Mindest- und Höchstbestände (Tabelle abes).
+    /// Mindest-, Höchst- und Istbestände (Tabelle abes).
     /// </summary>
-    public class AbesImplementation : ImplementationenBasis<Abes, IDatenMapper<Abes>>, IAbesService
+    public class AbesImplementation : ImplementationenBasis<Abes, IAbesMapper>, IAbesService
     {
-        public AbesImplementation() : base(new DatenMapper<Abes>())
+        public AbesImplementation() : base(new AbesMapper())
         {
+        }
+
+        public IList<Abes> HoleAlleNosDaten(ServerParameter parameter, int keyLief)
+        {
+            return Mapper.HoleAlleNosDaten(parameter, keyLief);
+        }
+
+        public IList<int> ErmittleBereitsBelieferteFilialen(ServerParameter parameter, int keyAgru, byte keyAaus)
+        {
+            return Mapper.ErmittleBereitsBelieferteFilialen(parameter, keyAgru, keyAaus);
+        }
+
+        public IList<int> ErmittleBereitsDisponierteFilialen(ServerParameter parameter, int keyAgru, byte keyAaus)
+        {
+            return Mapper.ErmittleBereitsDisponierteFilialen(parameter, keyAgru, keyAaus);
         }
     }
 }

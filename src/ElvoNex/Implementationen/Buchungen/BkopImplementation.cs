@@ -58,16 +58,27 @@ namespace ElvoNex.Implementationen.Buchungen
             return HoleAlleFuerFilter(parameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.Gleich, "bkop_bestnr", bestellnummer)).FirstOrDefault();
         }
 
-        public Bkop SucheOffenenAuftrag(ServerParameter parameter, int keyLief, byte beig, int keyFili)
+        public Bkop SucheOffenenAuftrag(ServerParameter parameter, int keyLief, string beig, int? keyFili)
         {
             var filter = new List<Filterkriterium>
             {
                 Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "bkop_key_lief", keyLief),
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "bkop_beig", beig),
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "bkop_key_fili_lieferort", keyFili),
-                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "bkop_statuswe", (byte)0)
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "bkop_statuswe", (byte)0),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "bkop_bestellt", false)
             };
-            return HoleAlleFuerFilter(parameter, filter).OrderByDescending(b => b.bkop_bestnr).FirstOrDefault();
+            return HoleAlleFuerFilter(parameter, filter)
+                .Where(b => (b.bkop_beig ?? string.Empty) == (beig ?? string.Empty) && b.bkop_key_fili_lieferort == keyFili)
+                .OrderByDescending(b => b.bkop_bestnr).FirstOrDefault();
+        }
+
+        public FehlerObjekt MarkiereAlsBestellt(ServerParameter parameter, Bkop bkop)
+        {
+            bkop.bkop_bestellt = true;
+            bkop.bkop_bestelldatum = DatumsBereitsteller.Jetzt();
+            bkop.bkop_editdat = DatumsBereitsteller.Jetzt();
+            bkop.bkop_editor = parameter.Editor;
+            bkop.Status = ElementStatus.Geaendert;
+            return Speichere(parameter, bkop);
         }
 
         public FehlerObjekt AktualisiereMitStatusWeUndAuftragsNrLieferant(ServerParameter parameter, int bestellnummer, byte statusWe, string auftragsNrLieferant, string hinweis)

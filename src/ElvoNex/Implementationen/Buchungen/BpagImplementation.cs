@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Collections.ObjectModel;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
@@ -23,6 +25,17 @@ namespace ElvoNex.Implementationen.Buchungen
         public ObservableCollection<Bpag> HoleAlleOhneAuftragsNrLieferant(ServerParameter parameter, IList<Filterkriterium> filterkriterien)
         {
             return Mapper.HoleAlleFuerAuftragsNrLieferant(parameter, filterkriterien, null);
+        }
+
+        public IList<Bpag> ErmittleOffeneDispoMengeFuer(ServerParameter parameter, int keyAgru, byte keyAaus, DateTime von, DateTime bis)
+        {
+            return HoleAlleFuerFilter(parameter, new List<Filterkriterium>
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "bpag_key_agru", keyAgru),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "bpag_key_aaus", keyAaus),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.GroesserGleich, "bpag_liefzeit", von),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.KleinerAls, "bpag_liefzeit", bis)
+            }).Where(b => b.bpag_menge > (b.bpag_eing_menge ?? 0m)).ToList();
         }
     }
 }

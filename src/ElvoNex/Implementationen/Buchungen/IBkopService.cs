@@ -22,10 +22,15 @@ namespace ElvoNex.Implementationen.Buchungen
         Bkop HoleBkopFuerBestellnummer(ServerParameter parameter, int bestellnummer);
 
         /// <summary>
-        /// Der jüngste noch nicht bestätigte Auftrag des Lieferanten mit dieser Bestelleigenschaft
-        /// und Lieferfiliale, sonst null.
+        /// Der jüngste noch nicht bestellte und nicht bestätigte Auftrag des Lieferanten mit dieser
+        /// Bestelleigenschaft und Lieferfiliale (null: ohne), sonst null.
         /// </summary>
-        Bkop SucheOffenenAuftrag(ServerParameter parameter, int keyLief, byte beig, int keyFili);
+        Bkop SucheOffenenAuftrag(ServerParameter parameter, int keyLief, string beig, int? keyFili);
+
+        /// <summary>
+        /// Vermerkt den Auftrag als beim Lieferanten bestellt (bkop_bestellt, bkop_bestelldatum).
+        /// </summary>
+        FehlerObjekt MarkiereAlsBestellt(ServerParameter parameter, Bkop bkop);
 
         /// <summary>
         /// Schreibt den Wareneingangsstatus, die Auftragsnummer des Lieferanten und den Hinweis.

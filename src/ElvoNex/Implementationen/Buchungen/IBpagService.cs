@@ -1,3 +1,4 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using GlobaleDefinitionen;
@@ -20,5 +21,11 @@ namespace ElvoNex.Implementationen.Buchungen
         /// (bpla) noch keine Auftragsnummer des Lieferanten hat.
         /// </summary>
         ObservableCollection<Bpag> HoleAlleOhneAuftragsNrLieferant(ServerParameter parameter, IList<Filterkriterium> filterkriterien);
+
+        /// <summary>
+        /// Die Dispositionen des Artikels mit Liefertermin ab von und vor bis, deren Menge noch
+        /// nicht ganz eingegangen ist.
+        /// </summary>
+        IList<Bpag> ErmittleOffeneDispoMengeFuer(ServerParameter parameter, int keyAgru, byte keyAaus, DateTime von, DateTime bis);
     }
 }
