@@ -55,6 +55,29 @@ VALUES (1, 7, 1, 3, 2, 500, 1, 5, 2, DATE_ADD('" + heute + @"', INTERVAL 2 DAY))
             Assert.Equal("3,2,2", _Mengen(korrigierer.KorrigiereFuer(_Buchung(3, 2, 2), new Bestellkonditionen(), new Nose())));
         }
 
+        [Fact]
+        public void Bestellung_schreibt_den_Auftrag_in_den_Transferordner_und_vermerkt_ihn_als_bestellt()
+        {
+            Umgebung.Leere("opti", "lief", "bkop", "bpar", "bpag");
+            string transfer = Umgebung.NeuesVerzeichnis();
+            Umgebung.Sql(@"
+INSERT INTO opti (opti_mandant, opti_nummer, opti_wert) VALUES (1, 5002, '" + transfer + @"');
+INSERT INTO lief (lief_mandant, lief_key_lief, lief_ilnummer, lief_kurz) VALUES (1, 100, '4011111000005', 'Alpina');
+INSERT INTO bkop (bkop_mandant, bkop_bestnr, bkop_key_lief, bkop_auftragsnr, bkop_beig) VALUES (1, 9, 100, 'NOOS@@9', 'N');
+INSERT INTO bpar (bpar_mandant, bpar_bestnr, bpar_lfd_nr, bpar_key_agru, bpar_key_aaus, bpar_katalognr, bpar_liefzeit) VALUES (1, 9, 1, 500, 1, 'K24', '2027-03-01');
+INSERT INTO bpag (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref, bpag_key_agru, bpag_key_aaus, bpag_menge, bpag_ek, bpag_liefzeit)
+VALUES (1, 9, 1, 3, 2, 500, 1, 12, 45.5, '2027-03-01');");
+
+            var fehler = new Buchungen.LieferantenBestellungImplementation().FuehreBestellungDurch(Umgebung.Parameter, new List<int> { 9, 10 });
+
+            Assert.Equal(new[] { "Auftrag 10 nicht gefunden." }, fehler.Fehlermeldungen.Select(f => f.Fehlermeldung));
+            Assert.Equal("1", Convert.ToString(Umgebung.Sql("SELECT CAST(bkop_bestellt AS SIGNED) FROM bkop WHERE bkop_bestnr = 9")));
+            string datei = System.IO.Directory.GetFiles(System.IO.Path.Combine(transfer, "Bestellung"), "Bestellung_9_*.xml").Single();
+            var xml = System.Xml.Linq.XDocument.Load(datei);
+            Assert.Equal("4011111000005", xml.Root.Element("KOPF").Element("LIEFERANT_ILN").Value);
+            Assert.Equal("3/2/12/45.50", string.Join("/", xml.Root.Element("POSITIONEN").Element("POSITION").Element("MENGE").Elements().Select(e => e.Value)));
+        }
+
         private static BuchungDispoPlus _Buchung(params int[] mengen)
         {
             var buchung = new BuchungDispoPlus();
