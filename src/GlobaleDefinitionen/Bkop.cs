@@ -15,7 +15,7 @@ namespace GlobaleDefinitionen
         [DataMember] public string bkop_auftragsnr { get; set; }
         [DataMember] public string bkop_auftrag_edi { get; set; }
         [DataMember] public string bkop_auftrag_lief { get; set; }
-        [DataMember] public byte bkop_beig { get; set; }
+        [DataMember] public string bkop_beig { get; set; }
         [DataMember] public int? bkop_key_fili_lieferort { get; set; }
         [DataMember] public int? bkop_key_vert { get; set; }
         [DataMember] public byte bkop_statuswe { get; set; }
@@ -23,6 +23,9 @@ namespace GlobaleDefinitionen
         [DataMember] public string bkop_hinweis { get; set; }
         /// <summary>Die Bemerkung des Benutzers zum Auftrag (Auftragshistorie).</summary>
         [DataMember] public string bkop_bemerkung { get; set; }
+        /// <summary>Der Auftrag wurde beim Lieferanten bestellt (die Bestellung geschrieben).</summary>
+        [DataMember] public bool bkop_bestellt { get; set; }
+        [DataMember] public DateTime? bkop_bestelldatum { get; set; }
         [DataMember] public DateTime? bkop_datum { get; set; }
         [DataMember] public DateTime? bkop_editdat { get; set; }
         [DataMember] public byte bkop_editor { get; set; }
