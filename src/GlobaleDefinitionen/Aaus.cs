@@ -30,5 +30,7 @@ namespace GlobaleDefinitionen
         [DataMember] public string aaus_sohle { get; set; }
         [DataMember] public string aaus_weite { get; set; }
         [DataMember] public string aaus_eigenschaft2 { get; set; }
+        [DataMember] public string aaus_bild_name { get; set; }
+        [DataMember] public DateTime? aaus_editdat { get; set; }
     }
 }
