@@ -102,6 +102,7 @@ CREATE TABLE IF NOT EXISTS attr (
     attr_farb_eas             VARCHAR(20),
     attr_katalog_bez          VARCHAR(50),
     attr_key_kond             INT NOT NULL DEFAULT 0,
+    attr_zugabefaehig         TINYINT(1) NOT NULL DEFAULT 0,
     attr_key_stkz             INT NOT NULL DEFAULT 0,
     attr_lief_artnr           VARCHAR(30),
     attr_masse                VARCHAR(50),
@@ -207,6 +208,7 @@ CREATE TABLE IF NOT EXISTS lief (
     lief_ilnummer    VARCHAR(13),
     lief_kurz        VARCHAR(40),
     lief_lief        VARCHAR(20),
+    lief_waer        VARCHAR(3),
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
 
@@ -386,6 +388,9 @@ CREATE TABLE IF NOT EXISTS lein (
     lein_mapping_fedas_auf_eas TINYINT(1) NOT NULL DEFAULT 0,
     lein_stellen_farbid       TINYINT UNSIGNED NOT NULL DEFAULT 0,
     lein_wgru_keine_umsetzung TINYINT(1) NOT NULL DEFAULT 0,
+    lein_vksoll_in_vkmond     TINYINT(1) NOT NULL DEFAULT 0,
+    lein_vksoll_aus_pricat    TINYINT(1) NOT NULL DEFAULT 0,
+    lein_eckpreisrundung      TINYINT(1) NOT NULL DEFAULT 0,
     PRIMARY KEY (lein_mandant, lein_key_lief)
 );
 
@@ -496,6 +501,8 @@ CREATE TABLE IF NOT EXISTS arek (
     arek_netto     DECIMAL(12, 2) NOT NULL DEFAULT 0,
     arek_brutto    DECIMAL(12, 2) NOT NULL DEFAULT 0,
     arek_kosten    DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    arek_rabatt    DECIMAL(8, 2) NOT NULL DEFAULT 0,
+    arek_aktiv     TINYINT(1) NOT NULL DEFAULT 1,
     arek_editor    TINYINT UNSIGNED,
     arek_editdat   DATETIME,
     PRIMARY KEY (arek_mandant, arek_key_agru, arek_key_aaus, arek_pos_ref, arek_ab)
@@ -514,6 +521,8 @@ CREATE TABLE IF NOT EXISTS arvk (
     arvk_vk_auswert  DECIMAL(12, 2) NOT NULL DEFAULT 0,
     arvk_aufs        DECIMAL(8, 2) NOT NULL DEFAULT 0,
     arvk_preislage   SMALLINT NOT NULL DEFAULT 0,
+    arvk_vk_redu     DECIMAL(12, 2),
+    arvk_aktiv       TINYINT(1) NOT NULL DEFAULT 1,
     arvk_editor      TINYINT UNSIGNED,
     arvk_editdat     DATETIME,
     PRIMARY KEY (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_key_fili, arvk_pos_ref, arvk_ab)
@@ -669,4 +678,64 @@ CREATE TABLE IF NOT EXISTS benu (
     benu_DelDat     DATETIME,
     benu_DelEditor  TINYINT UNSIGNED,
     PRIMARY KEY (benu_userid)
+);
+
+-- issue 4 W6: price logic of the catalogue import (exchange rates, sales calculations, corner prices, discounts)
+CREATE TABLE IF NOT EXISTS kurs (
+    kurs_mandant     TINYINT UNSIGNED NOT NULL,
+    kurs_key_kurs    INT NOT NULL,
+    kurs_waervon     VARCHAR(3) NOT NULL,
+    kurs_waerin      VARCHAR(3) NOT NULL,
+    kurs_kurs        DECIMAL(12, 6) NOT NULL,
+    kurs_ab          DATETIME,
+    kurs_bis         DATETIME,
+    kurs_key_saison  INT NOT NULL DEFAULT 0,
+    PRIMARY KEY (kurs_mandant, kurs_key_kurs)
+);
+
+CREATE TABLE IF NOT EXISTS kalk (
+    kalk_mandant       TINYINT UNSIGNED NOT NULL,
+    kalk_key_kalk      INT NOT NULL,
+    kalk_warengrp      VARCHAR(10),
+    kalk_key_lief      INT NOT NULL DEFAULT 0,
+    kalk_ab            DECIMAL(12, 2) NOT NULL DEFAULT 0,
+    kalk_kalkulation   DECIMAL(8, 2) NOT NULL DEFAULT 0,
+    kalk_zugabe        TINYINT(1) NOT NULL DEFAULT 0,
+    kalk_multiplikator DECIMAL(8, 2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (kalk_mandant, kalk_key_kalk)
+);
+
+CREATE TABLE IF NOT EXISTS akep (
+    akep_mandant   TINYINT UNSIGNED NOT NULL,
+    akep_key_akep  INT NOT NULL,
+    akep_waer      VARCHAR(3),
+    akep_von       DECIMAL(12, 2) NOT NULL,
+    akep_bis       DECIMAL(12, 2) NOT NULL,
+    akep_eckpreis  DECIMAL(12, 2) NOT NULL,
+    PRIMARY KEY (akep_mandant, akep_key_akep)
+);
+
+CREATE TABLE IF NOT EXISTS akek (
+    akek_mandant   TINYINT UNSIGNED NOT NULL,
+    akek_key_akek  INT NOT NULL,
+    akek_key_lief  INT NOT NULL,
+    akek_key_kond  INT NOT NULL DEFAULT 0,
+    akek_warengrp  VARCHAR(10),
+    akek_rabatt    DECIMAL(8, 2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (akek_mandant, akek_key_akek)
+);
+
+CREATE TABLE IF NOT EXISTS rabf (
+    rabf_mandant   TINYINT UNSIGNED NOT NULL,
+    rabf_key_lief  INT NOT NULL,
+    rabf_lfdnr     TINYINT UNSIGNED NOT NULL,
+    rabf_rabatt    DECIMAL(8, 2) NOT NULL DEFAULT 0,
+    PRIMARY KEY (rabf_mandant, rabf_key_lief, rabf_lfdnr)
+);
+
+CREATE TABLE IF NOT EXISTS waer (
+    waer_mandant   TINYINT UNSIGNED NOT NULL,
+    waer_waer      VARCHAR(3) NOT NULL,
+    waer_bez       VARCHAR(30),
+    PRIMARY KEY (waer_mandant, waer_waer)
 );

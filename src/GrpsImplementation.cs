@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
 
@@ -20,6 +21,12 @@ namespace Implementationen
         /// <summary>
         /// Ohne Größen gibt es keinen passenden Größengang: die Liste ist dann leer.
         /// </summary>
+        public IList<Grps> LadeGroessen(ServerParameter serverParameter, string gg)
+        {
+            return HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.Gleich, "grps_gg", gg))
+                .OrderBy(g => g.grps_pos_ref).ToList();
+        }
+
         public IList<Grps> HoleDiePassendenGroessengaengeFuer(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien, int anzahlGroessen)
         {
             if (anzahlGroessen == 0)

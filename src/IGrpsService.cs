@@ -12,6 +12,11 @@ namespace Implementationen
         /// Je passendem Größengang ein Eintrag (grps_gg): mindestens anzahlGroessen seiner Größen
         /// erfüllen die Filter.
         /// </summary>
+        /// <summary>
+        /// Die Größen eines Größengangs, nach grps_pos_ref.
+        /// </summary>
+        IList<Grps> LadeGroessen(ServerParameter serverParameter, string gg);
+
         IList<Grps> HoleDiePassendenGroessengaengeFuer(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien, int anzahlGroessen);
     }
 }

@@ -13,6 +13,10 @@ namespace Implementationen
         {
         }
 
+        public LeinImplementation(IDatenMapper<Lein> mapper) : base(mapper)
+        {
+        }
+
         public Lein HoleEinstellungenFuer(ServerParameter serverParameter, int keyLief)
         {
             var einstellungen = HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "lein_key_lief", new[] { keyLief, 0 }));

@@ -14,7 +14,7 @@ namespace Implementationen.EDI
     /// POS-REF übergeben werden muss. Da dies bei der Schnittstelle EDIFACT jedoch nicht möglich ist, darf hier nur die EAN gesetzt werden.
     /// Aus der EAN wird in dieser Klasse die entsprechende POS-REF ermittelt und im ExportObjekt gesetzt.
     /// </remarks>
-    public class EanInPosRefWandler : GlobaleDefinitionen.IEanInPosRefWandler
+    public class EanInPosRefWandler : IEanInPosRefWandler
     {
         /// <summary>
         /// Sizes with their barcodes; the list is held, not copied.
@@ -26,7 +26,7 @@ namespace Implementationen.EDI
             _EanGroessenliste = eanGroessenliste;
         }
 
-        /// <see cref="GlobaleDefinitionen.IEanInPosRefWandler.ErmittlePosRefFuer"/>
+        /// <see cref="IEanInPosRefWandler.ErmittlePosRefFuer"/>
         public byte ErmittlePosRefFuer(string ean)
         {
             _PruefeParameter();

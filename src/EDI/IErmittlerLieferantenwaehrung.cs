@@ -1,4 +1,3 @@
-using ElvoNex.Global;
 
 using GlobaleDefinitionen;
 

@@ -1,13 +1,9 @@
 
-using ElvoNex.Global;
-using ElvoNex.GlobaleDefinitionen.Artikelverwaltung.Preislogik;
 using ElvoNex.GlobaleDefinitionen.WebService;
+using GlobaleDefinitionen.WebService;
 using ElvoNex.Implementationen.Artikelverwaltung;
-using ElvoNex.Implementationen.Artikelverwaltung.Preisice.US3;
-using ElvoNex.Implementationen.Artikelverwaltung.Preisice.US7;
 
 using GlobaleDefinitionen;
-using Implementationen.Artikelverwaltung;
 
 using System.Collections.Generic;
 using VkKalkulation = GlobaleDefinitionen.VkKalkulation;

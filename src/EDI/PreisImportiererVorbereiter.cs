@@ -403,7 +403,7 @@ namespace Implementationen.EDI {
 					{
 						Filtertyp = Filtertyp.WHERE,
 						Operator = Operator.SelectIn,
-						Tabellenfeld = "opti_option",
+						Tabellenfeld = "opti_nummer",
 						Wert = string.Join(",", alleFelder.Select(x => x))
 					}
 				};

@@ -1,3 +1,4 @@
+using ElvoNex.Implementationen.Buchungen;
 using GlobaleDefinitionen;
 using GlobaleDefinitionen.Artikelverwaltung;
 using System;

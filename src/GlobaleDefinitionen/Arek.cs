@@ -17,8 +17,10 @@ namespace GlobaleDefinitionen
         [DataMember] public string arek_ek_waer { get; set; }
         [DataMember] public decimal arek_kurs { get; set; }
         [DataMember] public decimal? arek_ek_lief { get; set; }
-        [DataMember] public decimal arek_netto { get; set; }
-        [DataMember] public decimal arek_brutto { get; set; }
+        [DataMember] public decimal? arek_netto { get; set; }
+        [DataMember] public decimal? arek_brutto { get; set; }
+        [DataMember] public decimal arek_rabatt { get; set; }
+        [DataMember] public bool arek_aktiv { get; set; }
         [DataMember] public decimal arek_kosten { get; set; }
         [DataMember] public byte arek_editor { get; set; }
         [DataMember] public DateTime arek_editdat { get; set; }

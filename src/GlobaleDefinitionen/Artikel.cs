@@ -11,6 +11,7 @@ namespace GlobaleDefinitionen
     public class Artikel : Artikeldaten
     {
         [DataMember] public decimal? KonditionsgruppenProzent { get; set; }
+        [DataMember] public List<Akek> Konditionensgruppen { get; set; }
         [DataMember] public decimal Mindestbestellwert { get; set; }
         [DataMember] public IList<ArtikelSortiment> ArtikelSortimente { get; set; }
         [DataMember] public string ShopLangtext { get; set; }

@@ -10,7 +10,7 @@ namespace GlobaleDefinitionen
     /// </summary>
     [DataContract]
     [KnownType(typeof(Artikel))]
-    public class Artikeldaten : AbbildungBasis
+    public class Artikeldaten : AbbildungBasis, IArtikel
     {
         [DataMember] public Agru Grunddaten { get; set; }
         [DataMember] public Aaus Ausfuehrung { get; set; }
@@ -18,5 +18,13 @@ namespace GlobaleDefinitionen
         [DataMember] public IList<Aean> AeanGroessenListe { get; set; }
         [DataMember] public Artikelpreise Artikelpreise { get; set; }
         [DataMember] public ArtikelWeitereDaten Weitere { get; set; }
+
+        /// <summary>
+        /// Die Preisstaffel (Artikelpreise.Preise), null ohne Artikelpreise.
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<PreisPosition> Preise
+        {
+            get { return Artikelpreise?.Preise; }
+        }
     }
 }

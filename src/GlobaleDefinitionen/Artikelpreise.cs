@@ -9,7 +9,7 @@ namespace GlobaleDefinitionen
     /// Einkaufs- und ein Verkaufspreis.
     /// </summary>
     [DataContract]
-    public class Artikelpreise
+    public class Artikelpreise : Artikelverwaltung.IArtikelpreise
     {
         [DataMember] public ObservableCollection<PreisPosition> Preise { get; set; }
 

@@ -15,8 +15,10 @@ namespace GlobaleDefinitionen
         [DataMember] public int arvk_key_fili { get; set; }
         [DataMember] public byte arvk_pos_ref { get; set; }
         [DataMember] public DateTime arvk_ab { get; set; }
-        [DataMember] public decimal arvk_mond { get; set; }
-        [DataMember] public decimal arvk_vk_soll { get; set; }
+        [DataMember] public decimal? arvk_mond { get; set; }
+        [DataMember] public decimal? arvk_vk_soll { get; set; }
+        [DataMember] public decimal? arvk_vk_redu { get; set; }
+        [DataMember] public bool arvk_aktiv { get; set; }
         [DataMember] public decimal arvk_vk_akt { get; set; }
         [DataMember] public decimal arvk_vk_auswert { get; set; }
         [DataMember] public decimal arvk_aufs { get; set; }

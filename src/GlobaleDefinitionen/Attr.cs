@@ -19,6 +19,7 @@ namespace GlobaleDefinitionen
         [DataMember] public string attr_farb_eas { get; set; }
         [DataMember] public string attr_katalog_bez { get; set; }
         [DataMember] public int attr_key_kond { get; set; }
+        [DataMember] public bool attr_zugabefaehig { get; set; }
         [DataMember] public int attr_key_stkz { get; set; }
         [DataMember] public string attr_lief_artnr { get; set; }
         [DataMember] public string attr_masse { get; set; }

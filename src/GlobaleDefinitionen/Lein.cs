@@ -21,5 +21,8 @@ namespace GlobaleDefinitionen
         [DataMember] public bool lein_mapping_fedas_auf_eas { get; set; }
         [DataMember] public byte lein_stellen_farbid { get; set; }
         [DataMember] public bool lein_wgru_keine_umsetzung { get; set; }
+        [DataMember] public bool lein_vksoll_in_vkmond { get; set; }
+        [DataMember] public bool lein_vksoll_aus_pricat { get; set; }
+        [DataMember] public bool lein_eckpreisrundung { get; set; }
     }
 }

@@ -12,6 +12,7 @@ namespace GlobaleDefinitionen
         [DataMember] public int lief_key_lief { get; set; }
         [DataMember] public string lief_ilnummer { get; set; }
         [DataMember] public string lief_kurz { get; set; }
+        [DataMember] public string lief_waer { get; set; }
         [DataMember] public string lief_lief { get; set; }
     }
 }

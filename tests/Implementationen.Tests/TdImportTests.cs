@@ -142,7 +142,7 @@ namespace Implementationen.Tests
 
             var preise = artikel.Artikelpreise.Preise.OrderBy(p => p.Ek.arek_pos_ref).ToList();
             Assert.Equal(new byte[] { 2, 6 }, preise.Select(p => p.Ek.arek_pos_ref));
-            Assert.Equal(new[] { 22.00m, 33.00m }, preise.Select(p => p.Ek.arek_netto));
+            Assert.Equal(new decimal?[] { 22.00m, 33.00m }, preise.Select(p => p.Ek.arek_netto));
             Assert.Equal(new decimal?[] { 20m, 30m }, preise.Select(p => p.Ek.arek_ek_lief));
             Assert.Equal(new[] { 2.27m, 3.64m }, preise.Select(p => p.Vk.arvk_aufs));
             Assert.Equal(new short[] { 3, 4 }, preise.Select(p => p.Vk.arvk_preislage));

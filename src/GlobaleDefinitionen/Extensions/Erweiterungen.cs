@@ -35,6 +35,15 @@ namespace GlobaleDefinitionen.Extensions
             return datum.Date.AddDays(1).AddTicks(-1);
         }
 
+        /// <summary>
+        /// Hängt die Elemente an die Liste an.
+        /// </summary>
+        public static void AddRange<T>(this IList<T> liste, IEnumerable<T> elemente)
+        {
+            foreach (var element in elemente)
+                liste.Add(element);
+        }
+
         public static void Each<T>(this IEnumerable<T> folge, Action<T> aktion)
         {
             foreach (var element in folge)

@@ -9,6 +9,8 @@ namespace ElvoNex.Backend.Basis
         {
             if (typeof(T) == typeof(ISchluesselGeneratorBasis))
                 return new SchluesselGeneratorBasis() as T;
+            if (typeof(T) == typeof(Datenzugriff.IOptiMapper))
+                return new Datenzugriff.OptiMapper() as T;
             return null;
         }
     }

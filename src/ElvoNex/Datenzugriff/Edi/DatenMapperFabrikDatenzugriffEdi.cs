@@ -27,6 +27,8 @@ namespace ElvoNex.Datenzugriff.Edi
                 return new FwgrMapper() as T;
             if (typeof(T) == typeof(IEdexMapper))
                 return new EdexMapper() as T;
+            if (typeof(T) == typeof(ILeinMapper))
+                return new LeinMapper() as T;
             return null;
         }
     }

@@ -1,0 +1,11 @@
+using GlobaleDefinitionen;
+
+namespace ElvoNex.Datenzugriff
+{
+    /// <summary>
+    /// Datenzugriff auf die Tabelle lein.
+    /// </summary>
+    public interface ILeinMapper : IDatenMapper<Lein>
+    {
+    }
+}

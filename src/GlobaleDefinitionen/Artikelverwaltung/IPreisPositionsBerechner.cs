@@ -1,0 +1,17 @@
+namespace GlobaleDefinitionen.Artikelverwaltung
+{
+    /// <summary>
+    /// Berechnet die abhängigen Werte einer Preisposition (Netto-EK, Kurs, VK, Kalkulation).
+    /// </summary>
+    public interface IPreisPositionsBerechner
+    {
+        PreisPosition PreisPosition { get; set; }
+
+        /// <summary>
+        /// Netto-EK aus Brutto-EK, Rabatt und Kosten; mit vkSollBerechnen der VK aus Netto-EK ×
+        /// Kalkulation (korrigiert, mit eckpreisRunden auf Eckpreise), sonst die Kalkulation aus
+        /// dem gegebenen VK.
+        /// </summary>
+        void BerechneWerteAufBasisEkBruttoUndRabattUndKalkulation(bool vkSollBerechnen, bool eckpreisRunden);
+    }
+}
