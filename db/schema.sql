@@ -103,6 +103,11 @@ CREATE TABLE IF NOT EXISTS attr (
     attr_katalog_bez          VARCHAR(50),
     attr_key_kond             INT NOT NULL DEFAULT 0,
     attr_zugabefaehig         TINYINT(1) NOT NULL DEFAULT 0,
+    attr_nos_faehig           TINYINT(1) NOT NULL DEFAULT 0,
+    attr_vland                VARCHAR(3),
+    attr_wwsident             VARCHAR(30),
+    attr_prospekt             VARCHAR(30),
+    attr_eveinheit            VARCHAR(10),
     attr_key_stkz             INT NOT NULL DEFAULT 0,
     attr_lief_artnr           VARCHAR(30),
     attr_masse                VARCHAR(50),
@@ -485,6 +490,7 @@ CREATE TABLE IF NOT EXISTS agru (
     agru_fedas                VARCHAR(6),
     agru_saison               VARCHAR(10),
     agru_anr                  VARCHAR(20),
+    agru_ursprungsland        VARCHAR(3),
     agru_matchcode            VARCHAR(20),
     PRIMARY KEY (agru_mandant, agru_key_agru)
 );
@@ -738,4 +744,16 @@ CREATE TABLE IF NOT EXISTS waer (
     waer_waer      VARCHAR(3) NOT NULL,
     waer_bez       VARCHAR(30),
     PRIMARY KEY (waer_mandant, waer_waer)
+);
+
+CREATE TABLE IF NOT EXISTS ambm (
+    ambm_mandant        TINYINT UNSIGNED NOT NULL,
+    ambm_key_agru       INT NOT NULL,
+    ambm_key_aaus       TINYINT UNSIGNED NOT NULL,
+    ambm_key_lief       INT NOT NULL,
+    ambm_mindest_menge  INT NOT NULL DEFAULT 0,
+    ambm_editor         SMALLINT,
+    ambm_editdat        DATETIME,
+    ambm_anlagedatum    DATETIME,
+    PRIMARY KEY (ambm_mandant, ambm_key_agru, ambm_key_aaus, ambm_key_lief)
 );

@@ -24,20 +24,22 @@ namespace Implementationen
         private readonly IImplementation<Arek> _ArekService;
         private readonly IImplementation<Arvk> _ArvkService;
         private readonly IImplementation<Lief> _LiefService;
+        private readonly IImplementation<Ambm> _AmbmService;
 
         public ArtikeldatenImplementation()
             : this(new DbSessionFactory(), () => new SchluesselGenerator("agru"), new AgruImplementation(),
                 new ImplementationenBasis<Aaus, IDatenMapper<Aaus>>(new DatenMapper<Aaus>()),
                 new ImplementationenBasis<Attr, IDatenMapper<Attr>>(new DatenMapper<Attr>()), new AeanImplementation(),
                 new ImplementationenBasis<Arek, IDatenMapper<Arek>>(new DatenMapper<Arek>()),
-                new ImplementationenBasis<Arvk, IDatenMapper<Arvk>>(new DatenMapper<Arvk>()), new LiefImplementation())
+                new ImplementationenBasis<Arvk, IDatenMapper<Arvk>>(new DatenMapper<Arvk>()), new LiefImplementation(),
+                new ImplementationenBasis<Ambm, IDatenMapper<Ambm>>(new DatenMapper<Ambm>()))
         {
         }
 
         public ArtikeldatenImplementation(IDbSessionFactory dbSessionFactory, Func<ISchluesselGenerator> schluesselGeneratorAgru,
             IImplementation<Agru> agruService, IImplementation<Aaus> ausService, IImplementation<Attr> attrService,
             IImplementation<Aean> aeanService, IImplementation<Arek> arekService, IImplementation<Arvk> arvkService,
-            IImplementation<Lief> liefService)
+            IImplementation<Lief> liefService, IImplementation<Ambm> ambmService)
         {
             _DbSessionFactory = dbSessionFactory;
             _SchluesselGeneratorAgru = schluesselGeneratorAgru;
@@ -48,6 +50,7 @@ namespace Implementationen
             _ArekService = arekService;
             _ArvkService = arvkService;
             _LiefService = liefService;
+            _AmbmService = ambmService;
         }
 
         /// <summary>
@@ -95,6 +98,36 @@ namespace Implementationen
         private static bool _IstAausFeld(Filterkriterium kriterium)
         {
             return kriterium.Tabellenfeld != null && kriterium.Tabellenfeld.StartsWith("aaus_");
+        }
+
+        /// <summary>
+        /// Die Mindestbestellmengen (ambm) einer Ausführung beim Lieferanten.
+        /// </summary>
+        public IList<Ambm> HoleAmbms(ServerParameter serverParameter, int keyAgru, byte keyAaus, int keyLief)
+        {
+            return _AmbmService.HoleAlleFuerFilter(serverParameter, new List<Filterkriterium>
+            {
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "ambm_key_agru", keyAgru),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "ambm_key_aaus", keyAaus),
+                Filterkriterium.FilterkriteriumFuer(Filtertyp.Feld, Operator.Gleich, "ambm_key_lief", keyLief)
+            });
+        }
+
+        /// <summary>
+        /// Fügt eine neue Mindestbestellmenge ein oder ändert sie, nach ihrem Status.
+        /// </summary>
+        public FehlerObjekt SpeichereAmbm(ServerParameter serverParameter, Ambm ambm)
+        {
+            return _AmbmService.Speichere(serverParameter, ambm);
+        }
+
+        /// <summary>
+        /// Löscht eine Mindestbestellmenge.
+        /// </summary>
+        public FehlerObjekt LoescheAmbm(ServerParameter serverParameter, Ambm ambm)
+        {
+            ambm.Status = ElementStatus.Geloescht;
+            return _AmbmService.Speichere(serverParameter, ambm);
         }
 
         public FehlerObjekt Speichere(ServerParameter serverParameter, Artikel artikel)

@@ -11,6 +11,11 @@ namespace Implementationen
         /// <summary>
         /// Löscht alle EANs, die die Filter erfüllen.
         /// </summary>
+        /// <summary>
+        /// Ändert die EAN, wenn der Filter eine findet, sonst fügt es sie ein.
+        /// </summary>
+        FehlerObjekt SpeichereOderAktualisiere(ServerParameter serverParameter, Aean aean, IList<Filterkriterium> filterkriterien);
+
         FehlerObjekt LoescheFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien);
 
         /// <summary>

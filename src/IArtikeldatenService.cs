@@ -10,6 +10,12 @@ namespace Implementationen
     {
         FehlerObjekt Speichere(ServerParameter serverParameter, Artikel artikel);
 
+        IList<Ambm> HoleAmbms(ServerParameter serverParameter, int keyAgru, byte keyAaus, int keyLief);
+
+        FehlerObjekt SpeichereAmbm(ServerParameter serverParameter, Ambm ambm);
+
+        FehlerObjekt LoescheAmbm(ServerParameter serverParameter, Ambm ambm);
+
         /// <summary>
         /// Die Artikel (je Ausführung ein Artikeldaten) zu Filtern auf agru- und aaus-Felder.
         /// </summary>

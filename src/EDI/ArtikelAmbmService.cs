@@ -142,8 +142,8 @@ namespace Implementationen.EDI
         ambm_key_aaus = aktuellerArtikel.Ausfuehrung.aaus_key_aaus,
         ambm_mindest_menge = (int)bestellkonditionen.Mindestbestellmenge,
         ambm_editor = editor,
-        ambm_editdat = DatumsHelper.Jetzt(),
-        ambm_anlagedatum = DatumsHelper.Jetzt(),
+        ambm_editdat = DatumsBereitsteller.Jetzt(),
+        ambm_anlagedatum = DatumsBereitsteller.Jetzt(),
         Status = ElementStatus.Neu
       };
     }

@@ -16,7 +16,12 @@ namespace GlobaleDefinitionen
         [DataMember] public short aean_counter { get; set; }
         [DataMember] public string aean_ean13 { get; set; }
         [DataMember] public string aean_originalgroesse { get; set; }
-        [DataMember] public int aean_key_lief { get; set; }
+        [DataMember] public int? aean_key_lief { get; set; }
         [DataMember] public DateTime aean_editdat { get; set; }
+
+        /// <summary>
+        /// Die FEDAS-Größe der EAN aus dem Katalog (keine Spalte); aus ihr wird die Größe gesucht.
+        /// </summary>
+        [DataMember] public string FedasGroesse { get; set; }
     }
 }

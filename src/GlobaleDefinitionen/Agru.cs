@@ -29,6 +29,7 @@ namespace GlobaleDefinitionen
         [DataMember] public DateTime? agru_deldat { get; set; }
         [DataMember] public bool agru_edi_artikel { get; set; }
         [DataMember] public string agru_anr { get; set; }
+        [DataMember] public string agru_ursprungsland { get; set; }
         [DataMember] public string agru_matchcode { get; set; }
         [DataMember] public string agru_bez { get; set; }
         [DataMember] public string agru_branche { get; set; }

@@ -12,6 +12,7 @@ namespace GlobaleDefinitionen
     {
         [DataMember] public decimal? KonditionsgruppenProzent { get; set; }
         [DataMember] public List<Akek> Konditionensgruppen { get; set; }
+        [DataMember] public Ambm ArtikelMindestBestellMenge { get; set; }
         [DataMember] public decimal Mindestbestellwert { get; set; }
         [DataMember] public IList<ArtikelSortiment> ArtikelSortimente { get; set; }
         [DataMember] public string ShopLangtext { get; set; }

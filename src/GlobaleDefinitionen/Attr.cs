@@ -20,6 +20,11 @@ namespace GlobaleDefinitionen
         [DataMember] public string attr_katalog_bez { get; set; }
         [DataMember] public int attr_key_kond { get; set; }
         [DataMember] public bool attr_zugabefaehig { get; set; }
+        [DataMember] public bool attr_nos_faehig { get; set; }
+        [DataMember] public string attr_vland { get; set; }
+        [DataMember] public string attr_wwsident { get; set; }
+        [DataMember] public string attr_prospekt { get; set; }
+        [DataMember] public string attr_eveinheit { get; set; }
         [DataMember] public int attr_key_stkz { get; set; }
         [DataMember] public string attr_lief_artnr { get; set; }
         [DataMember] public string attr_masse { get; set; }

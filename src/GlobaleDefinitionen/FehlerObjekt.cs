@@ -42,6 +42,14 @@ namespace GlobaleDefinitionen
         [DataMember]
         public string EingefuegterSchluessel { get; set; }
 
+        /// <summary>
+        /// Die Fehlermeldungen zur Anzeige, eine je Zeile.
+        /// </summary>
+        public string Anzeigetext()
+        {
+            return string.Join(System.Environment.NewLine, (Fehlermeldungen ?? new List<Fehler>()).Select(f => f.Fehlermeldung));
+        }
+
         public bool HatFehler()
         {
             return Fehlermeldungen != null && Fehlermeldungen.Any();

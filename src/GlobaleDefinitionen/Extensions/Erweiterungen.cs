@@ -36,6 +36,14 @@ namespace GlobaleDefinitionen.Extensions
         }
 
         /// <summary>
+        /// Der Text, eingesetzt in das Format ("Art.-Nr. {0}"); ohne Format der Text selbst.
+        /// </summary>
+        public static string FormatiereAus(this string text, string format)
+        {
+            return string.IsNullOrEmpty(format) ? text : string.Format(format, text);
+        }
+
+        /// <summary>
         /// Hängt die Elemente an die Liste an.
         /// </summary>
         public static void AddRange<T>(this IList<T> liste, IEnumerable<T> elemente)

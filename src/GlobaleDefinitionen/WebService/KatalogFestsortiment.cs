@@ -16,6 +16,9 @@ namespace GlobaleDefinitionen.WebService
         public int Menge { get; set; }
 
         [DataMember]
+        public string Ean { get; set; }
+
+        [DataMember]
         public List<KatalogFestsortimentPosition> Positionen { get; set; }
     }
 }
