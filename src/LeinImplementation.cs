@@ -15,6 +15,10 @@ namespace Implementationen
         {
         }
 
+        public LeinImplementation(IDatenMapper<Lein> mapper) : this(mapper, new LiefImplementation())
+        {
+        }
+
         public LeinImplementation(IDatenMapper<Lein> mapper, ILiefService liefService) : base(mapper)
         {
             _LiefService = liefService;

@@ -3,7 +3,10 @@ using System;
 namespace GlobaleDefinitionen
 {
     /// <summary>
-    /// Wonach die Einkaufskonditionen eines Lieferanten für eine Disposition gesucht werden.
+    /// Wofür die Einkaufskonditionen eines Lieferanten gesucht werden: Disposition (Bestellnummer,
+    /// Bestelleigenschaft, Liefertermin), Artikel, Warengruppe, Saison und Konditionsgruppe; ist
+    /// MussKonditionsgruppeAngepasstWerden gesetzt und ein KonditionsgruppenProzent über 0
+    /// angegeben, gilt dieser statt der gespeicherten Rabatte.
     /// </summary>
     public class KonditionFilterParameter
     {
@@ -15,7 +18,7 @@ namespace GlobaleDefinitionen
         public string Warengruppe { get; set; }
         public DateTime? Liefertermin { get; set; }
         public int? KeyKonditionsgruppe { get; set; }
-        public decimal KonditionsgruppenProzent { get; set; }
+        public decimal? KonditionsgruppenProzent { get; set; }
         public bool MussKonditionsgruppeAngepasstWerden { get; set; }
     }
 }

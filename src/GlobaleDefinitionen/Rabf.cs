@@ -3,7 +3,8 @@ using System.Runtime.Serialization;
 namespace GlobaleDefinitionen
 {
     /// <summary>
-    /// Tabelle rabf: ein Rabatt eines Lieferanten (Prozent), in der Reihenfolge der Anwendung.
+    /// Tabelle rabf: ein Rabatt eines Lieferanten (Prozent), in der Reihenfolge der Anwendung;
+    /// im Standard-Rabattmodell werden die Rabatte eines Lieferanten addiert.
     /// </summary>
     [DataContract]
     public class Rabf : AbbildungBasis
