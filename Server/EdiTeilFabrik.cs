@@ -50,6 +50,8 @@ namespace Server
                 return new Implementationen.EDI.ManuelleArtikel.WebBildProxy() as T;
             if (typeof(T) == typeof(Implementationen.EDI.Edifact.IAuftragsErmittler))
                 return new Implementationen.EDI.Edifact.AuftragsErmittler() as T;
+            if (typeof(T) == typeof(IAuswahlArtikelService))
+                return new AuswahlArtikelImplementation() as T;
             return null;
         }
 

@@ -121,6 +121,7 @@ CREATE TABLE IF NOT EXISTS attr (
     attr_vertriebsstatus      VARCHAR(20),
     attr_weite_bez            VARCHAR(50),
     attr_weite_id             VARCHAR(6),
+    attr_ek_abwicklung        TINYINT UNSIGNED,
     attr_editor     TINYINT UNSIGNED,
     attr_editdat    DATETIME,
     PRIMARY KEY (attr_mandant, attr_key_agru, attr_key_aaus)
@@ -218,6 +219,9 @@ CREATE TABLE IF NOT EXISTS lief (
     lief_kurz        VARCHAR(40),
     lief_lief        VARCHAR(20),
     lief_waer        VARCHAR(3),
+    lief_key_lief_bevorzugt INT,
+    lief_ek_abwicklung TINYINT UNSIGNED,
+    lief_mbw         DECIMAL(12, 2),
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
 
@@ -502,6 +506,13 @@ CREATE TABLE IF NOT EXISTS agru (
     agru_fedas                VARCHAR(6),
     agru_saison               VARCHAR(10),
     agru_ursprungsland        VARCHAR(3),
+    agru_key_lief_bevorzugt   INT,
+    agru_vpe1                 DECIMAL(12, 3) NOT NULL DEFAULT 0,
+    agru_vpe2                 DECIMAL(12, 3) NOT NULL DEFAULT 0,
+    agru_vpe3                 DECIMAL(12, 3) NOT NULL DEFAULT 0,
+    agru_vpe4                 DECIMAL(12, 3) NOT NULL DEFAULT 0,
+    agru_vpe5                 DECIMAL(12, 3) NOT NULL DEFAULT 0,
+    agru_vpe6                 DECIMAL(12, 3) NOT NULL DEFAULT 0,
     agru_matchcode            VARCHAR(20),
     PRIMARY KEY (agru_mandant, agru_key_agru)
 );
@@ -959,4 +970,13 @@ CREATE TABLE IF NOT EXISTS ambm (
     ambm_editdat        DATETIME,
     ambm_anlagedatum    DATETIME,
     PRIMARY KEY (ambm_mandant, ambm_key_agru, ambm_key_aaus, ambm_key_lief)
+);
+
+-- issue 4 W6: shop long text of an article variant (ArtikelImportierer, ShopDatenImplementation)
+CREATE TABLE IF NOT EXISTS shag (
+    shag_mandant   TINYINT UNSIGNED NOT NULL,
+    shag_key_agru  INT NOT NULL,
+    shag_key_aaus  TINYINT UNSIGNED NOT NULL,
+    shag_memo      TEXT,
+    PRIMARY KEY (shag_mandant, shag_key_agru, shag_key_aaus)
 );

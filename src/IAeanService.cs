@@ -28,5 +28,16 @@ namespace Implementationen
 
         /// <summary>Die Barcodes einer Ausführung.</summary>
         IList<Aean> HoleBarcodesFuer(ServerParameter serverParameter, int keyAgru, byte keyAaus);
+
+        /// <summary>
+        /// Die EANs einer Ausführung.
+        /// </summary>
+        IList<string> HoleEanListeFuer(ServerParameter serverParameter, int keyAgru, byte keyAaus);
+
+        /// <summary>
+        /// Die EANs einer Ausführung zur Anzeige, nach Positionsreferenz, mit der Größe aus dem
+        /// Größengang des Artikels (agru_gg, grps).
+        /// </summary>
+        IList<AeanAnzeige> HoleBarcodesInklGg(ServerParameter serverParameter, int keyAgru, byte keyAaus);
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using ElvoNex.Datenzugriff;
@@ -31,6 +32,16 @@ namespace Implementationen
         public ObservableCollection<Lief> HoleFuerIln(ServerParameter serverParameter, string iln)
         {
             return HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.Gleich, "lief_ilnummer", iln));
+        }
+
+        public IList<Lief> HoleFuerIlnListe(ServerParameter serverParameter, string[] ilnListe)
+        {
+            var glns = (ilnListe ?? new string[0]).Where(g => !string.IsNullOrEmpty(g)).Distinct().ToList();
+            if (glns.Count == 0)
+            {
+                return new List<Lief>();
+            }
+            return HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "lief_ilnummer", glns));
         }
     }
 }

@@ -5,7 +5,7 @@ using System.ServiceModel;
 
 namespace Implementationen.EDI
 {
-	public class WebArtikelProxy : WebProxyBasis<IArtikelService>, IWebArtikelProxy
+	public class WebArtikelProxy : WebProxyBasis<GlobaleDefinitionen.WebService.IArtikelService>, IWebArtikelProxy
 	{
 		public WebArtikelProxy()
 		{
@@ -34,7 +34,7 @@ namespace Implementationen.EDI
 			AuswahlArtikel[] webAnswer = new AuswahlArtikel[0];
 			try
 			{
-				IArtikelService webservice = _Channel();
+				GlobaleDefinitionen.WebService.IArtikelService webservice = _Channel();
 				webAnswer = webservice.GetArtikelAuswahlNachFilterUndSortierung(suchparameter, sortierung);
 				// After the channel closes, the factory is aborted as well, so each call builds a
 				// new one.

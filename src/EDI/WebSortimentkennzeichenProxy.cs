@@ -8,7 +8,7 @@ using GlobaleDefinitionen.WebService;
 
 namespace Implementationen.EDI
 {
-	public class WebSortimentkennzeichenProxy : WebProxyBasis<IArtikelService>, IWebSortimentkennzeichenProxy
+	public class WebSortimentkennzeichenProxy : WebProxyBasis<GlobaleDefinitionen.WebService.IArtikelService>, IWebSortimentkennzeichenProxy
 	{
 		public WebSortimentkennzeichenProxy()
 		{

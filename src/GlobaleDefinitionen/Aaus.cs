@@ -32,6 +32,8 @@ namespace GlobaleDefinitionen
         [DataMember] public string aaus_eigenschaft2 { get; set; }
         [DataMember] public string aaus_bild_name { get; set; }
         [DataMember] public DateTime? aaus_editdat { get; set; }
+        /// <summary>Das Bild der Ausführung zur Anzeige; keine Spalte.</summary>
+        [DataMember] public byte[] ArtikelImage { get; set; }
         [DataMember] public bool aaus_nos_aktiv { get; set; }
     }
 }

@@ -23,5 +23,8 @@ namespace GlobaleDefinitionen
         /// Die FEDAS-Größe der EAN aus dem Katalog (keine Spalte); aus ihr wird die Größe gesucht.
         /// </summary>
         [DataMember] public string FedasGroesse { get; set; }
+
+        /// <summary>Die EAN ohne führende Nullen (aean_ean13).</summary>
+        public string aean_ean13_bereinigt => Extensions.Erweiterungen.EntferneFuehrendeNullen(aean_ean13);
     }
 }

@@ -32,6 +32,13 @@ namespace GlobaleDefinitionen
         [DataMember] public string agru_matchcode { get; set; }
         [DataMember] public bool agru_edi_artikel { get; set; }
         [DataMember] public string agru_ursprungsland { get; set; }
+        [DataMember] public int? agru_key_lief_bevorzugt { get; set; }
+        [DataMember] public decimal agru_vpe1 { get; set; }
+        [DataMember] public decimal agru_vpe2 { get; set; }
+        [DataMember] public decimal agru_vpe3 { get; set; }
+        [DataMember] public decimal agru_vpe4 { get; set; }
+        [DataMember] public decimal agru_vpe5 { get; set; }
+        [DataMember] public decimal agru_vpe6 { get; set; }
         [DataMember] public string agru_bez { get; set; }
         [DataMember] public string agru_branche { get; set; }
         [DataMember] public string agru_erlebnis { get; set; }

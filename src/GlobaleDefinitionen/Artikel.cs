@@ -16,5 +16,8 @@ namespace GlobaleDefinitionen
         [DataMember] public decimal Mindestbestellwert { get; set; }
         [DataMember] public IList<ArtikelSortiment> ArtikelSortimente { get; set; }
         [DataMember] public string ShopLangtext { get; set; }
+        [DataMember] public IList<string> Marktplaetze { get; set; }
+        /// <summary>Gesetzt, wenn das Speichern des Artikels Fehler ergab.</summary>
+        [DataMember] public bool ArtikelnummerHatSichGeaendert { get; set; }
     }
 }

@@ -36,5 +36,6 @@ namespace GlobaleDefinitionen
         [DataMember] public string attr_vertriebsstatus { get; set; }
         [DataMember] public string attr_weite_bez { get; set; }
         [DataMember] public string attr_weite_id { get; set; }
+        [DataMember] public byte? attr_ek_abwicklung { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace GlobaleDefinitionen
@@ -16,5 +17,10 @@ namespace GlobaleDefinitionen
         /// Die Lieferanten mit dieser GLN (lief_ilnummer).
         /// </summary>
         ObservableCollection<Lief> HoleFuerIln(ServerParameter serverParameter, string iln);
+
+        /// <summary>
+        /// Die Lieferanten, deren GLN (lief_ilnummer) in der Liste steht.
+        /// </summary>
+        IList<Lief> HoleFuerIlnListe(ServerParameter serverParameter, string[] ilnListe);
     }
 }

@@ -11,6 +11,7 @@ namespace Implementationen.EDI.WebKatalog
     using GlobaleDefinitionen.Extensions;
     using GlobaleDefinitionen.WebService;
     using Implementationen;
+    using IArtikelService = Implementationen.IArtikelService;
 
     using ElvoNex;
     using ElvoNex.Resourcen;

@@ -249,7 +249,8 @@ namespace ElvoNex.Datenzugriff
                     Name = datensatz.GetString(0),
                     IstSchluessel = datensatz.GetString(1) == "PRI",
                     IstAutoWert = datensatz.GetString(2).Contains("auto_increment"),
-                    Eigenschaft = typeof(T).GetProperty(datensatz.GetString(0), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
+                    // Berechnete Spalten (GENERATED) werden nie geschrieben.
+                    Eigenschaft = datensatz.GetString(2).Contains("GENERATED") ? null : typeof(T).GetProperty(datensatz.GetString(0), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
                 }));
         }
 

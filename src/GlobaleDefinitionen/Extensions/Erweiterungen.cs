@@ -70,6 +70,25 @@ namespace GlobaleDefinitionen.Extensions
         }
 
         /// <summary>
+        /// Wandelt die HTML-Sonderzeichen (Entitäten wie "&amp;auml;") des Textes in ihre Zeichen;
+        /// null bleibt null.
+        /// </summary>
+        public static string WandleHtmlSonderzeichenFuer(this string text)
+        {
+            return text == null ? null : System.Net.WebUtility.HtmlDecode(text);
+        }
+
+        /// <summary>
+        /// Der Name des Felds, auf das der Ausdruck zeigt (x =&gt; x.lief_ilnummer gibt
+        /// lief_ilnummer), auch wenn der Wert dafür in object gewandelt wird.
+        /// </summary>
+        public static System.Reflection.MemberInfo GetMemberInfo<T>(this System.Linq.Expressions.Expression<Func<T, object>> ausdruck)
+        {
+            var rumpf = ausdruck.Body is System.Linq.Expressions.UnaryExpression umwandlung ? umwandlung.Operand : ausdruck.Body;
+            return ((System.Linq.Expressions.MemberExpression)rumpf).Member;
+        }
+
+        /// <summary>
         /// Entfernt führende Nullen einer EAN ("0040" wird "40"); null bleibt null.
         /// </summary>
         public static string EntferneFuehrendeNullen(this string text)
