@@ -44,11 +44,13 @@ namespace Implementationen.EDI
 			_PruefeParameter(eigenschaft);
 			_PruefeProperties();
 
-			var umsetzer = _UmsetzerFabrik.Erzeuge(eigenschaft.Eigenschaft);
-			umsetzer.ServerParameter = this.ServerParameter;
-
 			try
 			{
+				// Inside the try: a property the factory has no converter for is logged and
+				// skipped like any other conversion error.
+				var umsetzer = _UmsetzerFabrik.Erzeuge(eigenschaft.Eigenschaft);
+				umsetzer.ServerParameter = this.ServerParameter;
+
 				foreach (var eigenschaftZumUmrechnen in _Eigenschaften)
 				{
 					umsetzer.Setze(eigenschaftZumUmrechnen);

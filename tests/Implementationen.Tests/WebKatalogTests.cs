@@ -65,5 +65,21 @@ namespace Implementationen.Tests
             Assert.Equal(new[] { "Alpina Schuh GmbH", "Alpina Sport AG" }, artikel.Select(a => a.HerstellerKurzBez));
             Assert.Empty(leer);
         }
+
+        [Fact]
+        public void AuswahlArtikelImplementation_sucht_im_Katalog_und_ergaenzt_die_Kurzbezeichnungen()
+        {
+            _LegeMandantUndLieferantenAn("K-4711");
+            Umgebung.Leere("opti");
+            Umgebung.Sql("INSERT INTO dbo.opti (opti_mandant, opti_nummer, opti_wert) VALUES (1, 5055, 'http://127.0.0.1:8734/WebKatalog')");
+            var dienst = new AuswahlArtikelImplementation();
+
+            var zwei = dienst.GetArtikelAuswahlNachFilterUndSortierung(Umgebung.Parameter, new ArtikelListenSuchParameter { LiefHerstGln = _AlpinaSchuh }, string.Empty);
+            var keiner = dienst.GetArtikelAuswahlNachFilterUndSortierung(Umgebung.Parameter, new ArtikelListenSuchParameter { LiefHerstGln = _AlpinaSchuh, Warengruppe = "999" }, string.Empty);
+
+            Assert.Equal(new[] { 1001, 1002 }, zwei.Inhalt.Select(a => a.ArtikelKey));
+            Assert.Equal(new[] { "ALPSCHUH", "ALPSCHUH" }, zwei.Inhalt.Select(a => a.LieferantenKurzBez));
+            Assert.Empty(keiner.Inhalt);
+        }
     }
 }

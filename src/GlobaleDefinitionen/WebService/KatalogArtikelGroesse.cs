@@ -6,7 +6,7 @@ namespace GlobaleDefinitionen.WebService
     /// Eine Größe eines Katalogartikels: EAN, Position im Größengang, Größe und FEDAS-Größe.
     /// </summary>
     [DataContract]
-    public class KatalogArtikelGroesse
+    public class KatalogArtikelGroesse : IArtikelGroesse
     {
         [DataMember]
         public string Ean { get; set; }
