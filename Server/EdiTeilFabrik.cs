@@ -54,6 +54,8 @@ namespace Server
                 return new Implementationen.EDI.Edifact.AuftragsErmittler() as T;
             if (typeof(T) == typeof(ElvoNex.Implementationen.Edifact.Import.IDesAdvAuftragsErmittler))
                 return new Implementationen.EDI.Edifact.DesAdvAuftragsErmittler() as T;
+            if (typeof(T) == typeof(IAuswahlArtikelService))
+                return new AuswahlArtikelImplementation() as T;
             return null;
         }
 

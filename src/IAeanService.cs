@@ -11,6 +11,11 @@ namespace Implementationen
         /// <summary>
         /// Löscht alle EANs, die die Filter erfüllen.
         /// </summary>
+        /// <summary>
+        /// Ändert die EAN, wenn der Filter eine findet, sonst fügt es sie ein.
+        /// </summary>
+        FehlerObjekt SpeichereOderAktualisiere(ServerParameter serverParameter, Aean aean, IList<Filterkriterium> filterkriterien);
+
         FehlerObjekt LoescheFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien);
 
         /// <summary>
@@ -23,5 +28,16 @@ namespace Implementationen
 
         /// <summary>Die Barcodes einer Ausführung.</summary>
         IList<Aean> HoleBarcodesFuer(ServerParameter serverParameter, int keyAgru, byte keyAaus);
+
+        /// <summary>
+        /// Die EANs einer Ausführung.
+        /// </summary>
+        IList<string> HoleEanListeFuer(ServerParameter serverParameter, int keyAgru, byte keyAaus);
+
+        /// <summary>
+        /// Die EANs einer Ausführung zur Anzeige, nach Positionsreferenz, mit der Größe aus dem
+        /// Größengang des Artikels (agru_gg, grps).
+        /// </summary>
+        IList<AeanAnzeige> HoleBarcodesInklGg(ServerParameter serverParameter, int keyAgru, byte keyAaus);
     }
 }

@@ -8,6 +8,6 @@ namespace Implementationen
         /// <summary>
         /// Der Rabatt in Prozent, der aus brutto (plus Kosten) netto macht.
         /// </summary>
-        decimal BerechneRabatt(decimal ekBrutto, decimal ekNetto, decimal ekKosten);
+        decimal BerechneRabatt(decimal brutto, decimal netto, decimal kosten);
     }
 }

@@ -5,11 +5,12 @@ using GlobaleDefinitionen;
 namespace Implementationen
 {
     /// <summary>
-    /// Ermittelt die Rabatte eines Lieferanten (rabf) in ihrer Reihenfolge; der Gesamtrabatt
-    /// ergibt sich, wenn jeder Rabatt auf den nach den vorigen verbliebenen Preis angewandt wird
-    /// (10 % und 5 % ergeben 14,5 %).
+    /// Ermittelt die Rabatte eines Lieferanten (rabf) in ihrer Reihenfolge. Als Rabattliste ergibt
+    /// sich der Gesamtrabatt, wenn jeder Rabatt auf den nach den vorigen verbliebenen Preis
+    /// angewandt wird (10 % und 5 % ergeben 14,5 %); im Standard-Rabattmodell
+    /// (ErmittleRabattFuer) ist er die Summe der Rabatte.
     /// </summary>
-    public class LieferantenRabattErmittler
+    public class LieferantenRabattErmittler : ILieferantenRabattErmittlerService
     {
         private readonly IRabfService _RabfService;
 
@@ -20,6 +21,11 @@ namespace Implementationen
         public LieferantenRabattErmittler(IRabfService rabfService)
         {
             _RabfService = rabfService;
+        }
+
+        public decimal ErmittleRabattFuer(ServerParameter serverParameter, int keyLief)
+        {
+            return ErmittleRabattListeFuer(serverParameter, keyLief).RabattListe.Sum(r => r.rabf_rabatt);
         }
 
         public LieferantenRabatt ErmittleRabattListeFuer(ServerParameter serverParameter, int keyLief)

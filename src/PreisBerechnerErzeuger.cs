@@ -6,8 +6,8 @@ using GlobaleDefinitionen.Artikelverwaltung;
 namespace Implementationen
 {
     /// <summary>
-    /// Erzeugt den Preisberechner: der EK netto ist der um den Rabatt geminderte EK brutto plus
-    /// Kosten (RabattErmittler), in der Hauswährung auf zwei Stellen gerundet.
+    /// Erzeugt den Preisberechner (PreisPositionsBerechner) für die Hauswährung: der EK netto ist
+    /// der um den Rabatt geminderte EK brutto plus Kosten, auf zwei Stellen gerundet.
     /// </summary>
     public class PreisBerechnerErzeuger : IPreisBerechnerErzeuger
     {
@@ -20,15 +20,7 @@ namespace Implementationen
             {
                 throw new InvalidOperationException("Kalkulationsberechner und Hauswährung müssen gesetzt sein.");
             }
-            return new PreisPositionsBerechner();
-        }
-
-        private class PreisPositionsBerechner : IPreisPositionsBerechner
-        {
-            public decimal BerechneEkNettoAusEkbruttoUndRabattUndKosten(decimal ekBrutto, decimal rabatt, decimal ekKosten)
-            {
-                return RabattErmittler.BerechneEkNettoFuer(ekBrutto, rabatt, ekKosten);
-            }
+            return new PreisPositionsBerechner(KalkulationsBerechner, status, new Waehrungsumrechner(), Hauswaehrung, new PreisKorrekturBerechner(null, default(Rundungsart), 0), null);
         }
     }
 }

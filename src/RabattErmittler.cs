@@ -10,9 +10,9 @@ namespace Implementationen
     {
         private const int _Nachkommastellen = 4;
 
-        public decimal BerechneRabatt(decimal ekBrutto, decimal ekNetto, decimal ekKosten)
+        public decimal BerechneRabatt(decimal brutto, decimal netto, decimal kosten)
         {
-            return BerechneRabattFuer(ekBrutto, ekNetto, ekKosten);
+            return BerechneRabattFuer(brutto, netto, kosten);
         }
 
         public static decimal BerechneRabattFuer(decimal ekBrutto, decimal ekNetto, decimal ekKosten)

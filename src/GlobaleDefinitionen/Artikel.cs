@@ -11,8 +11,13 @@ namespace GlobaleDefinitionen
     public class Artikel : Artikeldaten
     {
         [DataMember] public decimal? KonditionsgruppenProzent { get; set; }
+        [DataMember] public List<Akek> Konditionensgruppen { get; set; }
+        [DataMember] public Ambm ArtikelMindestBestellMenge { get; set; }
         [DataMember] public decimal Mindestbestellwert { get; set; }
         [DataMember] public IList<ArtikelSortiment> ArtikelSortimente { get; set; }
         [DataMember] public string ShopLangtext { get; set; }
+        [DataMember] public IList<string> Marktplaetze { get; set; }
+        /// <summary>Gesetzt, wenn das Speichern des Artikels Fehler ergab.</summary>
+        [DataMember] public bool ArtikelnummerHatSichGeaendert { get; set; }
     }
 }

@@ -37,5 +37,8 @@ namespace GlobaleDefinitionen
         [DataMember] public bool lein_auftragssplitting { get; set; }
         /// <summary>Der Lieferant schickt Auftragsnummern in der Form von Lego.</summary>
         [DataMember] public bool lein_lego { get; set; }
+        [DataMember] public bool lein_vksoll_in_vkmond { get; set; }
+        [DataMember] public bool lein_vksoll_aus_pricat { get; set; }
+        [DataMember] public bool lein_eckpreisrundung { get; set; }
     }
 }

@@ -1,7 +1,8 @@
 namespace ElvoNex.Datenzugriff
 {
     /// <summary>
-    /// Erzeugt die Mapper und Ausführer der Datenzugriffsschicht nach ihrer Schnittstelle.
+    /// Erzeugt die Mapper und Ausführer der Datenzugriffsschicht (allgemeine Stammtabellen)
+    /// nach ihrer Schnittstelle.
     /// </summary>
     public static class DatenMapperFabrik
     {
@@ -11,6 +12,8 @@ namespace ElvoNex.Datenzugriff
                 return new FiliMapper() as T;
             if (typeof(T) == typeof(IAusfuehrerDispoAenderung))
                 return new AusfuehrerDispoAenderung() as T;
+            if (typeof(T) == typeof(IWaerMapper))
+                return new WaerMapper() as T;
             return null;
         }
     }

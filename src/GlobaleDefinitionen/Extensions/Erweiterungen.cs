@@ -36,6 +36,14 @@ namespace GlobaleDefinitionen.Extensions
         }
 
         /// <summary>
+        /// Der Text, eingesetzt in das Format ("Art.-Nr. {0}"); ohne Format der Text selbst.
+        /// </summary>
+        public static string FormatiereAus(this string text, string format)
+        {
+            return string.IsNullOrEmpty(format) ? text : string.Format(format, text);
+        }
+
+        /// <summary>
         /// Hängt die Elemente an die Liste an.
         /// </summary>
         public static void AddRange<T>(this IList<T> liste, IEnumerable<T> elemente)
@@ -59,6 +67,25 @@ namespace GlobaleDefinitionen.Extensions
             return text != null && !string.IsNullOrEmpty(ende) && text.EndsWith(ende, StringComparison.Ordinal)
                 ? text.Substring(0, text.Length - ende.Length)
                 : text;
+        }
+
+        /// <summary>
+        /// Wandelt die HTML-Sonderzeichen (Entitäten wie "&amp;auml;") des Textes in ihre Zeichen;
+        /// null bleibt null.
+        /// </summary>
+        public static string WandleHtmlSonderzeichenFuer(this string text)
+        {
+            return text == null ? null : System.Net.WebUtility.HtmlDecode(text);
+        }
+
+        /// <summary>
+        /// Der Name des Felds, auf das der Ausdruck zeigt (x =&gt; x.lief_ilnummer gibt
+        /// lief_ilnummer), auch wenn der Wert dafür in object gewandelt wird.
+        /// </summary>
+        public static System.Reflection.MemberInfo GetMemberInfo<T>(this System.Linq.Expressions.Expression<Func<T, object>> ausdruck)
+        {
+            var rumpf = ausdruck.Body is System.Linq.Expressions.UnaryExpression umwandlung ? umwandlung.Operand : ausdruck.Body;
+            return ((System.Linq.Expressions.MemberExpression)rumpf).Member;
         }
 
         /// <summary>

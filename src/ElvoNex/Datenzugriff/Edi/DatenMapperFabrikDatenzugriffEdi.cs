@@ -29,6 +29,8 @@ namespace ElvoNex.Datenzugriff.Edi
                 return new EdexMapper() as T;
             if (typeof(T) == typeof(IOrdcMapper))
                 return new OrdcMapper() as T;
+            if (typeof(T) == typeof(ILeinMapper))
+                return new LeinMapper() as T;
             return null;
         }
     }
