@@ -63,6 +63,8 @@ namespace Server
         {
             switch (parameter is Tasks ? (Tasks)parameter : 0)
             {
+                case Tasks.NOS:
+                    return new NosTaskAusfuehrer() as T;
                 case Tasks.TGD_IMPORT:
                     return new TdImportTaskAusfuehrer(new EdemFtpServerKonfiguration()) as T;
                 case Tasks.TGD_SALES_REPORTS:
