@@ -16,6 +16,10 @@ namespace Server
     ///   Server.exe email DATEI    ruft wie der COM-Aufrufer von ElvoNex.InterOp.Email
     ///                             EmailClient.RufeMailsMitAnhaengenAb mit dem XML der Datei auf
     ///                             und gibt das Ergebnis aus
+    ///   Server.exe desadvcsv odbc|direkt DATEI MANDANT BENUTZER [SERVER DATENBANK]
+    ///                             ruft wie das Hostsystem DesAdvImportiererOdbc.ImportiereUeberOdbc
+    ///                             bzw. ImportiereDirekt auf und gibt Rückgabewert, Fehlernummer und
+    ///                             Fehlertext aus
     /// Mandant, UserId und Editor kommen aus Server.exe.config.
     /// </summary>
     public static class Program
@@ -38,27 +42,45 @@ namespace Server
                     return _HosteDienste();
                 case "task" when argumente.Length == 2:
                     return _FuehreTaskAus(argumente[1], parameter);
+                case "desadvcsv" when argumente.Length >= 5:
+                    return _ImportiereDesAdvCsv(argumente);
                 case "email" when argumente.Length == 2:
                     var ergebnis = new Implementationen.EmailClient().RufeMailsMitAnhaengenAb(System.IO.File.ReadAllText(argumente[1]));
                     Console.WriteLine(ergebnis);
                     return string.IsNullOrEmpty(ergebnis) ? 0 : 1;
                 default:
-                    Console.Error.WriteLine("Aufruf: Server.exe dienste | task NAME | email PARAMETERDATEI");
+                    Console.Error.WriteLine("Aufruf: Server.exe dienste | task NAME | email PARAMETERDATEI | desadvcsv odbc|direkt DATEI MANDANT BENUTZER [SERVER DATENBANK]");
                     return 2;
             }
         }
 
         /// <summary>
-        /// Wie in DesAdvImportiererOdbc; EdiFabrik, ArtikelverwaltungFabrik und EdifactFabrik
-        /// kommen hinzu, sobald sie übersetzt werden.
+        /// Wie in DesAdvImportiererOdbc.
         /// </summary>
         private static void _VerdrahteFabriken()
         {
             Fabriken.Initialisiere = () =>
             {
                 Fabriken.BasisFabrik = () => new BasisFabrik();
-                Fabriken.EdiFabrik = () => new EdiTeilFabrik();
+                Fabriken.EdiFabrik = () => new Implementationen.EDI.EdiFabrik();
+                Fabriken.ArtikelverwaltungFabrik = () => new ElvoNex.Implementationen.Artikelverwaltung.ArtikelverwaltungFabrik();
+                Fabriken.EdifactFabrik = () => new ElvoNex.Implementationen.Edifact.EdifactFabrik();
             };
+        }
+
+        /// <summary>
+        /// Der Teil des Hostsystems: importiert die GS1-CSV-Datei über ODBC oder direkt.
+        /// </summary>
+        private static int _ImportiereDesAdvCsv(string[] argumente)
+        {
+            var importierer = new Implementationen.EDI.DesAdvImportiererOdbc();
+            var mandant = int.Parse(argumente[3]);
+            var benutzer = int.Parse(argumente[4]);
+            var ergebnis = argumente[1] == "odbc"
+                ? importierer.ImportiereUeberOdbc(argumente[2], mandant, benutzer)
+                : importierer.ImportiereDirekt(argumente[2], mandant, benutzer, argumente.ElementAtOrDefault(5), argumente.ElementAtOrDefault(6));
+            Console.WriteLine(ergebnis + " " + importierer.Fehlernummer + " " + importierer.Fehlertext);
+            return ergebnis == 0 ? 0 : 1;
         }
 
         private static int _HosteDienste()

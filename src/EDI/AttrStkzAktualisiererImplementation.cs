@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ServiceModel;
 
 using GlobaleDefinitionen;
-using GlobaleDefinitionen.Fabriken;
 using GlobaleDefinitionen.WebService;
 
 using ElvoNex.Datenzugriff.Edi;

@@ -162,6 +162,8 @@ namespace Implementationen.EDI
           return new BteDesAdvTaskAusfuehrer() as T;
         case Tasks.SORTIMENTKENNZEICHEN_UMBENENNEN:
           return new SortimentkennzeichenTaskAusfuehrer() as T;
+        case Tasks.PhotoboxImport:
+          return new PhotoboxImportTaskAusfuehrer() as T;
         default:
           return null;
       }

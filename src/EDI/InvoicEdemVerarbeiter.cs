@@ -7,7 +7,6 @@ namespace Implementationen.EDI
 	using ElvoNex.Resourcen;
 	using Implementationen.EDI.Edifact;
 	using GlobaleDefinitionen;
-	using GlobaleDefinitionen.Fabriken;
 
 	public class InvoicEdemVerarbeiter : EdemVerarbeiter
 	{

@@ -26,6 +26,7 @@ namespace GlobaleDefinitionen
         GetDesadvAuftraege,
         GetInvoic,
         StrichetikettBarcodeDrucken,
-        Lieferinformationen
+        Lieferinformationen,
+        PhotoboxImport
     }
 }

@@ -30,7 +30,7 @@ namespace Implementationen.EDI.Edifact
 			: this(
 			new EdifactPathProvider(),
 			new EdemImplementation(),
-			new FtpClient(new EdiFtpUploadServerKonfiguration(), new DateiBasisOperationen()),
+			EdiFabrik.ErzeugeStatisch<IFtpClient>(),
 			Fabriken.BasisFabrik().Erzeuge<IVerzeichnisBasisOperationen>())
 		{
 		}

@@ -11,16 +11,5 @@ namespace GlobaleDefinitionen.Fabriken
         {
             return ElvoNex.Fabriken.EdiFabrik();
         }
-
-        /// <summary>
-        /// Übergang, solange Implementationen.EDI.EdiFabrik nicht übersetzt wird: fragt die
-        /// gesetzte EDI-Fabrik. Danach erreicht EdiFabrik.ErzeugeStatisch in Implementationen.EDI
-        /// die statische Methode von Implementationen.EDI.EdiFabrik (der umgebende Namespace geht
-        /// der using-Direktive vor), und dieses Mitglied entfällt.
-        /// </summary>
-        public static T ErzeugeStatisch<T>() where T : class
-        {
-            return Invoke().Erzeuge<T>();
-        }
     }
 }
