@@ -89,5 +89,36 @@ INSERT INTO aean (aean_mandant, aean_ean13, aean_key_agru, aean_key_aaus, aean_p
             Assert.Equal(StaticsResourcen.Resourcen["DieGesamtmengeImCntIstFalsch"], fehler.Message);
             Assert.Equal(0L, Convert.ToInt64(Umgebung.Sql("SELECT COUNT(*) FROM desk")));
         }
+
+        /// <summary>
+        /// Die beiden Einstiege des Hostsystems: über ODBC gespeichert (0), direkt mit falscher
+        /// CNT-Gesamtmenge -1 mit Fehlernummer 12 und Fehlertext.
+        /// </summary>
+        [Fact]
+        public void DesAdvImportiererOdbc_meldet_Erfolg_ueber_Odbc_und_die_Fehlernummer_direkt()
+        {
+            _Stammdaten();
+            var importierer = new DesAdvImportiererOdbc();
+            // Die Fehlerdatei Implementationen.EDI.err entsteht im aktuellen Verzeichnis.
+            var verzeichnis = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(Umgebung.NeuesVerzeichnis());
+            try
+            {
+                Assert.Equal(0, importierer.ImportiereUeberOdbc(_Datei(new[] { _Lin("4006381333931", 2) }, 1, 2), 1, 7));
+                Assert.Equal("LS-4711", importierer.AktuelleLieferscheinNummer);
+                Assert.Equal("1|2", Umgebung.Sql("SELECT CONCAT_WS('|', COUNT(DISTINCT desk_key_desk), SUM(desp_menge_versand)) FROM desk JOIN desp ON desp_key_desk = desk_key_desk"));
+
+                Umgebung.Leere("desk", "desp");
+                Assert.Equal(-1, importierer.ImportiereDirekt(_Datei(new[] { _Lin("4006381333931", 2) }, 1, 3), 1, 7, "127.0.0.1", "dbo"));
+                Assert.Equal(12, importierer.Fehlernummer);
+                Assert.Equal(StaticsResourcen.Resourcen["DieGesamtmengeImCntIstFalsch"], importierer.Fehlertext);
+                Assert.Equal(0L, Convert.ToInt64(Umgebung.Sql("SELECT COUNT(*) FROM desk")));
+            }
+            finally
+            {
+                Anwendungsdaten.DbVerbindung = DatenbankVerbindung.DataSet;
+                Directory.SetCurrentDirectory(verzeichnis);
+            }
+        }
     }
 }
