@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
@@ -75,6 +76,8 @@ namespace Implementationen
             var attribute = _AttrService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "attr_key_agru", keysAgru));
             var keysLief = grunddaten.SelectMany(g => new[] { g.agru_key_lief, g.agru_key_herst }).Distinct().ToList();
             var lieferanten = _LiefService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "lief_key_lief", keysLief));
+            var eks = _ArekService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "arek_key_agru", keysAgru));
+            var vks = _ArvkService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "arvk_key_agru", keysAgru));
 
             foreach (var aaus in ausfuehrungen.OrderBy(a => a.aaus_key_agru).ThenBy(a => a.aaus_key_aaus))
             {
@@ -89,10 +92,24 @@ namespace Implementationen
                         lief_kurz = lieferanten.Where(l => l.lief_key_lief == agru.agru_key_lief).Select(l => l.lief_kurz).FirstOrDefault(),
                         lief_herst_kurz = lieferanten.Where(l => l.lief_key_lief == agru.agru_key_herst).Select(l => l.lief_kurz).FirstOrDefault()
                     },
+                    Artikelpreise = _Preise(aaus, eks, vks),
                     Status = ElementStatus.Unveraendert
                 });
             }
             return artikelListe;
+        }
+
+        /// <summary>
+        /// Die gespeicherten Preise einer Ausführung: ein Preis je VK (Filiale, Größe, ab) mit dem
+        /// zuletzt gültig gewordenen EK der Größe; EKs ohne VK stehen allein.
+        /// </summary>
+        private static Artikelpreise _Preise(Aaus aaus, IList<Arek> eks, IList<Arvk> vks)
+        {
+            var ek = eks.Where(e => e.arek_key_agru == aaus.aaus_key_agru && e.arek_key_aaus == aaus.aaus_key_aaus).OrderBy(e => e.arek_ab).ToList();
+            var vk = vks.Where(v => v.arvk_key_agru == aaus.aaus_key_agru && v.arvk_key_aaus == aaus.aaus_key_aaus).ToList();
+            var preise = vk.Select(v => new PreisPosition { Vk = v, Ek = ek.LastOrDefault(e => e.arek_pos_ref == v.arvk_pos_ref) })
+                .Concat(ek.Where(e => vk.All(v => v.arvk_pos_ref != e.arek_pos_ref)).Select(e => new PreisPosition { Ek = e }));
+            return new Artikelpreise { Preise = new ObservableCollection<PreisPosition>(preise) };
         }
 
         private static bool _IstAausFeld(Filterkriterium kriterium)

@@ -108,6 +108,14 @@ namespace Implementationen.EDI
                 .Setze(_ErstelleEigenschaft(Artikeleigenschaft.Evo))
                 .Setze(_ErstelleEigenschaft(Artikeleigenschaft.Dunnage))
                 .Setze(_ErstelleEigenschaft(Artikeleigenschaft.Erlebnisbox))
+                .Setze(_ErstelleEigenschaft(Artikeleigenschaft.Vpe1))
+                .Setze(_ErstelleEigenschaft(Artikeleigenschaft.Vpe2))
+                .Setze(_ErstelleEigenschaft(Artikeleigenschaft.Vpe3))
+                .Setze(_ErstelleEigenschaft(Artikeleigenschaft.Vpe4))
+                .Setze(_ErstelleEigenschaft(Artikeleigenschaft.Vpe5))
+                .Setze(_ErstelleEigenschaft(Artikeleigenschaft.Vpe6))
+                .Setze(_ErstelleEigenschaft(Artikeleigenschaft.Mindestbestellmenge))
+                .Setze(_ErstelleEigenschaft(Artikeleigenschaft.LetzteBestellungVon))
                 .In(_Bestellkonditionen);
         }
 

@@ -346,7 +346,22 @@ namespace Implementationen.EDI
               || _Eigenschaft == Artikeleigenschaft.MATERIAL_INNENOBERTEIL
               || _Eigenschaft == Artikeleigenschaft.GEOMETRIE_INNENOBERTEIL
               || _Eigenschaft == Artikeleigenschaft.MATERIAL_FUTTER
-              || _Eigenschaft == Artikeleigenschaft.GEOMETRIE_FUTTER;
+              || _Eigenschaft == Artikeleigenschaft.GEOMETRIE_FUTTER
+              || _IstEineBestellkondition(_Eigenschaft);
+
+    }
+
+    /// <summary>
+    /// The order conditions UmsetzerBestellkonditionen reads (packaging units, minimum quantity,
+    /// last order date) come from the article's property list under their own names.
+    /// </summary>
+    static bool _IstEineBestellkondition(Artikeleigenschaft eigenschaft)
+    {
+      return eigenschaft == Artikeleigenschaft.Vpe1 || eigenschaft == Artikeleigenschaft.Vpe2
+              || eigenschaft == Artikeleigenschaft.Vpe3 || eigenschaft == Artikeleigenschaft.Vpe4
+              || eigenschaft == Artikeleigenschaft.Vpe5 || eigenschaft == Artikeleigenschaft.Vpe6
+              || eigenschaft == Artikeleigenschaft.Mindestbestellmenge
+              || eigenschaft == Artikeleigenschaft.LetzteBestellungVon;
 
     }
 
@@ -358,6 +373,12 @@ namespace Implementationen.EDI
     /// </summary>
     void _SetzteKatalogArtikeleigenschaft(Artikeleigenschaft eigenschaft, KatalogArtikel katalogArtikel) 
     {
+      if (_IstEineBestellkondition(eigenschaft))
+      {
+        _KatalogArtikeleigenschaft = katalogArtikel.Eigenschaften.FirstOrDefault(x => x.Typ == KatalogArtikelEigenschaftstypen.Typ[eigenschaft]);
+        return;
+      }
+
       switch (eigenschaft)
       {
         case Artikeleigenschaft.HERSTELLERARTIKELNUMMER:

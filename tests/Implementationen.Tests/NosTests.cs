@@ -8,10 +8,11 @@ namespace Implementationen.Tests
 {
     /// <summary>
     /// Job T1 (NOS): die Mengenregeln der Nachbestellung (Bestand, Transfer, Leihgabe, offene
-    /// Dispositionen im Zeitfenster, Auffüllen bis zum Höchstbestand, Runden auf die VPE).
+    /// Dispositionen im Zeitfenster, Auffüllen bis zum Höchstbestand, Runden auf die VPE) und der
+    /// ganze Lauf über NosOrderErsteller mit den Konditionen aus dem Webkatalog (stubs/WebKatalog).
     /// </summary>
     [Collection("Umgebung")]
-    public class NosTests
+    public class NosTests : IClassFixture<WebKatalogUmgebung>
     {
         public NosTests(Umgebung umgebung)
         {
@@ -53,6 +54,41 @@ VALUES (1, 7, 1, 3, 2, 500, 1, 5, 2, DATE_ADD('" + heute + @"', INTERVAL 2 DAY))
             var zweiVpe = new Bestellkonditionen { Vpe1 = 4, Vpe2 = 6 };
             Assert.Equal("4,2,2", _Mengen(korrigierer.KorrigiereFuer(_Buchung(3, 2, 2), zweiVpe, new Nose { nose_vpe_aufrunden = true })));
             Assert.Equal("3,2,2", _Mengen(korrigierer.KorrigiereFuer(_Buchung(3, 2, 2), new Bestellkonditionen(), new Nose())));
+        }
+
+        [Fact]
+        public void Erstelle_bestellt_fuer_den_faelligen_Lieferanten_bis_zum_Hoechstbestand_auf_die_VPE_gerundet()
+        {
+            Umgebung.Leere("mans", "opti", "lief", "lein", "nose", "agru", "aaus", "attr", "aean", "arek", "arvk", "grps", "nosl", "abes", "bkop", "bpar", "bpag");
+            string transfer = Umgebung.NeuesVerzeichnis();
+            // Trekking Pro (Katalog 1001: VPE 6, letzte Bestellung 2027-12-31) bei Alpina, fällig
+            // seit gestern; Bergwerk lief heute schon.
+            Umgebung.Sql(@"
+INSERT INTO mans (mans_mandant, mans_ilnummer, mans_vertriebskundennr, mans_waer) VALUES (1, '4000000000017', 'K-4711', 'EUR');
+INSERT INTO opti (opti_mandant, opti_nummer, opti_wert) VALUES (1, 5055, 'http://127.0.0.1:8734/WebKatalog'), (1, 5002, '" + transfer + @"');
+INSERT INTO lief (lief_mandant, lief_key_lief, lief_ilnummer, lief_kurz) VALUES (1, 1, '4011111000005', 'ALPSCHUH'), (1, 3, '4033333000009', 'BERGWERK');
+INSERT INTO lein (lein_mandant, lein_key_lief, lein_eans_nach_x_monaten_loeschen) VALUES (1, 1, 24), (1, 3, 24);
+INSERT INTO nose (nose_mandant, nose_key_lief, nose_aktiv, nose_frequenz, nose_datum_letzte_ausfuehrung, nose_beig, nose_liefertermin_heute_plus, nose_maximalauftragswert, nose_vpe_aufrunden)
+VALUES (1, 1, 1, 1, CURDATE() - INTERVAL 1 DAY, 'N', 7, 5000, 1), (1, 3, 1, 1, CURDATE(), 'N', 7, 5000, 1);
+INSERT INTO agru (agru_mandant, agru_key_agru, agru_key_lief, agru_key_herst, agru_gg) VALUES (1, 500, 1, 1, 'EU36-46');
+INSERT INTO aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus) VALUES (1, 500, 1);
+INSERT INTO attr (attr_mandant, attr_key_agru, attr_key_aaus) VALUES (1, 500, 1);
+INSERT INTO grps (grps_mandant, grps_gg, grps_pos_ref, grps_groesse) VALUES (1, 'EU36-46', 1, '40'), (1, 'EU36-46', 2, '41');
+INSERT INTO aean (aean_mandant, aean_ean13, aean_key_agru, aean_key_aaus, aean_pos_ref, aean_key_lief, aean_editdat) VALUES (1, '4011111100011', 500, 1, 1, 1, CURDATE()), (1, '4011111100028', 500, 1, 2, 1, CURDATE());
+INSERT INTO arek (arek_mandant, arek_key_agru, arek_key_aaus, arek_pos_ref, arek_ab, arek_ek_waer, arek_netto) VALUES (1, 500, 1, 1, CURDATE(), 'EUR', 45.5), (1, 500, 1, 2, CURDATE(), 'EUR', 45.5);
+INSERT INTO arvk (arvk_mandant, arvk_key_agru, arvk_key_aaus, arvk_key_fili, arvk_pos_ref, arvk_ab, arvk_vk_soll) VALUES (1, 500, 1, 0, 1, CURDATE(), 99.95), (1, 500, 1, 0, 2, CURDATE(), 99.95);
+INSERT INTO nosl (nosl_mandant, nosl_key_agru, nosl_key_aaus, nosl_key_lief) VALUES (1, 500, 1, 1);
+INSERT INTO abes (abes_mandant, abes_key_agru, abes_key_aaus, abes_key_fili, abes_pos_ref, abes_min_best, abes_max_best, abes_m_bestand, abes_m_transfer, abes_m_eingang)
+VALUES (1, 500, 1, 3, 1, 4, 10, 1, 0, 5), (1, 500, 1, 3, 2, 4, 10, 2, 1, 5);");
+
+            var fehler = new NosOrderErsteller().Erstelle(Umgebung.Parameter);
+
+            Assert.False(fehler.HatFehler(), fehler.ToString());
+            // 9 + 7 = 16 aufgerundet auf 18 (VPE 6), die Differenz geht an die Größen.
+            Assert.Equal("1/1/1:3/1/10,3/2/8", Convert.ToString(Umgebung.Sql(
+                "SELECT CONCAT(COUNT(DISTINCT bkop_bestnr), '/', MAX(bkop_key_lief), '/', MAX(CAST(bkop_bestellt AS SIGNED)), ':', " +
+                "(SELECT GROUP_CONCAT(CONCAT(bpag_key_fili, '/', bpag_pos_ref, '/', CAST(bpag_menge AS SIGNED)) ORDER BY bpag_pos_ref) FROM bpag)) FROM bkop")));
+            Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(transfer, "Bestellung"), "Bestellung_*.xml"));
         }
 
         [Fact]
