@@ -194,13 +194,14 @@ namespace Implementationen
 
         /// <summary>
         /// Trägt die Schlüssel des Artikels und seiner Ausführung in alle Teile ein; die EANs
-        /// bekommen den Lieferanten des Artikels.
+        /// bekommen den Lieferanten des Artikels, die Preise eines neuen Artikels den Status Neu.
         /// </summary>
         private void _VergibSchluessel(IDbZugriff dbZugriff, ServerParameter parameter, Artikel artikel)
         {
             var agru = artikel.Grunddaten;
             var aaus = artikel.Ausfuehrung;
-            if (agru.agru_key_agru == 0)
+            var neuerArtikel = agru.agru_key_agru == 0;
+            if (neuerArtikel)
             {
                 var generator = _SchluesselGeneratorAgru();
                 generator.InitialisiereSchluesselGenerator(dbZugriff);
@@ -236,6 +237,9 @@ namespace Implementationen
             {
                 if (preis.Ek != null) { preis.Ek.arek_key_agru = agru.agru_key_agru; preis.Ek.arek_key_aaus = aaus.aaus_key_aaus; }
                 if (preis.Vk != null) { preis.Vk.arvk_key_agru = agru.agru_key_agru; preis.Vk.arvk_key_aaus = aaus.aaus_key_aaus; }
+                // Die Preise eines neuen Artikels sind neu (der Katalogimport liefert sie ohne Status).
+                if (neuerArtikel && preis.Ek != null) { preis.Ek.Status = ElementStatus.Neu; }
+                if (neuerArtikel && preis.Vk != null) { preis.Vk.Status = ElementStatus.Neu; }
             }
         }
     }

@@ -7,7 +7,7 @@ namespace Implementationen
     /// <summary>
     /// Erzeugt einen neuen, noch ungespeicherten Artikel des Mandanten: Grunddaten (angelegt
     /// jetzt, vom Bearbeiter), eine Ausführung, Attribute, leere EAN-, Preis-, Konditions- und
-    /// Sortimentslisten; alle Teile mit Status Neu.
+    /// Sortimentslisten, eine leere Mindestbestellmenge; alle Teile mit Status Neu.
     /// </summary>
     public class ArtikeldatenStandardwerteImplementation : IArtikeldatenStandardwerteService
     {
@@ -24,6 +24,7 @@ namespace Implementationen
                 Weitere = new ArtikelWeitereDaten(),
                 Konditionensgruppen = new List<Akek>(),
                 ArtikelSortimente = new List<ArtikelSortiment>(),
+                ArtikelMindestBestellMenge = new Ambm { ambm_mandant = serverParameter.Mandant, Status = ElementStatus.Neu },
                 Status = ElementStatus.Neu
             };
         }

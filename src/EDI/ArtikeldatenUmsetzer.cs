@@ -264,6 +264,8 @@ namespace Implementationen.EDI
                 .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.EndeWiederbeschaffung));
             _EigenschaftsUmsetzer
                 .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Beginn));
+            _EigenschaftsUmsetzer
+                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.UmsetzungFedasGg));
         }
 
         /// <summary>

@@ -59,6 +59,7 @@ namespace Implementationen.EDI
                     return new UmsetzerShopLangtext();
                 case Artikeleigenschaft.Handelsmarke:
                     return new UmsetzerHandelsmarke();
+                case Artikeleigenschaft.UmsetzungFedasGg:
                 case Artikeleigenschaft.FedasGroessengang:
                     return new UmsetzerFedasGg();
                 case Artikeleigenschaft.HerstellerBestellNr:

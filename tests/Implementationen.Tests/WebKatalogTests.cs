@@ -81,5 +81,40 @@ namespace Implementationen.Tests
             Assert.Equal(new[] { "ALPSCHUH", "ALPSCHUH" }, zwei.Inhalt.Select(a => a.LieferantenKurzBez));
             Assert.Empty(keiner.Inhalt);
         }
+
+        /// <summary>
+        /// Mandant, Lieferant Alpina Schuh (Lieferant und Hersteller von 1001), Standard-
+        /// Lieferanteneinstellungen, Artikelnummernaufbau, Katalogadresse und der FEDAS-Größengang
+        /// EU36-46 (40, 41), aus dem der Import den Größengang des Artikels anlegt.
+        /// </summary>
+        private static void _LegeStammdatenFuerDenImportAn()
+        {
+            Umgebung.Leere("mans", "lief", "lein", "arau", "opti", "kalk", "akep", "rabf", "kurs", "frgg", "grga", "grps", "agru", "aaus", "attr", "aean", "arek", "arvk");
+            Umgebung.Sql($@"INSERT INTO dbo.mans (mans_mandant, mans_ilnummer, mans_vertriebskundennr, mans_waer) VALUES (1, '4000000000017', 'K-4711', 'EUR');
+                INSERT INTO dbo.lief (lief_mandant, lief_key_lief, lief_ilnummer, lief_kurz, lief_lief) VALUES (1, 1, '{_AlpinaSchuh}', 'ALPSCHUH', '100');
+                INSERT INTO dbo.lein (lein_mandant, lein_key_lief) VALUES (1, 0);
+                INSERT INTO dbo.arau (arau_mandant, arau_key_gebe, arau_pos, arau_eigenschaft, arau_laenge) VALUES (1, 1, 1, 'Artikelnummer', 7);
+                INSERT INTO dbo.opti (opti_mandant, opti_nummer, opti_wert) VALUES (1, 5055, 'http://127.0.0.1:8734/WebKatalog');
+                INSERT INTO dbo.frgg (frgg_gg, frgg_refgg, frgg_herkunft, frgg_pos_ref, frgg_eingabegroesse, frgg_druckgroesse) VALUES ('EU36-46', 'EU36-46', 1, 1, '40', '40'), ('EU36-46', 'EU36-46', 1, 2, '41', '41');");
+        }
+
+        [Fact]
+        public void UebernehmeArtikel_legt_den_Katalogartikel_mit_Groessengang_EANs_und_Preisen_an()
+        {
+            _LegeStammdatenFuerDenImportAn();
+
+            var antwort = new AuswahlArtikelImplementation().UebernehmeArtikel(Umgebung.Parameter,
+                new AuswahlArtikel { ArtikelKey = 1001, KatalogKey = 10, LieferantenGln = _AlpinaSchuh, Ean = "4011111100011" });
+
+            Assert.False(antwort.Fehler.HatFehler(), antwort.Fehler.ToString());
+            // Der Größengang kommt aus dem FEDAS-Größengang des Katalogartikels (angelegt aus frgg).
+            Assert.Equal("EU36-46|1|1|1", Umgebung.Sql("SELECT CONCAT_WS('|', agru_gg, agru_key_lief, agru_key_lief_gh, agru_edi_artikel) FROM agru JOIN aaus ON aaus_key_agru = agru_key_agru JOIN attr ON attr_key_agru = agru_key_agru"));
+            Assert.Equal("4011111100011|1|40;4011111100028|2|41", Umgebung.Sql("SELECT GROUP_CONCAT(CONCAT_WS('|', aean_ean13, aean_pos_ref, aean_originalgroesse) ORDER BY aean_ean13 SEPARATOR ';') FROM aean"));
+            // Beide Größen kosten gleich: eine Staffel bis zur größten Größe.
+            Assert.Equal("2|45.50|99.95", Umgebung.Sql("SELECT CONCAT_WS('|', arek_pos_ref, arek_brutto, arvk_vk_soll) FROM arek JOIN arvk ON arvk_key_agru = arek_key_agru AND arvk_pos_ref = arek_pos_ref"));
+            Assert.Equal(1, antwort.Bestellkonditionen.KeyLief);
+            Assert.Equal("ALPSCHUH", antwort.Bestellkonditionen.Lieferant);
+            Assert.Equal(new decimal?[] { 45.50m }, antwort.Bestellkonditionen.Artikelpreise.Preise.Select(p => p.Ek.arek_brutto));
+        }
     }
 }
