@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using ElvoNex.Datenzugriff;
 using GlobaleDefinitionen;
@@ -55,8 +56,8 @@ namespace Implementationen
 
         /// <summary>
         /// Kriterien auf aaus-Felder wählen die Ausführungen, alle anderen die Grunddaten (agru).
-        /// Je Ausführung ein Artikeldaten mit Grunddaten, Ausführung, Attributen und den
-        /// Kurzbezeichnungen von Lieferant und Hersteller (Weitere).
+        /// Je Ausführung ein Artikeldaten mit Grunddaten, Ausführung, Attributen, Preisen (arek mit
+        /// dem arvk derselben Größe) und den Kurzbezeichnungen von Lieferant und Hersteller (Weitere).
         /// </summary>
         public IList<Artikel> HoleAlleFuerFilter(ServerParameter serverParameter, IList<Filterkriterium> filterkriterien)
         {
@@ -75,6 +76,8 @@ namespace Implementationen
             var attribute = _AttrService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "attr_key_agru", keysAgru));
             var keysLief = grunddaten.SelectMany(g => new[] { g.agru_key_lief, g.agru_key_herst }).Distinct().ToList();
             var lieferanten = _LiefService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "lief_key_lief", keysLief));
+            var ekPreise = _ArekService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "arek_key_agru", keysAgru));
+            var vkPreise = _ArvkService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.SelectIn, "arvk_key_agru", keysAgru));
 
             foreach (var aaus in ausfuehrungen.OrderBy(a => a.aaus_key_agru).ThenBy(a => a.aaus_key_aaus))
             {
@@ -84,6 +87,16 @@ namespace Implementationen
                     Grunddaten = agru,
                     Ausfuehrung = aaus,
                     Attribute = attribute.FirstOrDefault(a => a.attr_key_agru == aaus.aaus_key_agru && a.attr_key_aaus == aaus.aaus_key_aaus),
+                    Artikelpreise = new Artikelpreise
+                    {
+                        Preise = new ObservableCollection<PreisPosition>(ekPreise
+                            .Where(ek => ek.arek_key_agru == aaus.aaus_key_agru && ek.arek_key_aaus == aaus.aaus_key_aaus)
+                            .Select(ek => new PreisPosition
+                            {
+                                Ek = ek,
+                                Vk = vkPreise.FirstOrDefault(vk => vk.arvk_key_agru == ek.arek_key_agru && vk.arvk_key_aaus == ek.arek_key_aaus && vk.arvk_pos_ref == ek.arek_pos_ref)
+                            }))
+                    },
                     Weitere = new ArtikelWeitereDaten
                     {
                         lief_kurz = lieferanten.Where(l => l.lief_key_lief == agru.agru_key_lief).Select(l => l.lief_kurz).FirstOrDefault(),
@@ -231,6 +244,9 @@ namespace Implementationen
                 aean.aean_key_agru = agru.agru_key_agru;
                 aean.aean_key_aaus = aaus.aaus_key_aaus;
                 aean.aean_key_lief = agru.agru_key_lief;
+                // Ohne Änderungsdatum (Katalogimport) gilt der EAN als jetzt geändert; EanLoescher
+                // löscht EANs nach diesem Datum.
+                if (aean.aean_editdat == default(DateTime)) { aean.aean_editdat = DatumsBereitsteller.Jetzt(); }
             }
 
             foreach (var preis in artikel.Artikelpreise?.Preise ?? Enumerable.Empty<PreisPosition>())

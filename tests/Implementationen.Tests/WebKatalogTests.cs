@@ -116,5 +116,39 @@ namespace Implementationen.Tests
             Assert.Equal("ALPSCHUH", antwort.Bestellkonditionen.Lieferant);
             Assert.Equal(new decimal?[] { 45.50m }, antwort.Bestellkonditionen.Artikelpreise.Preise.Select(p => p.Ek.arek_brutto));
         }
+
+        [Fact]
+        public void HoleKatalogArtikelOderKonditionen_gibt_die_Konditionen_eines_vorhandenen_Artikels()
+        {
+            _LegeStammdatenFuerDenImportAn();
+            var dienst = new AuswahlArtikelImplementation();
+            dienst.UebernehmeArtikel(Umgebung.Parameter, new AuswahlArtikel { ArtikelKey = 1001, KatalogKey = 10, LieferantenGln = _AlpinaSchuh, Ean = "4011111100011" });
+
+            var antwort = new AuswahlArtikelImplementation().HoleKatalogArtikelOderKonditionen(Umgebung.Parameter, 1, 1, _AlpinaSchuh, null, null);
+
+            Assert.False(antwort.Fehler.HatFehler(), antwort.Fehler.ToString());
+            Assert.Equal(1, antwort.Bestellkonditionen.KeyAgru);
+            Assert.Equal(1, antwort.Bestellkonditionen.KeyLief);
+            Assert.Equal(new decimal?[] { 45.50m }, antwort.Bestellkonditionen.Artikelpreise.Preise.Select(p => p.Ek.arek_brutto));
+            Assert.Equal("1", Umgebung.Sql("SELECT COUNT(*) FROM agru").ToString());
+        }
+
+        [Fact]
+        public void ErgaenzeEansFuerAuswahlArtikel_traegt_die_EANs_des_Katalogs_beim_vorhandenen_Artikel_ein()
+        {
+            _LegeStammdatenFuerDenImportAn();
+            Umgebung.Sql(@"INSERT INTO dbo.agru (agru_mandant, agru_key_agru, agru_key_lief, agru_key_herst, agru_gg) VALUES (1, 7, 1, 1, 'EU36-46');
+                INSERT INTO dbo.aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus) VALUES (1, 7, 1);
+                INSERT INTO dbo.attr (attr_mandant, attr_key_agru, attr_key_aaus) VALUES (1, 7, 1);
+                INSERT INTO dbo.grps (grps_mandant, grps_gg, grps_pos_ref, grps_int_pos, grps_groesse, grps_originalgroesse) VALUES (1, 'EU36-46', 1, 1, '40', '40'), (1, 'EU36-46', 2, 2, '41', '41');
+                INSERT INTO dbo.grga (grga_mandant, grga_gg, grga_gg_herkunft) VALUES (1, 'EU36-46', 'EU36-46');");
+
+            var antwort = new AuswahlArtikelImplementation().ErgaenzeEansFuerAuswahlArtikel(Umgebung.Parameter,
+                new AuswahlArtikel { ArtikelKey = 1001, KatalogKey = 10, LieferantenGln = _AlpinaSchuh, Ean = "4011111100011" }, 7, 1);
+
+            Assert.Null(antwort.Fehlermeldung);
+            Assert.Equal("4011111100011|7|1|1;4011111100028|7|1|2", Umgebung.Sql("SELECT GROUP_CONCAT(CONCAT_WS('|', aean_ean13, aean_key_agru, aean_key_aaus, aean_pos_ref) ORDER BY aean_ean13 SEPARATOR ';') FROM aean"));
+            Assert.Equal(2, antwort.AeanAnzeigeListe.Count);
+        }
     }
 }
