@@ -132,7 +132,7 @@ namespace Implementationen.EDI.Edifact
     {
       return new ObservableCollection<Filterkriterium>
                {
-                 new Filterkriterium { Filtertyp = Filtertyp.ISTGleich, Operator = Operator.Gleich, Tabellenfeld = "opti_option", Wert = (short)609 }
+                 new Filterkriterium { Filtertyp = Filtertyp.ISTGleich, Operator = Operator.Gleich, Tabellenfeld = "opti_nummer", Wert = (short)609 }
                };
     }
 
