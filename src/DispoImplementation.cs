@@ -13,8 +13,9 @@ namespace Implementationen
     /// kleiner legt eine neue Position (bpar, nächste laufende Nummer des Auftrags) an, sonst
     /// wird die vorhandene fortgeschrieben; je Filiale und Größe wird die Menge der bpag-Zeile
     /// erhöht oder eine Zeile angelegt. DispoMinus setzt die Mengen herab und entfernt Zeilen
-    /// ohne Menge und ohne Eingang, danach Positionen ohne Zeilen. DispoAenderung schreibt einen
-    /// Liefertermin nach DatumsHelper.MinDateTime in Position und Zeilen, sonst die Preise der
+    /// ohne Menge und ohne Eingang, danach Positionen ohne Zeilen. DispoAenderung mit einem
+    /// Liefertermin nach DatumsHelper.MinDateTime (dem bisherigen) setzt die Zeilen auf diesem
+    /// Termin auf den der Position, sonst schreibt sie die Preise der
     /// Zeile von Filiale und Größe. Mit erweiterten Rabatten bekommt jede DispoPlus-Buchung mit
     /// Einkaufskonditionen vor dem Buchen eine eigene Zuordnung (akez/akek) in bpag_key_akez.
     /// </summary>
@@ -226,16 +227,16 @@ namespace Implementationen
             var groessen = _HoleGroessen(parameter, buchung.Bestellnummer, buchung.LfdNr);
             if (buchung.Liefertermin > DatumsHelper.MinDateTime)
             {
+                // Die Buchung trägt den bisherigen Termin (BuchungDispoAenderungErsteller), der neue
+                // steht schon in der Position: Zeilen noch auf dem bisherigen Termin ziehen nach.
                 var position = _HolePositionen(parameter, buchung.Bestellnummer).FirstOrDefault(p => p.bpar_lfd_nr == buchung.LfdNr);
-                if (position != null && position.bpar_liefzeit != buchung.Liefertermin)
+                if (position == null)
                 {
-                    position.bpar_liefzeit = buchung.Liefertermin;
-                    position.Status = ElementStatus.Geaendert;
-                    fehler.AddRange(_BparService.Speichere(parameter, position));
+                    return fehler;
                 }
-                foreach (var groesse in groessen.Where(g => g.bpag_liefzeit != buchung.Liefertermin))
+                foreach (var groesse in groessen.Where(g => g.bpag_liefzeit == buchung.Liefertermin && g.bpag_liefzeit != position.bpar_liefzeit))
                 {
-                    groesse.bpag_liefzeit = buchung.Liefertermin;
+                    groesse.bpag_liefzeit = position.bpar_liefzeit;
                     groesse.Status = ElementStatus.Geaendert;
                     fehler.AddRange(_BpagService.Speichere(parameter, groesse));
                 }

@@ -200,6 +200,7 @@ namespace Implementationen.EDI.Edifact
             // caller guarantees exists.
             _BuchungenDsipoAenderungen.Add(_BuchungDispoAenderungErsteller.ErstelleBuchungLieferterminAenderung(_ServerParameter, _Position, _Position.bpar_liefzeit, _Groessen.First().bpag_key_fili, _OrdRspKopf));
             _Position.bpar_liefzeit = buchung.Liefertermin;
+            _Position.Status = ElementStatus.Geaendert;
             return _BparService.Speichere(_ServerParameter, _Position);
         }
 
@@ -226,6 +227,7 @@ namespace Implementationen.EDI.Edifact
             // branch.
             _BuchungenDsipoAenderungen.Add(_BuchungDispoAenderungErsteller.ErstelleBuchungLieferterminAenderung(_ServerParameter, _Position, groesse.bpag_liefzeit, groesse.bpag_key_fili, _OrdRspKopf));
             groesse.bpag_liefzeit = buchung.Liefertermin;
+            groesse.Status = ElementStatus.Geaendert;
             return _BpagService.Speichere(_ServerParameter, groesse);
         }
 
