@@ -86,6 +86,42 @@ VALUES (1, 1, 1, '4011111100028', 8, '2027-03-15', 45.50, 45.50, 'EUR', 0), (1, 
         }
 
         [Theory]
+        [InlineData("1", "B-1002", "4399901000007", 8, "1:1:3;1:2:3;1:3:2")]
+        [InlineData("NULL", "B-1002#3", "4399903000005", 5, "1:2:3;1:3:5")]
+        public void Verarbeite_verteilt_die_bestaetigte_Menge_auf_die_Filialen(string lieferort, string auftragsnummer, string glnLieferort, int menge, string bpag)
+        {
+            Umgebung.Leere("mans", "opti", "lief", "lein", "fili", "agru", "aaus", "attr", "aean", "grps", "grga", "frgg", "arau", "arek", "arvk",
+                "ordk", "ordp", "ordc", "bkop", "bpar", "bpag", "bpla");
+            Umgebung.Sql(@"
+INSERT INTO mans (mans_mandant, mans_ilnummer, mans_vertriebskundennr, mans_waer) VALUES (1, '4000000000017', 'K-4711', 'EUR');
+INSERT INTO opti (opti_mandant, opti_nummer, opti_wert) VALUES (1, 5055, 'http://127.0.0.1:8734/WebKatalog'), (1, 3207, '10');
+INSERT INTO lief (lief_mandant, lief_key_lief, lief_ilnummer, lief_kurz, lief_waer) VALUES (1, 1, '4011111000005', 'ALPSCHUH', 'EUR');
+INSERT INTO lein (lein_mandant, lein_key_lief, lein_lieferort) VALUES (1, 1, 1), (1, 0, 0);
+INSERT INTO fili (fili_mandant, fili_key_fili, fili_ilnummer, fili_fili) VALUES (1, 1, '4399901000007', 1), (1, 2, '4399902000006', 2), (1, 3, '4399903000005', 3);
+INSERT INTO agru (agru_mandant, agru_key_agru, agru_key_lief, agru_key_herst, agru_warengrp, agru_gg) VALUES (1, 500, 1, 1, '110', 'EU36-46');
+INSERT INTO aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus) VALUES (1, 500, 1);
+INSERT INTO attr (attr_mandant, attr_key_agru, attr_key_aaus) VALUES (1, 500, 1);
+INSERT INTO aean (aean_mandant, aean_ean13, aean_key_agru, aean_key_aaus, aean_pos_ref, aean_key_lief, aean_editdat) VALUES (1, '4011111100028', 500, 1, 2, 1, NOW());
+INSERT INTO grps (grps_mandant, grps_gg, grps_pos_ref, grps_int_pos, grps_groesse, grps_originalgroesse) VALUES (1, 'EU36-46', 2, 2, '41', '41');
+INSERT INTO grga (grga_mandant, grga_gg, grga_gg_herkunft) VALUES (1, 'EU36-46', 'EU36-46');
+INSERT INTO frgg (frgg_gg, frgg_refgg, frgg_herkunft, frgg_pos_ref, frgg_eingabegroesse, frgg_druckgroesse) VALUES ('EU36-46', 'EU36-46', 1, 2, '41', '41');
+INSERT INTO bkop (bkop_mandant, bkop_bestnr, bkop_key_lief, bkop_auftragsnr, bkop_auftrag_edi, bkop_key_fili_lieferort) VALUES (1, 1002, 1, 'B-1002', 'B-1002', " + lieferort + @");
+INSERT INTO bpar (bpar_mandant, bpar_bestnr, bpar_lfd_nr, bpar_key_agru, bpar_key_aaus, bpar_waer, bpar_liefzeit) VALUES (1, 1002, 1, 500, 1, 'EUR', '2027-03-01');
+INSERT INTO bpag (bpag_mandant, bpag_bestnr, bpag_lfd_nr, bpag_key_fili, bpag_pos_ref, bpag_key_agru, bpag_key_aaus, bpag_menge, bpag_ek, bpag_ek_brutto, bpag_liefzeit)
+VALUES (1, 1002, 1, 2, 2, 500, 1, 3, 45.50, 45.50, '2027-03-01'), (1, 1002, 1, 3, 2, 500, 1, 2, 45.50, 45.50, '2027-03-01');
+INSERT INTO ordk (ordk_mandant, ordk_key_ordk, ordk_auftragsnummer_haendler, ordk_auftragsnummer_lieferant, ordk_funktion, ordk_gln_lieferant, ordk_gln_lieferort, ordk_status)
+VALUES (1, 1, '" + auftragsnummer + "', 'AB-1002', '4', '4011111000005', '" + glnLieferort + @"', 0);
+INSERT INTO ordp (ordp_mandant, ordp_key_ordp, ordp_key_ordk, ordp_ean, ordp_menge, ordp_liefertermin, ordp_ek_brutto, ordp_ek_netto, ordp_ek_waer, ordp_status)
+VALUES (1, 1, 1, '4011111100028', " + menge + @", '2027-03-01', 45.50, 45.50, 'EUR', 0);");
+
+            _Verarbeiter(new AuswahlArtikelImplementation()).Verarbeite(Umgebung.Parameter);
+
+            Assert.Equal("1:9", Convert.ToString(Umgebung.Sql("SELECT CONCAT_WS(':', ordk_key_ordk, ordk_status) FROM ordk")));
+            Assert.Equal(bpag, Convert.ToString(Umgebung.Sql(
+                "SELECT GROUP_CONCAT(CONCAT_WS(':', bpag_lfd_nr, bpag_key_fili, CAST(bpag_menge AS SIGNED)) ORDER BY bpag_lfd_nr, bpag_key_fili SEPARATOR ';') FROM bpag")));
+        }
+
+        [Theory]
         [InlineData(true, true, 40, 30)]
         [InlineData(true, false, 40, 36)]
         [InlineData(false, true, 50, 37.5)]
