@@ -85,6 +85,12 @@ namespace Implementationen.Tests
             Assert.Equal(2L, _Anzahl("SELECT COUNT(*) FROM agru"));
             Assert.Equal(5L, _Anzahl("SELECT COUNT(*) FROM aean"));
             Assert.Equal(2L, _Anzahl("SELECT COUNT(*) FROM arvk"));
+
+            // A search that finds nothing leaves no keys of the article found before.
+            var sucher = new EDI.Artikelimport.ArtikelSucher();
+            Assert.True(sucher.SucheArtikel(Umgebung.Parameter, new List<IArtikelGroesse> { new StandardArtikelGroesse { Ean = "4012345100013" } }, 12));
+            Assert.False(sucher.SucheArtikel(Umgebung.Parameter, new List<IArtikelGroesse> { new StandardArtikelGroesse { Ean = "4099999999994" } }, 12));
+            Assert.Equal(0, sucher.KeyAgru);
         }
 
         [Fact]

@@ -97,6 +97,9 @@ namespace Implementationen.EDI.Artikelimport
                            System.Collections.Generic.IEnumerable<IArtikelGroesse> artikelGroessen,
                            int keyLief)
         {
+            // A search that finds nothing must not leave the keys of the previous article.
+            KeyAgru = 0;
+            KeyAaus = 0;
             var filterKriterien = _ErstelleFilterkriterienAus(artikelGroessen);
             var ergebnis = _AeanService.HoleAlleFuerFilter(serverParameter, filterKriterien);
             if (ergebnis != null && ergebnis.Count > 0)
