@@ -227,11 +227,11 @@ namespace Implementationen.EDI
                 .Setze(_SetzeParameterFuer(Artikeleigenschaft.Grundzusatz))
                 .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.MaterialBezeichnung));
             _EigenschaftsUmsetzer
-                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Katalog));
+                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Katalognr));
             _EigenschaftsUmsetzer
                 .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Preiseinheit));
             _EigenschaftsUmsetzer
-                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Mehrwertsteuer));
+                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.UmsetzungMwst));
             _EigenschaftsUmsetzer
                 .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.VerkaufspreisBrutto));
             _EigenschaftsUmsetzer

@@ -68,8 +68,10 @@ namespace Implementationen.EDI
                     return new UmsetzerLieferantenBestellNr();
                 case Artikeleigenschaft.Modell:
                     return new UmsetzerModell();
+                case Artikeleigenschaft.Katalognr:
                 case Artikeleigenschaft.KatalogNr:
                     return new UmsetzerKatalogNr();
+                case Artikeleigenschaft.UmsetzungMwst:
                 case Artikeleigenschaft.Mwst:
                     return new UmsetzerMwst();
                 case Artikeleigenschaft.ManuellerArtikel:

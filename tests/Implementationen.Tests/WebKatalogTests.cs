@@ -110,6 +110,8 @@ namespace Implementationen.Tests
             // Der Größengang kommt aus dem FEDAS-Größengang des Katalogartikels (angelegt aus frgg).
             Assert.Equal("EU36-46|1|1|1", Umgebung.Sql("SELECT CONCAT_WS('|', agru_gg, agru_key_lief, agru_key_lief_gh, agru_edi_artikel) FROM agru JOIN aaus ON aaus_key_agru = agru_key_agru JOIN attr ON attr_key_agru = agru_key_agru"));
             Assert.Equal("4011111100011|1|40;4011111100028|2|41", Umgebung.Sql("SELECT GROUP_CONCAT(CONCAT_WS('|', aean_ean13, aean_pos_ref, aean_originalgroesse) ORDER BY aean_ean13 SEPARATOR ';') FROM aean"));
+            // Katalognummer und -bezeichnung kommen aus dem Katalog des Katalogartikels.
+            Assert.Equal("K24|Sommer 2024", Umgebung.Sql("SELECT CONCAT_WS('|', aaus_katalognr, attr_katalog_bez) FROM aaus JOIN attr ON attr_key_agru = aaus_key_agru"));
             // Beide Größen kosten gleich: eine Staffel bis zur größten Größe.
             Assert.Equal("2|45.50|99.95", Umgebung.Sql("SELECT CONCAT_WS('|', arek_pos_ref, arek_brutto, arvk_vk_soll) FROM arek JOIN arvk ON arvk_key_agru = arek_key_agru AND arvk_pos_ref = arek_pos_ref"));
             Assert.Equal(1, antwort.Bestellkonditionen.KeyLief);
