@@ -222,6 +222,7 @@ CREATE TABLE IF NOT EXISTS lief (
     lief_key_lief_bevorzugt INT,
     lief_ek_abwicklung TINYINT UNSIGNED,
     lief_mbw         DECIMAL(12, 2),
+    lief_deldat      DATETIME,
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
 

@@ -227,6 +227,19 @@ namespace Implementationen.EDI
                 .Setze(_SetzeParameterFuer(Artikeleigenschaft.Grundzusatz))
                 .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.MaterialBezeichnung));
             _EigenschaftsUmsetzer
+                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Modell));
+            _EigenschaftsUmsetzer
+                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.UmsetzungHerstArtnr));
+            _EigenschaftsUmsetzer
+                .Setze(_SetzeParameterFuer(Artikeleigenschaft.UmsetzungHerstArtnr))
+                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Liefbestnr));
+            _EigenschaftsUmsetzer
+                .Setze(_SetzeParameterFuer(Artikeleigenschaft.UmsetzungFedas))
+                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.UmsetzungWg));
+            _EigenschaftsUmsetzer
+                .Setze(_SetzeParameterFuer(Artikeleigenschaft.Saisonjahr))
+                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Jahreszeitenkenz));
+            _EigenschaftsUmsetzer
                 .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Katalognr));
             _EigenschaftsUmsetzer
                 .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Preiseinheit));

@@ -78,7 +78,7 @@ namespace Implementationen.Tests
                 .Select(a => wandler.Wandle(artikel, a))
                 .Select(z => string.Join("|", z.Artikeleigenschaft, z.Lieferant, z.OriginalBezeichnung, z.Schluessel, z.Bezeichnung));
 
-            Assert.Equal(new[] { "Farbe|55|Navy|012|Blau", "Material|55|Leather|L1|Glattleder", "Warengruppe|55|SHOE-D|4711|Damenschuhe", "Weite|55|Wide|G|Weite G" }, zuordnungen);
+            Assert.Equal(new[] { "Farbe|55|Navy|012|Blau", "Material|55|Leather|L1|Glattleder", Artikeleigenschaft.Warengruppe + "|55|SHOE-D|4711|Damenschuhe", "Weite|55|Wide|G|Weite G" }, zuordnungen);
             Assert.Null(wandler.Wandle(artikel, _Aenderungen("bkor_menge")[0]));
         }
 

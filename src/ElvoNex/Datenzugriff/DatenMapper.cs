@@ -229,7 +229,7 @@ namespace ElvoNex.Datenzugriff
             var namen = liste.Select(wert =>
             {
                 var name = "@f" + werte.Count;
-                werte.Add(Abfragen.ErzeugeParameter(name, _DbWert(wert)));
+                werte.Add(Abfragen.ErzeugeParameter(name, _DbWert(_AlsDatumWennJahr(kriterium.Tabellenfeld, wert))));
                 return name;
             }).ToList();
 
@@ -252,6 +252,18 @@ namespace ElvoNex.Datenzugriff
                     // Berechnete Spalten (GENERATED) werden nie geschrieben.
                     Eigenschaft = datensatz.GetString(2).Contains("GENERATED") ? null : typeof(T).GetProperty(datensatz.GetString(0), BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
                 }));
+        }
+
+        /// <summary>
+        /// Wie beim SQL Server gilt eine Jahreszahl als Text ("2024") im Vergleich mit einer
+        /// Datumsspalte als der 1. Januar dieses Jahres (MariaDB läse sie als ungültiges Datum).
+        /// </summary>
+        private static object _AlsDatumWennJahr(string feld, object wert)
+        {
+            var typ = typeof(T).GetProperty(feld ?? string.Empty, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)?.PropertyType;
+            return (typ == typeof(DateTime) || typ == typeof(DateTime?)) && wert is string text && text.Length == 4 && int.TryParse(text, out var jahr)
+                ? new DateTime(jahr, 1, 1)
+                : wert;
         }
 
         private static object _DbWert(object wert)

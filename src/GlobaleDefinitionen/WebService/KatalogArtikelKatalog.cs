@@ -16,9 +16,9 @@ namespace GlobaleDefinitionen.WebService
         public string Bezeichnung { get; set; }
 
         [DataMember]
-        public string SaisonJahr { get; set; }
+        public short SaisonJahr { get; set; }
 
         [DataMember]
-        public string Jahreszeitenkennzeichen { get; set; }
+        public byte Jahreszeitenkennzeichen { get; set; }
     }
 }

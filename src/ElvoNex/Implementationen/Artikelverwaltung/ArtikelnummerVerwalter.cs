@@ -55,15 +55,19 @@ namespace ElvoNex.Implementationen.Artikelverwaltung
                 return;
 
             if (!nummernkreisJeLieferant)
-            {
                 agru.agru_artnr = _AgruService.HoleAlle(serverParameter).Select(x => x.agru_artnr).DefaultIfEmpty(0).Max() + 1;
-                return;
-            }
+            else
+                agru.agru_artnr = _NaechsteNummerDesLieferanten(serverParameter, agru);
+            // Der Matchcode eines neuen Artikels ist seine Nummer (Bildnamen: Matchcode und Ausführung).
+            agru.agru_matchcode = agru.agru_anr;
+        }
 
+        private int _NaechsteNummerDesLieferanten(ServerParameter serverParameter, Agru agru)
+        {
             var erste = agru.agru_key_lief * _NummernJeLieferant;
             var vergebene = _AgruService.HoleAlleFuerFilter(serverParameter, Filterkriterium.FilterkriterienFuer(Filtertyp.Feld, Operator.Gleich, "agru_key_lief", agru.agru_key_lief))
                 .Select(x => x.agru_artnr).Where(x => x > erste && x <= erste + _NummernJeLieferant);
-            agru.agru_artnr = vergebene.DefaultIfEmpty(erste).Max() + 1;
+            return vergebene.DefaultIfEmpty(erste).Max() + 1;
         }
     }
 }
