@@ -11,7 +11,7 @@ command -v mono >/dev/null || fehlt+=(mono-complete)
 command -v mariadbd >/dev/null || fehlt+=(mariadb-server)
 /usr/bin/python3 -c 'import pyftpdlib' 2>/dev/null || fehlt+=(python3-pyftpdlib)
 command -v odbcinst >/dev/null || fehlt+=(unixodbc)
-[ -e /usr/lib/x86_64-linux-gnu/odbc/libmaodbc.so ] || fehlt+=(odbc-mariadb)
+ls /usr/lib/*/odbc/libmaodbc.so >/dev/null 2>&1 || fehlt+=(odbc-mariadb)
 [ -e /usr/lib/dovecot/pop3 ] || fehlt+=(dovecot-pop3d)
 # System.Drawing under Mono (picture scaling, issue 5)
 ls /usr/lib/libgdiplus.so* /usr/lib/*/libgdiplus.so* 2>/dev/null | grep -q . || fehlt+=(libgdiplus)
@@ -77,6 +77,8 @@ mariadb-admin ping >/dev/null 2>&1 || service mariadb start >/dev/null
 mariadb -e 'DROP DATABASE IF EXISTS dbo'
 mariadb < db/datenbank.sql
 mariadb dbo < db/schema.sql
+# A second database for the C2 test of ImportiereDirekt (server and database from the host).
+mariadb -e "DROP DATABASE IF EXISTS dbo2; CREATE DATABASE dbo2; GRANT ALL PRIVILEGES ON dbo2.* TO 'elvonex'@'127.0.0.1'; GRANT ALL PRIVILEGES ON dbo2.* TO 'elvonex'@'localhost'"
 
 dotnet build EDI.slnx -nologo -v q -clp:NoSummary
 

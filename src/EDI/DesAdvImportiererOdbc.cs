@@ -63,9 +63,11 @@ namespace Implementationen.EDI
                 UserId = "ImportDesAdv"
             };
 
-            // The direct entry switches the same global setting to DataSet access; calls through
-            // both entries in one process alternate the mode.
+            // The direct entry switches the same global setting to DataSet access on the server and
+            // database passed; calls through both entries in one process alternate the mode.
             Anwendungsdaten.DbVerbindung = DatenbankVerbindung.DataSet;
+            Anwendungsdaten.DbServer = parameter.DbServer;
+            Anwendungsdaten.DbName = parameter.DbName;
 
             return _ImportiereDesAdv(dateiname, parameter);
         }

@@ -92,7 +92,8 @@ INSERT INTO aean (aean_mandant, aean_ean13, aean_key_agru, aean_key_aaus, aean_p
 
         /// <summary>
         /// Die beiden Einstiege des Hostsystems: über ODBC gespeichert (0), direkt mit falscher
-        /// CNT-Gesamtmenge -1 mit Fehlernummer 12 und Fehlertext.
+        /// CNT-Gesamtmenge -1 mit Fehlernummer 12 und Fehlertext; direkt in die übergebene zweite
+        /// Datenbank dbo2 gespeichert (0), auf einem Server, der nicht antwortet, -1.
         /// </summary>
         [Fact]
         public void DesAdvImportiererOdbc_meldet_Erfolg_ueber_Odbc_und_die_Fehlernummer_direkt()
@@ -113,9 +114,19 @@ INSERT INTO aean (aean_mandant, aean_ean13, aean_key_agru, aean_key_aaus, aean_p
                 Assert.Equal(12, importierer.Fehlernummer);
                 Assert.Equal(StaticsResourcen.Resourcen["DieGesamtmengeImCntIstFalsch"], importierer.Fehlertext);
                 Assert.Equal(0L, Convert.ToInt64(Umgebung.Sql("SELECT COUNT(*) FROM desk")));
+
+                foreach (var tabelle in new[] { "desk", "desp", "dipr", "lief", "fili", "aean" })
+                    Umgebung.Sql($"DROP TABLE IF EXISTS dbo2.{tabelle}; CREATE TABLE dbo2.{tabelle} LIKE dbo.{tabelle}");
+                Umgebung.Sql("INSERT INTO dbo2.lief SELECT * FROM dbo.lief; INSERT INTO dbo2.fili SELECT * FROM dbo.fili");
+                Assert.Equal(0, importierer.ImportiereDirekt(_Datei(new[] { _Lin("4006381333931", 2) }, 1, 2), 1, 7, "127.0.0.1", "dbo2"));
+                Assert.Equal(-1, importierer.ImportiereDirekt(_Datei(new[] { _Lin("4006381333931", 2) }, 1, 2), 1, 7, "127.0.0.9", "dbo2"));
+                Assert.NotEmpty(importierer.Fehlertext);
+                Anwendungsdaten.DbServer = Anwendungsdaten.DbName = null;
+                Assert.Equal("1|0", Umgebung.Sql("SELECT CONCAT_WS('|', (SELECT COUNT(*) FROM dbo2.desk), (SELECT COUNT(*) FROM dbo.desk))"));
             }
             finally
             {
+                Anwendungsdaten.DbServer = Anwendungsdaten.DbName = null;
                 Anwendungsdaten.DbVerbindung = DatenbankVerbindung.DataSet;
                 Directory.SetCurrentDirectory(verzeichnis);
             }

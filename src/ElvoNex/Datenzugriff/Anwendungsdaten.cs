@@ -7,5 +7,14 @@ namespace ElvoNex.Datenzugriff
     public static class Anwendungsdaten
     {
         public static DatenbankVerbindung DbVerbindung { get; set; }
+
+        /// <summary>
+        /// Server und Datenbank, die das Hostsystem übergibt (DesAdvImportiererOdbc.ImportiereDirekt);
+        /// sie gelten beim direkten Zugriff (DataSet) statt derer aus der Verbindung "ElvoNex",
+        /// Benutzer und Kennwort bleiben von dort. Leer: die Verbindung "ElvoNex" unverändert.
+        /// </summary>
+        public static string DbServer { get; set; }
+
+        public static string DbName { get; set; }
     }
 }

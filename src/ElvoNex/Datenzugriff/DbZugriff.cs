@@ -84,10 +84,12 @@ namespace ElvoNex.Datenzugriff
 
         /// <summary>
         /// Schreibt die T-SQL-Formen um, die MariaDB nicht kennt: ISNULL(a, b) wird IFNULL(a, b),
-        /// CONVERT(INT, x) wird CAST(x AS SIGNED), DATEPART(YEAR, x) wird EXTRACT(YEAR FROM x).
+        /// CONVERT(INT, x) wird CAST(x AS SIGNED), DATEPART(YEAR, x) wird EXTRACT(YEAR FROM x); das
+        /// Schema dbo (dbo.tabelle) ist wie beim SQL Server das der verbundenen Datenbank.
         /// </summary>
         public static string PasseSqlAn(string sql)
         {
+            sql = Regex.Replace(sql, @"\bdbo\.(?=\w)", string.Empty, RegexOptions.IgnoreCase);
             sql = Regex.Replace(sql, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
             sql = _ErsetzeFunktion(sql, @"\bCONVERT\s*\(\s*INT\s*,", inhalt => "CAST(" + inhalt + " AS SIGNED)");
             return _ErsetzeFunktion(sql, @"\bDATEPART\s*\(\s*(YEAR|MONTH|DAY)\s*,", inhalt => null);
@@ -198,8 +200,18 @@ namespace ElvoNex.Datenzugriff
                 return;
             _Verbindung = Anwendungsdaten.DbVerbindung == DatenbankVerbindung.Odbc
                 ? (DbConnection)new OdbcConnection(ConfigurationManager.ConnectionStrings["ElvoNexOdbc"].ConnectionString)
-                : new MySqlConnection(_Verbindungszeichenfolge);
+                : new MySqlConnection(_ErgaenzeServerUndDatenbank(_Verbindungszeichenfolge));
             _Verbindung.Open();
+        }
+
+        private static string _ErgaenzeServerUndDatenbank(string verbindungszeichenfolge)
+        {
+            if (string.IsNullOrEmpty(Anwendungsdaten.DbServer) && string.IsNullOrEmpty(Anwendungsdaten.DbName))
+                return verbindungszeichenfolge;
+            var verbindung = new MySqlConnectionStringBuilder(verbindungszeichenfolge);
+            verbindung.Server = string.IsNullOrEmpty(Anwendungsdaten.DbServer) ? verbindung.Server : Anwendungsdaten.DbServer;
+            verbindung.Database = string.IsNullOrEmpty(Anwendungsdaten.DbName) ? verbindung.Database : Anwendungsdaten.DbName;
+            return verbindung.ConnectionString;
         }
 
         private void _BeendeTransaktion()
