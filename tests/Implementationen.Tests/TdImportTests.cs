@@ -64,8 +64,8 @@ namespace Implementationen.Tests
             Assert.Equal(5L, _Anzahl("SELECT COUNT(*) FROM impg"));
             Assert.Equal("EUR|49.95|119.95|129.95", Umgebung.Sql("SELECT CONCAT_WS('|', impg_ek_waehrung, impg_ek_netto, impg_vk_soll, impg_vk_mond) FROM impg WHERE impg_key_impa = 1 AND impg_key_impg = 1"));
 
-            Assert.Equal("1200001|TR-100|1.20|273515|261|1|1|12|ALP;1200002|TR-200|1.20|273515|261|1|1|12|ALP", Umgebung.Sql(
-                "SELECT GROUP_CONCAT(CONCAT_WS('|', agru_artnr, aaus_lianr, agru_gg, agru_warengrp, agru_key_saison, agru_jzkz, agru_key_mwkz, agru_key_lief, agru_trademark) ORDER BY agru_artnr SEPARATOR ';') " +
+            Assert.Equal("1200001|1200001|TR-100|1.20|273515|261|1|1|12|ALP;1200002|1200002|TR-200|1.20|273515|261|1|1|12|ALP", Umgebung.Sql(
+                "SELECT GROUP_CONCAT(CONCAT_WS('|', agru_artnr, agru_matchcode, aaus_lianr, agru_gg, agru_warengrp, agru_key_saison, agru_jzkz, agru_key_mwkz, agru_key_lief, agru_trademark) ORDER BY agru_artnr SEPARATOR ';') " +
                 "FROM agru JOIN aaus ON aaus_key_agru = agru_key_agru"));
             Assert.Equal("0004012345200|3|12;0004012345217|4|12;4012345100013|2|12;4012345100020|3|12;4012345100037|4|12",
                 Umgebung.Sql("SELECT GROUP_CONCAT(CONCAT_WS('|', aean_ean13, aean_pos_ref, aean_key_lief) ORDER BY aean_ean13 SEPARATOR ';') FROM aean"));
