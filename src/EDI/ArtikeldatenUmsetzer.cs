@@ -240,11 +240,11 @@ namespace Implementationen.EDI
                 .Setze(_SetzeParameterFuer(Artikeleigenschaft.Saisonjahr))
                 .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Jahreszeitenkenz));
             _EigenschaftsUmsetzer
-                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Katalognr));
+                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Katalog));
             _EigenschaftsUmsetzer
                 .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Preiseinheit));
             _EigenschaftsUmsetzer
-                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.UmsetzungMwst));
+                .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.Mehrwertsteuer));
             _EigenschaftsUmsetzer
                 .SetzeUm(_SetzeParameterFuer(Artikeleigenschaft.VerkaufspreisBrutto));
             _EigenschaftsUmsetzer

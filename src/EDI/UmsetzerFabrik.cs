@@ -59,7 +59,6 @@ namespace Implementationen.EDI
                     return new UmsetzerShopLangtext();
                 case Artikeleigenschaft.Handelsmarke:
                     return new UmsetzerHandelsmarke();
-                case Artikeleigenschaft.UmsetzungFedasGg:
                 case Artikeleigenschaft.FedasGroessengang:
                     return new UmsetzerFedasGg();
                 case Artikeleigenschaft.HerstellerBestellNr:
@@ -68,10 +67,8 @@ namespace Implementationen.EDI
                     return new UmsetzerLieferantenBestellNr();
                 case Artikeleigenschaft.Modell:
                     return new UmsetzerModell();
-                case Artikeleigenschaft.Katalognr:
                 case Artikeleigenschaft.KatalogNr:
                     return new UmsetzerKatalogNr();
-                case Artikeleigenschaft.UmsetzungMwst:
                 case Artikeleigenschaft.Mwst:
                     return new UmsetzerMwst();
                 case Artikeleigenschaft.ManuellerArtikel:

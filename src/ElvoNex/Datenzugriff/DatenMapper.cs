@@ -260,7 +260,7 @@ namespace ElvoNex.Datenzugriff
         /// </summary>
         private static object _AlsDatumWennJahr(string feld, object wert)
         {
-            var typ = typeof(T).GetProperty(feld ?? string.Empty, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)?.PropertyType;
+            var typ = typeof(T).GetProperty(feld, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)?.PropertyType;
             return (typ == typeof(DateTime) || typ == typeof(DateTime?)) && wert is string text && text.Length == 4 && int.TryParse(text, out var jahr)
                 ? new DateTime(jahr, 1, 1)
                 : wert;
