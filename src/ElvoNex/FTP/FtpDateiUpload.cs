@@ -28,11 +28,18 @@ namespace ElvoNex.FTP
             return _LadeHoch(dateiname, quellVerzeichnis, _Konfiguration.Bildverzeichnis, parameter);
         }
 
+        /// <summary>Der Name, unter dem die Datei übertragen wird; weicht er ab, wird sie danach umbenannt.</summary>
+        protected virtual string _Uebertragungsname(string dateiname)
+        {
+            return dateiname;
+        }
+
         private FehlerObjekt _LadeHoch(string dateiname, string quellVerzeichnis, string zielVerzeichnis, ServerParameter parameter)
         {
             try
             {
-                var anfrage = FtpAnfrage.Erzeuge(_Konfiguration, zielVerzeichnis, dateiname, WebRequestMethods.Ftp.UploadFile);
+                var uebertragungsname = _Uebertragungsname(dateiname);
+                var anfrage = FtpAnfrage.Erzeuge(_Konfiguration, zielVerzeichnis, uebertragungsname, WebRequestMethods.Ftp.UploadFile);
                 using (var ziel = anfrage.GetRequestStream())
                 using (var quelle = File.OpenRead(Path.Combine(quellVerzeichnis, dateiname)))
                 {
@@ -41,11 +48,20 @@ namespace ElvoNex.FTP
                 using (anfrage.GetResponse())
                 {
                 }
+
+                if (uebertragungsname != dateiname)
+                {
+                    var umbenennen = FtpAnfrage.Erzeuge(_Konfiguration, zielVerzeichnis, uebertragungsname, WebRequestMethods.Ftp.Rename);
+                    umbenennen.RenameTo = dateiname;
+                    using (umbenennen.GetResponse())
+                    {
+                    }
+                }
                 return new FehlerObjekt();
             }
             catch (Exception ausnahme)
             {
-                LogSchreiber.SchreibeException(LogLevel.Error, ausnahme, parameter.UserId, nameof(FtpDateiUpload));
+                LogSchreiber.SchreibeException(LogLevel.Error, ausnahme, parameter.UserId, GetType().Name);
                 return new FehlerObjekt($"Upload von {dateiname} fehlgeschlagen: {ausnahme.Message}");
             }
         }

@@ -1,8 +1,3 @@
-using System;
-using System.IO;
-using System.Net;
-using GlobaleDefinitionen;
-
 namespace ElvoNex.FTP
 {
     /// <summary>
@@ -11,54 +6,17 @@ namespace ElvoNex.FTP
     /// vollständige Dateien sieht. Ein fehlgeschlagener Upload hinterlässt höchstens die .tmp-Datei.
     /// Die Konfiguration muss vorher gelesen sein.
     /// </summary>
-    public class FtpSchaufensterDateiUpload : IFtpDateiUpload
+    public class FtpSchaufensterDateiUpload : FtpDateiUpload
     {
         private const string _TemporaereEndung = ".tmp";
 
-        private readonly IFtpKonfiguration _Konfiguration;
-
-        public FtpSchaufensterDateiUpload(IFtpKonfiguration konfiguration)
+        public FtpSchaufensterDateiUpload(IFtpKonfiguration konfiguration) : base(konfiguration)
         {
-            _Konfiguration = konfiguration;
         }
 
-        public FehlerObjekt Upload(string dateiname, string quellVerzeichnis, decimal edem, ServerParameter parameter)
+        protected override string _Uebertragungsname(string dateiname)
         {
-            return _LadeHoch(dateiname, quellVerzeichnis, _Konfiguration.Verzeichnis, parameter);
-        }
-
-        public FehlerObjekt UploadBild(string dateiname, string quellVerzeichnis, decimal edem, ServerParameter parameter)
-        {
-            return _LadeHoch(dateiname, quellVerzeichnis, _Konfiguration.Bildverzeichnis, parameter);
-        }
-
-        private FehlerObjekt _LadeHoch(string dateiname, string quellVerzeichnis, string zielVerzeichnis, ServerParameter parameter)
-        {
-            try
-            {
-                var temporaer = dateiname + _TemporaereEndung;
-                var anfrage = FtpAnfrage.Erzeuge(_Konfiguration, zielVerzeichnis, temporaer, WebRequestMethods.Ftp.UploadFile);
-                using (var ziel = anfrage.GetRequestStream())
-                using (var quelle = File.OpenRead(Path.Combine(quellVerzeichnis, dateiname)))
-                {
-                    quelle.CopyTo(ziel);
-                }
-                using (anfrage.GetResponse())
-                {
-                }
-
-                var umbenennen = FtpAnfrage.Erzeuge(_Konfiguration, zielVerzeichnis, temporaer, WebRequestMethods.Ftp.Rename);
-                umbenennen.RenameTo = dateiname;
-                using (umbenennen.GetResponse())
-                {
-                }
-                return new FehlerObjekt();
-            }
-            catch (Exception ausnahme)
-            {
-                LogSchreiber.SchreibeException(LogLevel.Error, ausnahme, parameter.UserId, nameof(FtpSchaufensterDateiUpload));
-                return new FehlerObjekt($"Upload von {dateiname} fehlgeschlagen: {ausnahme.Message}");
-            }
+            return dateiname + _TemporaereEndung;
         }
     }
 }
