@@ -90,6 +90,21 @@ INSERT INTO ordc (ordc_mandant, ordc_key_ordk, ordc_bestnr, ordc_lfd_nr, ordc_ke
         }
 
         [Fact]
+        public void Bestaetigung_ohne_eigene_Aenderung_folgt_dem_zurueckgespielten_Stand_auch_bei_teilweisen_Preisen()
+        {
+            _LegeAuftraegeAn();
+            // Die Bestätigung 10 hat keinen Änderungssatz; Änderung 11 bringt nur den Bruttopreis.
+            Umgebung.Sql("DELETE FROM ordc WHERE ordc_key_ordk = 10; UPDATE ordc SET ordc_ek_brutto = 52 WHERE ordc_key_ordk = 11;");
+
+            var staende = new AuftragshistorieImplementation().HoleAuftraegeFuer(Umgebung.Parameter,
+                _Auswahl("bkop_bestnr", 1001, true, true, true, Auftragsreferenz.Auftrag));
+
+            Assert.Equal(new[] { 0, 12, 11, 10, 0 }, staende.Select(a => a.KeyOrdk));
+            Assert.Equal(new[] { 20m, 20m, 18m, 18m, 18m }, staende.Select(a => a.Menge));
+            Assert.Equal(new[] { 1000m, 1000m, 920m, 920m, 920m }, staende.Select(a => a.EkBrutto));
+        }
+
+        [Fact]
         public void HoleAuftraegeFuer_zeigt_nur_die_gewaehlten_Staende_der_gefilterten_Auftraege_und_ohne_Filter_nichts()
         {
             _LegeAuftraegeAn();

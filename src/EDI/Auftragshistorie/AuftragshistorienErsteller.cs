@@ -134,9 +134,9 @@ namespace Implementationen.EDI.Auftragshistorie
                 // marks itself, so the confirmation is not added twice.
                 if (_Auftragshistorie.Last().KeyOrdk != _Vergleichsdaten.Auftragsbestaetigung.ordk_key_ordk)
                 {
-                    // The confirmation state is built from the current order, not from the last
-                    // replayed state.
-                    _ErstelleAuftragszustandAus(_Vergleichsdaten.AktuellerAuftrag, _Vergleichsdaten.Auftragsbestaetigung.ordk_key_ordk);
+                    // The confirmation state is built from the last replayed state, the oldest
+                    // state built so far.
+                    _ErstelleAuftragszustandAus(_Auftragszustand, _Vergleichsdaten.Auftragsbestaetigung.ordk_key_ordk);
                     _Auftragszustand.IstBestaetigung = true;
                     _Auftragszustand.AuftragsStatus = 2;
                     _Auftragszustand.StandVom = _Vergleichsdaten.Auftragsbestaetigung.ordk_editdat;
@@ -270,10 +270,10 @@ namespace Implementationen.EDI.Auftragshistorie
 
         private void _UebernehmeOrdcWerteInAuftragsmengeEin(Ordc ordc, Auftragsmenge auftragsmenge)
         {
-            auftragsmenge.EkBrutto = ordc.ordc_ek_brutto.Value;
-            auftragsmenge.EkNetto = ordc.ordc_ek_netto.Value;
-            auftragsmenge.EkLief = ordc.ordc_ek_lief.Value;
-            auftragsmenge.VkSollBrutto = ordc.ordc_vk_soll.Value;
+            auftragsmenge.EkBrutto = ordc.ordc_ek_brutto ?? auftragsmenge.EkBrutto;
+            auftragsmenge.EkNetto = ordc.ordc_ek_netto ?? auftragsmenge.EkNetto;
+            auftragsmenge.EkLief = ordc.ordc_ek_lief ?? auftragsmenge.EkLief;
+            auftragsmenge.VkSollBrutto = ordc.ordc_vk_soll ?? auftragsmenge.VkSollBrutto;
         }
 
         private Auftragsposition _ErmittleAuftragspositionFuer(Ordc ordc)
