@@ -27,11 +27,9 @@ namespace Implementationen.EDI.Auftragshistorie
                 return true;
             }
 
-            // Equals on the list compares references, so two distinct lists fail here before the
-            // content check below is reached.
+            // The change lists are compared by content in the check below.
             return Equals(AktuellerAuftrag, other.AktuellerAuftrag)
                    && Equals(Auftragsbestaetigung, other.Auftragsbestaetigung)
-                   && Equals(Aenderungen, other.Aenderungen)
                    && _SindDieListenIdentisch(other);
         }
 
@@ -93,8 +91,8 @@ namespace Implementationen.EDI.Auftragshistorie
             {
                 int hashCode = (AktuellerAuftrag != null ? AktuellerAuftrag.GetHashCode() : 0);
                 hashCode = (hashCode * 397) ^ (Auftragsbestaetigung != null ? Auftragsbestaetigung.GetHashCode() : 0);
-                // The hash uses the list reference, in line with the reference check in Equals.
-                hashCode = (hashCode * 397) ^ (Aenderungen != null ? Aenderungen.GetHashCode() : 0);
+                // The hash uses the distinct list elements in any order, in line with the content check in Equals.
+                hashCode = (hashCode * 397) ^ (Aenderungen != null ? Aenderungen.Distinct().Aggregate(0, (h, a) => h ^ (a != null ? a.GetHashCode() : 0)) : 0);
                 return hashCode;
             }
         }
