@@ -75,14 +75,13 @@ namespace Implementationen.EDI
         }
 
         /// <summary>
-        /// Parses through Int16, so values above 32767 or below -32768 fail with the given message
-        /// even though the result is an int.
+        /// Parses through Int32, so values outside the int range fail with the given message.
         /// </summary>
         protected static int _KonvertiereZumInteger(string wert, string meldung)
         {
             try
             {
-                return Convert.ToInt16(wert);
+                return Convert.ToInt32(wert);
             }
             catch (Exception e)
             {

@@ -61,7 +61,6 @@ namespace Implementationen.EDI
 
         private void _LiesDieAngegebeneGesamtmengeAus()
         {
-            // The total quantity is parsed as Int16, so totals above 32767 are rejected.
             GesamtMenge = _KonvertiereZumInteger(Elemente[2], StaticsResourcen.Resourcen["DieGesamtmengeImControlKannNichtAlsIntegerInterpretiertWerden"]);
         }
     }

@@ -79,6 +79,16 @@ INSERT INTO aean (aean_mandant, aean_ean13, aean_key_agru, aean_key_aaus, aean_p
         }
 
         [Fact]
+        public void Importiere_nimmt_Mengen_ueber_32767_an()
+        {
+            _Stammdaten();
+
+            _Importiere(DatenbankVerbindung.DataSet, _Datei(new[] { _Lin("4006381333931", 40000) }, 1, 40000));
+
+            Assert.Equal(40000L, Convert.ToInt64(Umgebung.Sql("SELECT SUM(desp_menge_versand) FROM desp")));
+        }
+
+        [Fact]
         public void Importiere_lehnt_eine_falsche_Gesamtmenge_im_CNT_ab_und_speichert_nichts()
         {
             _Stammdaten();
