@@ -102,6 +102,7 @@ namespace Implementationen.EDI
                 // An exception is recorded as an error and the loop goes on with the next dispatch
                 // advice.
                 _Fehler.AddRange(new FehlerObjekt(e.ToString(), null, 0));
+                _SchreibeLogEintrag(_Fehler);
             }
         }
 
