@@ -102,7 +102,16 @@ namespace Implementationen.EDI
             {
                 // Logged before the error number is worked out, so the exception is in the file
                 // even if the mapping below leaves the number at 0.
-                _SchreibeDieExceptionInEineFehlerdatei(exception);
+                try
+                {
+                    _SchreibeDieExceptionInEineFehlerdatei(exception);
+                }
+                catch (IOException)
+                {
+                }
+                catch (UnauthorizedAccessException)
+                {
+                }
                 // Every exception returns -1; the detail lies only in Fehlernummer, which stays 0
                 // when no rule below matches.
                 fehlercode = -1;
