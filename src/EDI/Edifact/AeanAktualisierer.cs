@@ -171,7 +171,7 @@ namespace Implementationen.EDI.Edifact
     }
     private bool _EsIstBereitsEineLieferantenEanFuerDieGroesseEingetragen(Aean artikelAean)
     {
-      return _AeanListe.Any(x => x.aean_pos_ref == artikelAean.aean_pos_ref && x.aean_key_lief.HasValue);
+      return _AeanListe.Any(x => !ReferenceEquals(x, artikelAean) && x.aean_pos_ref == artikelAean.aean_pos_ref && x.aean_key_lief.HasValue);
     }
 
     private bool _StammenDieDatenVomHersteller(int keyLief)
