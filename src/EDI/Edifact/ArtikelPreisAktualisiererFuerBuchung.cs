@@ -317,9 +317,16 @@ namespace Implementationen.EDI.Edifact
         {
             foreach (var preisOhneDispo in preiseOhneDispos)
             {
-                var preisMitDispo = this._ErmittleNaechstGeaendertenPreisposition(preisOhneDispo, preiseMitDispos);
+                try
+                {
+                    var preisMitDispo = this._ErmittleNaechstGeaendertenPreisposition(preisOhneDispo, preiseMitDispos);
 
-                this._AktualisierePreiseOhneDispoFuer(preisOhneDispo, preisMitDispo);
+                    this._AktualisierePreiseOhneDispoFuer(preisOhneDispo, preisMitDispo);
+                }
+                catch (Exception exc)
+                {
+                    this._Fehler.Add(new Fehler { Fehlermeldung = exc.Message });
+                }
             }
         }
 
