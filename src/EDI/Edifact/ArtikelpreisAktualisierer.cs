@@ -229,9 +229,8 @@ namespace Implementationen.EDI.Edifact
 
       _SetzeStatusUndDatumDerPreise();
 
-      // This replaces _Fehler, so errors gathered earlier for this booking are replaced by the
-      // save result.
-      _Fehler = _ArtikelpreiseImplementation.Speichere(_ServerParameter, new Artikelpreise { Preise = _PreisspruengeFuerBuchung });
+      // The save result is added to _Fehler, so errors gathered earlier are kept.
+      _Fehler.AddRange(_ArtikelpreiseImplementation.Speichere(_ServerParameter, new Artikelpreise { Preise = _PreisspruengeFuerBuchung }));
     }
 
     private void _SetzeStatusUndDatumDerPreise()
