@@ -99,6 +99,7 @@ namespace Implementationen.EDI.Edifact
         {
             // Reset first so a failed call never leaves the order from an earlier call visible.
             Auftrag = null;
+            IstAuftragNeu = false;
             _ServerParameter = serverParameter;
             _Fehler = new FehlerObjekt();
             _AuftragsnummerLieferant = lieferantAuftragsnummer;
