@@ -52,6 +52,28 @@ VALUES (1, 7, 'DCC', '127.0.0.1', {Umgebung.FtpPort}, '{Umgebung.FtpBenutzer}', 
         }
 
         [Fact]
+        public void Eine_EAN_auf_zwei_Positionen_wird_als_nicht_eindeutig_gemeldet()
+        {
+            _Auftrag();
+            var ftp = Path.Combine(_Umgebung.FtpVerzeichnis, "dcc");
+            Directory.CreateDirectory(ftp);
+            var heute = DatumsBereitsteller.Jetzt().ToString("yyyyMMdd");
+            File.WriteAllText(Path.Combine(ftp, "B_DESADV_1.EDI"), "UNB+UNOC:3+4012345000009:14+4399901000007:14+240115:0930+1'" +
+                _Nachricht(1, heute, "4012345678901", 6).Replace("UNT+7", "LIN+2++4012345678901:EN'QTY+12:6'UNT+9") + "UNZ+1+1'");
+            Umgebung.Sql($@"
+INSERT INTO edem (edem_mandant, edem_edem, edem_format, edem_server, edem_port, edem_benutzer, edem_passwort, edem_verzeichnis)
+VALUES (1, 7, 'DCC', '127.0.0.1', {Umgebung.FtpPort}, '{Umgebung.FtpBenutzer}', '{Umgebung.FtpPasswort}', 'dcc');");
+
+            var ergebnis = new DesAdvVerarbeiter(new VerzeichnisImportierer(), new EdemVerarbeiter(),
+                new DesAdvDatenVerarbeiter(new DesAdvDatenVerwalter(), new DesAdvMeldungsTextErmittler(), _Abgleicher(), new FiliImplementation()),
+                new EdifactPathProvider()).VerarbeiteEdiDaten(Umgebung.Parameter);
+
+            Assert.Equal("1 EDI-Datei(en) mit 1 Nachricht(en) eingelesen.\r\nEin Auftrag konnte nicht verarbeitet werden.\r\n", ergebnis);
+            Assert.Equal("5:0,5:0", Convert.ToString(Umgebung.Sql(
+                "SELECT GROUP_CONCAT(CONCAT_WS(':', dadk_status, dadp_status) ORDER BY dadp_key_dadp) FROM dadk JOIN dadp ON dadp_key_dadk = dadk_key_dadk")));
+        }
+
+        [Fact]
         public void GleicheAb_setzt_gefunden_Menge_abweichend_und_nicht_gefunden_und_laesst_gesetzte_Status()
         {
             _Auftrag();

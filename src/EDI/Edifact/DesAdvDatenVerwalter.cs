@@ -186,9 +186,9 @@ namespace Implementationen.EDI.Edifact
 
 		private IList<Dadp> _ErstelleListeMitDoppeltenEans(IList<Dadp> liste)
 		{
-			// Groups by dadp_key_dadp although the messages speak of the EAN; each position whose
-			// key occurs more than once is kept. Counting is quadratic in the list length.
-			return liste.Where(x => liste.Count(y => y.dadp_key_dadp == x.dadp_key_dadp) > 1)
+			// Groups by dadp_ean; each position whose EAN occurs more than once is kept.
+			// Counting is quadratic in the list length.
+			return liste.Where(x => liste.Count(y => y.dadp_ean == x.dadp_ean) > 1)
 				.Distinct()
 				.ToList();
 		}
