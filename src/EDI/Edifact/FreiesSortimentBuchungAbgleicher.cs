@@ -245,8 +245,8 @@ namespace Implementationen.EDI.Edifact
             if (_IstDieNeueMengeKleinerAlsDieSchonGebuchte(diff))
             {
                 // Differenzmenge < 0
-                auftragsdaten.bpag_menge = _ErmittleZuBuchendeMenge(auftragsdaten, diff);
-                _FuegeDispoMinusDenBuchungenHinzu(auftragsdaten, Convert.ToInt32(auftragsdaten.bpag_menge));
+                int zuBuchendeMenge = _ErmittleZuBuchendeMenge(auftragsdaten, diff);
+                _FuegeDispoMinusDenBuchungenHinzu(auftragsdaten, zuBuchendeMenge);
             }
             else
             {
