@@ -118,8 +118,8 @@ namespace Implementationen.EDI.Edifact
             if (_WurdeDieLaufendeNummerGefunden()) return _LfdNr;
 
             _ErmittleAuftragspositionenFuerArtikel();
-            // Counts bookings of this article whose date appears on no order line; more than one
-            // means the order was split across several new dates.
+            // Counts distinct dates of bookings of this article that appear on no order line; more
+            // than one means the order was split across several new dates.
             bool gibtEsMehrAlsEinenNeuenLieferterminInDenBuchungen = _GibtEsMehrAlsEinenNeuenLieferterminInDenBuchungen();
             if (gibtEsMehrAlsEinenNeuenLieferterminInDenBuchungen && _Auftrag.IstAuftragsSplitting)
                 return _ErmittleLaufendeNummerFuerDasAuftragssplitting();
@@ -174,8 +174,9 @@ namespace Implementationen.EDI.Edifact
         private bool _GibtEsMehrAlsEinenNeuenLieferterminInDenBuchungen()
         {
             IEnumerable<BuchungDispoPlus> buchungenGanzenArtikel = _ErmittleBuchungenFuerDenAktuellenArtikel();
-            int anzahlDerBuchungenMitNeuenLieferterminen = buchungenGanzenArtikel.Count(buchung =>
-                _AuftragspositionenFuerArtikel.All(x => x.bpar_liefzeit != buchung.Liefertermin));
+            int anzahlDerBuchungenMitNeuenLieferterminen = buchungenGanzenArtikel.Where(buchung =>
+                _AuftragspositionenFuerArtikel.All(x => x.bpar_liefzeit != buchung.Liefertermin))
+                .Select(buchung => buchung.Liefertermin).Distinct().Count();
             return anzahlDerBuchungenMitNeuenLieferterminen > 1;
         }
 
