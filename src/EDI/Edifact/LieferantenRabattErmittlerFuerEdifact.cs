@@ -37,10 +37,11 @@ namespace Implementationen.EDI.Edifact
         private void _ErmittleRabattListeFuer(ServerParameter serverParameter, string lieferantenGln)
         {
             // A null or empty GLN yields an empty discount with zero total, and the cached GLN
-            // stays as it was.
+            // is cleared.
             if (string.IsNullOrEmpty(lieferantenGln))
             {
                 _LieferantenRabatt = _ErstelleNeuenLieferantenRabatt();
+                _LieferantenGln = string.Empty;
             }
             else
             {
