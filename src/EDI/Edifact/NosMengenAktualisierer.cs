@@ -135,9 +135,14 @@ namespace Implementationen.EDI.Edifact
                 }
 
                 // A new record starts with max 0 only in the database, not here: it already holds
-                // Menge as max and is queued, so the following check skips it and it is not added
+                // Menge as max and is queued, so it bypasses the following check and is not added
                 // twice.
-                Abes abes = _ErmittleAbesFuer(buchung, position) ?? _ErzeugeNeuenAbesSatz(buchung, position);
+                Abes abes = _ErmittleAbesFuer(buchung, position);
+                if (abes == null)
+                {
+                    _ErzeugeNeuenAbesSatz(buchung, position);
+                    continue;
+                }
 
                 // Existing quantities are never overwritten; only records with a maximum of 0 or
                 // less are filled.
