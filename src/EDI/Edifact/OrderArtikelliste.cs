@@ -113,9 +113,10 @@ namespace Implementationen.EDI.Edifact
                 str1 = string.Format("Dispo gebucht auf ArtikelKey {0}: {1}", (object)((Artikel)artikeldaten).Grunddaten.agru_key_agru, (object)str1);
                 LogSchreiber.SchreibeLogEintrag(LogLevel.Fehler, str1, serverParameter.UserId, "IPOS");
             }
-            // Conditions are added on every load, even when the article is already cached, so the
-            // list can hold duplicates or null entries.
-            KonditionenListe.Add(antwortNachricht.Bestellkonditionen);
+            // Conditions are added on every load that returns them, even when the article is already
+            // cached, so the list can hold duplicates.
+            if (antwortNachricht.Bestellkonditionen != null)
+                KonditionenListe.Add(antwortNachricht.Bestellkonditionen);
             _FuegeDenArtikelInDieArtikeldatenListeEin(artikeldaten);
             return (Artikel)artikeldaten;
         }
