@@ -121,6 +121,18 @@ VALUES (1, 1, 1, '4011111100028', " + menge + @", '2027-03-01', 45.50, 45.50, 'E
                 "SELECT GROUP_CONCAT(CONCAT_WS(':', bpag_lfd_nr, bpag_key_fili, CAST(bpag_menge AS SIGNED)) ORDER BY bpag_lfd_nr, bpag_key_fili SEPARATOR ';') FROM bpag")));
         }
 
+        [Fact]
+        public void OrdpPreiseAktualisierer_laesst_eine_Groesse_ohne_Artikelpreis_beim_umgerechneten_Preis()
+        {
+            Umgebung.Leere("mans", "opti", "kurs");
+            Umgebung.Sql("INSERT INTO mans (mans_mandant, mans_ilnummer, mans_waer) VALUES (1, '4000000000017', 'EUR')");
+            var ordp = new Ordp { ordp_ek_brutto = 45.50m, ordp_ek_netto = 45.50m, ordp_ek_waer = "EUR", ordp_vk_waer = "EUR", PosRef = 2 };
+
+            new OrdpPreiseAktualisierer().Aktualisiere(Umgebung.Parameter, ordp, 0, new Bestellkonditionen { Artikelpreise = new Artikelpreise() }, 0);
+
+            Assert.Equal(45.50m, ordp.EkNettoInHauswaehrung);
+        }
+
         [Theory]
         [InlineData(true, true, 40, 30)]
         [InlineData(true, false, 40, 36)]

@@ -113,8 +113,11 @@ namespace Implementationen.EDI.Edifact
         private void _BerechneEkNettoFuer(BuchungDispoPlusPosition pos)
         {
             // Prices are looked up for branch key 0 (_KeyFili0) and the position's size reference;
-            // a missing gross purchase price counts as 0.
+            // a missing gross purchase price counts as 0. Without an article price for the size the
+            // position keeps its EkNetto.
             PreisPosition pricing = _Bestellkondition.Artikelpreise.ErmittleArtikelpreisFuer(0, pos.PosRef);
+            if (pricing == null)
+                return;
             decimal? arekBrutto = pricing.Ek.arek_brutto;
             decimal num3 = arekBrutto.HasValue ? arekBrutto.GetValueOrDefault() : 0M;
             decimal ekAbLieferant = _LieferantenKonditionenErmittler.BerechneEkNetto(pos.KeyFili, num3, pos.EkKosten, _ErweiterteRabattParameter);

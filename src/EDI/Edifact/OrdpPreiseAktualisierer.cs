@@ -194,6 +194,11 @@ namespace Implementationen.EDI.Edifact
 
     private void _ErmittelEkNettoAusKonditionen()
     {
+      if (this._Bestellkondition == (Bestellkonditionen)null)
+      {
+        return;
+      }
+
       var preis =
         this._Bestellkondition.Artikelpreise.ErmittleArtikelpreisFuer(_KeyFili0, this._Ordp.PosRef ?? (byte)0);
       if (preis == null)
@@ -204,6 +209,8 @@ namespace Implementationen.EDI.Edifact
       this._Ordp.ordp_ek_netto = preis.Ek.arek_brutto;
       this._Ordp.ordp_ek_brutto = preis.Ek.arek_brutto;
       this._Ordp.ordp_ek_waer = preis.Ek.arek_ek_waer;
+      this._ErmittleSaisonkurseZuOrdp();
+      this._SetzeKurseInWaehrungsumrechner();
     }
 
     private void _RechnePreiseInHauswaehrungUm()
@@ -242,7 +249,21 @@ namespace Implementationen.EDI.Edifact
       var neuePreisePosition = this._Bestellkondition.Artikelpreise.ErmittleArtikelpreisFuer(
         _KeyFili0, 
         this._Ordp.PosRef ?? (byte)0);
-      // The net price from the conversion is overwritten here whenever terms were given.
+      if (neuePreisePosition == null)
+      {
+        return;
+      }
+
+      if (neuePreisePosition.Ek.arek_ek_waer != this._Ordp.ordp_ek_waer)
+      {
+        this._Kurse = this._SaisonkursErmittler.HoleKurseFuer(
+          this._Parameter, 
+          new List<string> { this._HausWaehrung, neuePreisePosition.Ek.arek_ek_waer }, 
+          this._SaisonKurseAnwenden ? this._KeySaison : _KeyFili0);
+        this._SetzeKurseInWaehrungsumrechner();
+      }
+
+      // The net price from the conversion is overwritten here whenever terms with an article price were given.
       this._Ordp.EkNettoInHauswaehrung = this._BerechneEkNettoInHauswaehrungFuer(neuePreisePosition);
     }
 
@@ -253,7 +274,7 @@ namespace Implementationen.EDI.Edifact
 
     private decimal _BerechneEkNettoInHauswaehrungFuer(PreisPosition preise)
     {
-      var ekBrutto = preise.Ek.arek_brutto ?? 0;
+      var ekBrutto = this._Berechne(preise.Ek.arek_brutto ?? 0, preise.Ek.arek_ek_waer, this._HausWaehrung);
       if (this._Rabattmodell == _RabattModellErweitert)
       {
         // Under the extended discount model, the gross price from the terms is taken as the net

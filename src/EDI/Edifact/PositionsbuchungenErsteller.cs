@@ -462,8 +462,8 @@ namespace Implementationen.EDI.Edifact
 
         private PreisPosition _ErmittlePreiseFuer(Bestellkonditionen kondition, byte? posRef)
         {
-            // Without conditions or article prices, empty EK and VK price records are used rather
-            // than failing.
+            // Without conditions or an article price for the size, empty EK and VK price records
+            // are used rather than failing.
             if (kondition == null || kondition.Artikelpreise == null)
             {
                 PreisPosition preisPosition = new PreisPosition
@@ -474,7 +474,8 @@ namespace Implementationen.EDI.Edifact
                 return preisPosition;
             }
 
-            return kondition.Artikelpreise.ErmittleArtikelpreisFuer(_FilialErmittler.KeyFili, _WandleInByte(posRef));
+            return kondition.Artikelpreise.ErmittleArtikelpreisFuer(_FilialErmittler.KeyFili, _WandleInByte(posRef))
+                   ?? new PreisPosition { Ek = new Arek(), Vk = new Arvk() };
         }
 
         private Bestellkonditionen _ErmittleKondition(Ordp pos)
