@@ -192,7 +192,7 @@ namespace Implementationen.EDI.Edifact
     private bool _IstDasSortimentNochImNeuenAuftrag(string sortimentsEan, DateTime liefertermin)
     {
       return _Buchungen.OfType<IBuchungDispoPlus>().All(
-        buchungDispoPlus => buchungDispoPlus.FsEan != sortimentsEan &&
+        buchungDispoPlus => buchungDispoPlus.FsEan != sortimentsEan ||
                             buchungDispoPlus.Liefertermin != liefertermin
       );
     }
