@@ -236,9 +236,8 @@ namespace Implementationen.EDI
                 case GgErmittlerTyp.WebOhneMinusOhneSlash:
                     objekt = new GgErmittlerWebOhneMinusOhneSlash() as T;
                     break;
-                // Creates the Fedas variant for this Web type.
                 case GgErmittlerTyp.WebOhneSlashOhneMinus:
-                    objekt = new GgErmittlerFedasOhneSlashOhneMinus() as T;
+                    objekt = new GgErmittlerWebOhneSlashOhneMinus() as T;
                     break;
                 case GgErmittlerTyp.BteTextil:
                     objekt = new GgErmittlerBteTextil() as T;
