@@ -121,6 +121,7 @@ namespace Implementationen.EDI
         {
             try
             {
+                _Ermittler = null;
                 _Ermittler = _GgErmittlerFabrik.Erzeuge<IGgErmittler>(typ);
                 _Ermittler.ErmittleGroessengang(_ServerParameter, artikelgroessen, _GgFedas, _WgruFedas, _WgruEas);
             }
@@ -131,12 +132,12 @@ namespace Implementationen.EDI
         }
 
         /// <summary>
-        /// Reads the most recently created determiner. This throws if the factory call failed
-        /// before any assignment.
+        /// Reads the most recently created determiner. This reports false if the factory call
+        /// failed before any assignment.
         /// </summary>
         public bool WurdeEinGroessengangErmittelt()
         {
-            return _Ermittler.GroessengangErmittelt;
+            return _Ermittler != null && _Ermittler.GroessengangErmittelt;
         }
     }
 }

@@ -94,6 +94,17 @@ namespace Implementationen.Tests
         }
 
         [Fact]
+        public void Suche_mit_Minusgroessen_faellt_auf_die_anderen_Ermittler_zurueck()
+        {
+            _LegeStammdatenAn();
+            var sucher = new GroessengangSucher();
+            var parameter = new ServerParameter { Mandant = Umgebung.Parameter.Mandant, UserId = Umgebung.Parameter.UserId, Editor = Umgebung.Parameter.Editor, IposSelviro = true };
+
+            Assert.Equal("4.20", sucher.Suche(parameter, new List<string> { "40", "41" }, null, "273515", "273515"));
+            Assert.Equal(string.Empty, sucher.Suche(parameter, new List<string> { "40", "44" }, null, "273515", "273515"));
+        }
+
+        [Fact]
         public void Suche_versucht_die_Ermittler_in_der_Reihenfolge_des_Enums_Schuh_vor_Fedas()
         {
             _LegeStammdatenAn();
