@@ -17,7 +17,7 @@ namespace Implementationen
     /// WCF service entry for the replenishment job. Holds per-run and per-supplier state in fields,
     /// so one instance must not run two calls at once.
     /// </summary>
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public class NosOrderErsteller : INosOrderErsteller
     {

@@ -11,7 +11,7 @@ namespace Implementationen
 {
     [AspNetCompatibilityRequirements(
         RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
     public class TdImportVerarbeiter : VerarbeiterBasis, ITdImportVerarbeiter
     {
         private readonly ITdDateiImportierer _TdDateiImportierer;

@@ -11,11 +11,11 @@ namespace Implementationen
     using GlobaleDefinitionen.Extensions;
 
     /// <summary>
-    /// The WCF attributes make the service run with or without ASP.NET compatibility and send
+    /// The WCF attributes make the service run with or without ASP.NET compatibility and send no
     /// exception details in faults to callers.
     /// </summary>
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
     public class TdSalesReportExportierer : ITdSalesReportExportierer
     {
         #region Felder

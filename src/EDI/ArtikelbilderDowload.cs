@@ -12,7 +12,7 @@ namespace Implementationen.EDI
   /// Diese Klasse implementiert den konkreten Servicevertrag von WCF.
   /// </summary>
   [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-  [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+  [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
   public class ArtikelbilderDowload : IArtikelbilderDowloadService
   {
     /// <summary>
@@ -54,8 +54,8 @@ namespace Implementationen.EDI
     [OperationBehavior(Impersonation = ImpersonationOption.Allowed)]
     public BilderListenDowloadInfo Lade(ServerParameter serverParameter)
     {
-      // The result of the importer is returned unchanged, so any exception it throws reaches the
-      // WCF caller with full detail because IncludeExceptionDetailInFaults is set.
+      // The result of the importer is returned unchanged; any exception it throws reaches the
+      // WCF caller as a fault without its details.
       return _ArtikelbilderImportierer.Importiere(serverParameter);
     }
   }

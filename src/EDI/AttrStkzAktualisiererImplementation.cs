@@ -14,7 +14,7 @@ namespace Implementationen.EDI
     /// Updates article assortment codes in two steps inside one transaction: the mapper fills a
     /// temporary table from the EAN list, then a stored procedure executor applies it.
     /// </summary>
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
     public class AttrStkzAktualisiererImplementation : ImplementationenBasis<IAbbildung, IAttrStkzAktualisiererMapper>, Interfaces.IAttrStkzAktualisiererService
     {
         private readonly ISpAusfuehrerSortimentskennzeichenAktualisierer _SpAusfuehrerSortimentskennzeichenAktualisierer;

@@ -15,7 +15,7 @@ namespace Implementationen.EDI
     /// Service entry points for the catalogue article selection; almost all calls pass straight
     /// through to the catalogue loader.
     /// </summary>
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
     public class AuswahlArtikelImplementation : ImplementationenBasis<AuswahlArtikel, IAuswahlArtikelMapper>, IAuswahlArtikelService
     {
         private readonly IKatalogArtikelLader _KatalogArtikelLader;

@@ -11,9 +11,9 @@ namespace Implementationen.EDI
     using Implementationen.EDI.Edifact;
 
     /// <summary>
-    /// Exception details go into faults sent to WCF clients.
+    /// Exception details do not go into faults sent to WCF clients.
     /// </summary>
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
     [AspNetCompatibilityRequirementsAttribute(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
     public class DesAdvVerarbeiter : EdiFactVerarbeiterBasis
     {

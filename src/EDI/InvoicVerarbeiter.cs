@@ -8,9 +8,9 @@ using Implementationen.EDI.Edifact;
 namespace Implementationen.EDI
 {
   /// <summary>
-  /// WCF service that imports invoice files. Exception details are put into faults.
+  /// WCF service that imports invoice files. Exception details are not put into faults.
   /// </summary>
-  [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+  [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
   [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
   public class InvoicVerarbeiter : EdiFactVerarbeiterBasis
   {

@@ -12,7 +12,7 @@ namespace Implementationen.EDI
     /// WCF-Service, der Auswertungen von der Lanvoro-REST-Api holt
     /// </summary>
     [System.ServiceModel.Activation.AspNetCompatibilityRequirements(RequirementsMode = System.ServiceModel.Activation.AspNetCompatibilityRequirementsMode.Allowed)]
-    [System.ServiceModel.ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+    [System.ServiceModel.ServiceBehavior(IncludeExceptionDetailInFaults = false)]
     public class LanvoroImplementation : ILanvoroImplementation, IHomeUmsatzLanvoroService, IHomeUmsatzService
     {
         private readonly ILanvoroAufrufer _Aufrufer;

@@ -11,7 +11,7 @@ namespace Implementationen.EDI
     /// compatibility, and fault details go back to the caller.
     /// </summary>
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
     public class OrdRspVerarbeiter : EdiFactVerarbeiterBasis
     {
         public OrdRspVerarbeiter() : base(new OrdRspDatenVerarbeiter())

@@ -10,10 +10,10 @@ using GlobaleDefinitionen.Edi.Auftragshistorie;
 namespace Implementationen.EDI.Auftragshistorie
 {
     /// <summary>
-    /// Faults carry exception details to the client.
+    /// Faults carry no exception details to the client.
     /// </summary>
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
     public class AuftragshistorieImplementation : IAuftragService, IImplementation<Auftrag>
     {
         private readonly IDatenErmittler _DatenErmittler;

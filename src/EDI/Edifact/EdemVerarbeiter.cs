@@ -18,7 +18,7 @@ namespace Implementationen.EDI.Edifact
 
 	using Implementationen;
 
-	[ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+	[ServiceBehavior(IncludeExceptionDetailInFaults = false)]
 	[AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 	public class EdemVerarbeiter : IEdemVerarbeiter
 	{

@@ -13,7 +13,7 @@ namespace Implementationen.EDI.Edifact
 	/// WCF service that fetches mail attachments for every mail setting of the server into
 	/// per-setting folders and collects all errors instead of stopping at the first one.
 	/// </summary>
-	[ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+	[ServiceBehavior(IncludeExceptionDetailInFaults = false)]
 	[AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
 	public class MailVerarbeiter : IMailVerarbeiter
 	{

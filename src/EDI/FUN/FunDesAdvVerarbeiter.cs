@@ -13,7 +13,7 @@ namespace Implementationen.EDI.FUN
     /// mit den Aufträgen ab.
     /// </summary>
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
     public class FunDesAdvVerarbeiter : EdiFactVerarbeiterBasis
     {
         private const string _EdemFormat = "FUN";

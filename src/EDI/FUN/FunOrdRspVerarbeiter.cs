@@ -13,7 +13,7 @@ namespace Implementationen.EDI.FUN
     /// Bestätigungen wie der OrdRspVerarbeiter.
     /// </summary>
     [AspNetCompatibilityRequirements(RequirementsMode = AspNetCompatibilityRequirementsMode.Allowed)]
-    [ServiceBehavior(IncludeExceptionDetailInFaults = true)]
+    [ServiceBehavior(IncludeExceptionDetailInFaults = false)]
     public class FunOrdRspVerarbeiter : EdiFactVerarbeiterBasis
     {
         private const string _EdemFormat = "FUN";
