@@ -194,24 +194,28 @@ namespace Implementationen.EDI {
 		}
 
 		void _ErweitereKonditionenUmDiePreisspruenge() {
+			if (Artikel.Artikelpreise == null) {
+				return;
+			}
 			_BestellkonditionenAktualisierer.AktualisierePreise(ArtikelPreise.Preise, Artikel.Artikelpreise.Preise);
 		}
 
 		void _SichereArtikelPreise() {
+			OriginalArtikelPreise = new List<PreisPosition>();
 			if (Artikel.Artikelpreise != null && Artikel.Artikelpreise.Preise != null) {
 				OriginalArtikelPreise = new List<PreisPosition>(Artikel.Artikelpreise.Preise);
 			}
 		}
 
 		/// <summary>
-		/// An injected or previously built factory is kept, so a reused instance does not reload
-		/// rounding, coin value or price steps.
+		/// The options are always read; an injected or previously built factory is kept, so a
+		/// reused instance does not reload the price steps.
 		/// </summary>
 		void _ErzeugePreisPositionsBerechnerErzeuger() {
+			_HoleEinstellungenFuerEckPreisUndKalkulation();
 			if (PreisPositionsBerechnerErzeuger != null) {
 				return;
 			}
-			_HoleEinstellungenFuerEckPreisUndKalkulation();
 			_HoleEinstellungFuerRundungUndAbzug();
 			PreisPositionsBerechnerErzeuger = new PreisPositionsBerechnerErzeuger(_KalkulationsBerechnerErmittler.ErmittleKalkulationsBerechnerMit(ServerParameter), ElementStatus.NORMAL, new PreisKorrekturBerechner(EckpreisLageListe, Rundungsart, KleinsterMuenzwert));
 		}
