@@ -32,6 +32,10 @@ namespace Implementationen.EDI
             // The sorted copy must be built before the original list is cleared, since both refer
             // to the same entries.
             _SortiereListeNachPosRef();
+            if (_SortiertePreise.Count == 0)
+            {
+                return;
+            }
             _LeereOriginalPreisliste();
             _FuelleOriginnalpreiseMitEchtenPreisspruengen();
         }
