@@ -34,8 +34,8 @@ namespace Implementationen.EDI
 
         public IList<Kurs> HoleKurseFuer(ServerParameter parameter, IList<string> waehrungen, int keySaison) {
             var zuErmittelndeKurse =  waehrungen.Distinct().ToList();
-            // If the cache holds any rate between two requested currencies for the season, it is
-            // used as is, even when other pairs are missing.
+            // If the cache holds, for every requested currency, a rate between requested currencies
+            // for the season, it is used as is.
             if (!_SindKurseVorhanden(zuErmittelndeKurse, keySaison)) {
                 return _HoleKurseFuer(parameter, zuErmittelndeKurse, keySaison);
             }
@@ -43,7 +43,7 @@ namespace Implementationen.EDI
         }
 
         bool _SindKurseVorhanden(IList<string> waehrungen, int keySaison) {
-            return _Kurse.Any(x => x.KeySaison == keySaison && waehrungen.Contains(x.kurs_waervon) && waehrungen.Contains(x.kurs_waerin));
+            return waehrungen.All(w => _Kurse.Any(x => x.KeySaison == keySaison && (x.kurs_waervon == w || x.kurs_waerin == w) && waehrungen.Contains(x.kurs_waervon) && waehrungen.Contains(x.kurs_waerin)));
         }
 
         IList<Kurs> _ErmittleKurseFuer(IList<string> waehrungen, int keySaison) {
@@ -57,7 +57,7 @@ namespace Implementationen.EDI
                 keySaison);
             // An empty result is not cached, so the next call asks the service again.
             if (ermittelterKurs != null && ermittelterKurs.Count > 0) {
-                _Kurse.AddRange(ermittelterKurs);
+                _Kurse.AddRange(ermittelterKurs.Where(k => !_Kurse.Any(x => x.KeySaison == k.KeySaison && x.kurs_waervon == k.kurs_waervon && x.kurs_waerin == k.kurs_waerin)).ToList());
             }
             return _ErmittleKurseFuer(waehrungen, keySaison);
         }
