@@ -50,7 +50,7 @@ namespace Implementationen.EDI
 			// non-empty Id are considered.
 			_AktuelleEigenschaft = _ErmittleAktuelleEigenschaft();
 
-			// No entry has an Id, so the default colour is written, taken from the first entry's
+			// No entry has an Id, so the default colour is written, taken from the first valid entry's
 			// supplier settings.
 			if (_AktuelleEigenschaft == null)
 			{
@@ -88,6 +88,7 @@ namespace Implementationen.EDI
 			}
 
 			_SetzeDefaultwert();
+			_ErstelleUndSpeichereAttribut();
 		}
 
 		protected override void _SetzeUm()
@@ -215,11 +216,11 @@ namespace Implementationen.EDI
 
 		private void _TrageDefaultwertEin()
 		{
-			// Only null when no entry had an Id; then the first list entry supplies the supplier
+			// Only null when no entry had an Id; then the first valid list entry supplies the supplier
 			// settings.
 			if (_AktuelleEigenschaft == null)
 			{
-				_AktuelleEigenschaft = _Eigenschaften.FirstOrDefault();
+				_AktuelleEigenschaft = _Eigenschaften.FirstOrDefault(_PruefeEingenschaft);
 			}
 
 			_TragFarbeInArtikelEin(_AktuelleEigenschaft.Lieferanteneinstellungen.lein_default_farb);
