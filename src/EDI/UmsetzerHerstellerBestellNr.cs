@@ -39,9 +39,8 @@ namespace Implementationen.EDI
 		{
 			Umsetzungseigenschaft herstellerBestellNrEigenschaft = _ErmittleHerstellerBestellNrEigenschaft();
 
-			// Throws when no manufacturer entry exists, since the result of the search is not
-			// checked.
-			return !string.IsNullOrEmpty(herstellerBestellNrEigenschaft.Bezeichnung);
+			// Returns false when no manufacturer entry exists.
+			return herstellerBestellNrEigenschaft != null && !string.IsNullOrEmpty(herstellerBestellNrEigenschaft.Bezeichnung);
 		}
 	}
 }

@@ -50,9 +50,8 @@ namespace Implementationen.EDI
 		{
 			Umsetzungseigenschaft lieferantenBestellNrEigenschaft = _ErmittleLieferantenBestellNrEigenschaft();
 
-			// Throws when no supplier order number entry exists, since the result of the search is
-			// not checked.
-			return !string.IsNullOrEmpty(lieferantenBestellNrEigenschaft.Bezeichnung);
+			// Returns false when no supplier order number entry exists.
+			return lieferantenBestellNrEigenschaft != null && !string.IsNullOrEmpty(lieferantenBestellNrEigenschaft.Bezeichnung);
 		}
 	}
 }
