@@ -47,11 +47,11 @@ namespace Implementationen.EDI
         /// </summary>
         private void _SetzeAttribute()
         {
-            // Only "true" in any letter case sets the flag; every other text leaves it as it was.
+            // Only "true" in any letter case sets the flag; every other text clears it.
+            _IstManuellerArtikel = false;
             if (_Eigenschaften[0].Bezeichnung.ToLower() == "true")
             {
-                // The field is never reset, so once true it stays true for later calls on the same
-                // instance.
+                // The field is reset on every call, so a value from an earlier call does not carry over.
                 _IstManuellerArtikel = true;
             }
 
