@@ -40,6 +40,7 @@ namespace Implementationen.EDI
             // article, so the same description can map differently per supplier.
             string key = _EigenschaftsErmittlerKums.ErmittleSchluesselUeberBezeichnungFuer(ServerParameter, _Eigenschaften[0],
                 _Artikel.Grunddaten.agru_key_lief_gh);
+            _Mat = null;
             if (!String.IsNullOrEmpty(key))
             {
                 _Mat = _HoleMaterialAusMatrTabelle(key);
