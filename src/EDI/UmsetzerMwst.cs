@@ -13,8 +13,8 @@ namespace Implementationen.EDI
         private Artikel _Artikel;
 
         /// <summary>
-        /// The first constructor creates all three services; the single-service constructor leaves
-        /// the group service and the VAT service null.
+        /// The first constructor creates all three services; the single-service constructor creates
+        /// the group service and the VAT service itself.
         /// </summary>
         private readonly IMwkzService _MwkzService;
         private readonly MwstImplementation _MwstImplementation;
@@ -35,6 +35,8 @@ namespace Implementationen.EDI
         public UmsetzerMwst(IMwkzService mwkzService)
         {
             _MwkzService = mwkzService;
+            _WgruService = new WgruImplementation();
+            _MwstImplementation = new MwstImplementation();
         }
 
         public UmsetzerMwst(IMwkzService mwkzService, IWgruService wgruService, MwstImplementation mwstImplementation)
