@@ -390,7 +390,7 @@ namespace Implementationen.EDI
 
         private void _ErmittleWarengruppeFuerFedas()
         {
-            _UmsetzerWarengruppeFedas.WandleFedasInWarengruppeFuer(ServerParameter, _FedasEigenschaft.Bezeichnung);
+            _UmsetzerWarengruppeFedas.WandleFedasInWarengruppeFuer(ServerParameter, _FedasEigenschaft != null ? _FedasEigenschaft.Bezeichnung : string.Empty);
         }
 
         private void _ErmittleWarengruppeFuerEas()
