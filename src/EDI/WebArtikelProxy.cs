@@ -66,10 +66,11 @@ namespace Implementationen.EDI
 			_SetzeWebServiceParameter(parameter, wsParameter);
 
 			KatalogArtikel[] webAnswer = _Channel().HoleKatalogArtikel(wsParameter, liefGln, countryId, schluesselliste);
-			// The price list must not be null here; HoleKatalogArtikelFuer checks for null, this
-			// loop does not.
+			// The price list may be null here; like HoleKatalogArtikelFuer, this loop checks for
+			// null.
 			foreach (KatalogArtikel katalogArtikel in webAnswer)
 			{
+				if (katalogArtikel.Preise == null) continue;
 				//Default Währung sonst gibts fehler im Schema.
 				katalogArtikel.Preise.ForEach(p => p.EkWaehrung = string.IsNullOrEmpty(p.EkWaehrung) ? "EUR" : p.EkWaehrung);
 				// The sales currency is taken from the purchase currency, which the line above has
