@@ -45,6 +45,8 @@ namespace Implementationen.EDI.WebKatalog
     /// <returns>gelesene Artikelliste</returns>
     public ListenArtikelAntwortNachricht MehrereArtikelAusKatalogartikelListeImportieren(ServerParameter parameter, IList<AuswahlArtikel> auswahlArtikelListe) 
     {
+      ZuletztImportierterArtikel = null;
+
       // The loader's list is copied into _KatalogArtikelListe before the error check, so a failed
       // read still replaces the previous list.
       FehlerObjekt katalogartikelLesenFehler = _HoleKatalogArtikelListe(parameter, auswahlArtikelListe);
