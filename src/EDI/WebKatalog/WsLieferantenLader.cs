@@ -87,7 +87,7 @@ namespace Implementationen.EDI.WebKatalog
         {
             // The proxy may be null if the factory finds no implementing class; the resulting
             // exception ends in the catch of the public method.
-            var ergebnis = _CreateWebkatalogProxy().SucheLieferanten(_ServerParameter, _SuchParameter);
+            var ergebnis = _RufeWebkatalogAuf(proxy => proxy.SucheLieferanten(_ServerParameter, _SuchParameter));
 
             // Code and text go into two separate log entries, and an empty list is returned
             // instead of a partial result.
@@ -108,7 +108,7 @@ namespace Implementationen.EDI.WebKatalog
 
         private List<WsLieferant> _HoleLieferantenVomWebServer()
         {
-            var ergebnis = _CreateWebkatalogProxy().HoleLieferanten(_ServerParameter, _SuchParameter);
+            var ergebnis = _RufeWebkatalogAuf(proxy => proxy.HoleLieferanten(_ServerParameter, _SuchParameter));
 
             if (ergebnis.ErgebnisCode != ErgebnisCodes.OK)
             {
@@ -122,6 +122,37 @@ namespace Implementationen.EDI.WebKatalog
         private IWebLieferantenProxy _CreateWebkatalogProxy()
         {
             return _WebServiceFactory.CreateService<IWebLieferantenProxy>();
+        }
+
+        private T _RufeWebkatalogAuf<T>(Func<IWebLieferantenProxy, T> aufruf)
+        {
+            var proxy = _CreateWebkatalogProxy();
+            try
+            {
+                return aufruf(proxy);
+            }
+            finally
+            {
+                var kanal = proxy as ICommunicationObject;
+                if (kanal != null)
+                {
+                    if (kanal.State == CommunicationState.Faulted)
+                    {
+                        kanal.Abort();
+                    }
+                    else
+                    {
+                        try
+                        {
+                            kanal.Close();
+                        }
+                        catch (Exception)
+                        {
+                            kanal.Abort();
+                        }
+                    }
+                }
+            }
         }
 
         /// <summary>
