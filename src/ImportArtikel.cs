@@ -47,14 +47,15 @@ namespace Implementationen
         }
 
         /// <summary>
-        /// Combines the two parts with the common 397 multiplier; unchecked lets the multiplication
-        /// wrap instead of throwing. A null part counts as 0.
+        /// Uses the article data with the common 397 multiplier; unchecked lets the multiplication
+        /// wrap instead of throwing. A null part counts as 0. The size list is compared by content
+        /// in Equals, so its reference hash is left out to keep equal objects at equal hashes.
         /// </summary>
         public override int GetHashCode()
         {
             unchecked
             {
-                return ((Artikeldaten != null ? Artikeldaten.GetHashCode() : 0)*397) ^ (Groessen != null ? Groessen.GetHashCode() : 0);
+                return (Artikeldaten != null ? Artikeldaten.GetHashCode() : 0)*397;
             }
         }
 
