@@ -49,10 +49,10 @@ namespace Implementationen
             try
             {
                 Fehler = new FehlerObjekt();
-                // A missing price or rate counts as 1, so a missing rate leaves the price
+                // A missing price counts as 0 and a missing rate as 1, so a missing rate leaves the price
                 // unchanged; for example 12.345 at rate 1.1 gives 13.58 after rounding to two
                 // places.
-                return Math.Round((preis ?? 1) * (kurs ?? 1), 2);
+                return Math.Round((preis ?? 0) * (kurs ?? 1), 2);
             }
             catch (Exception ex)
             {
