@@ -61,6 +61,7 @@ namespace Implementationen
                             break;
 
                         case XmlNodeType.Text:
+                        case XmlNodeType.CDATA:
                             _TdImportierer.Verarbeite(bisherigerName, reader.Value);
                             break;
 
