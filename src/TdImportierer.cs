@@ -76,6 +76,7 @@ namespace Implementationen
                     break;
 
                 case "ARTIKEL":
+                    _ModelleVerarbeiter.SetzeZurueck();
                     _AktualisiereVerarbeiter(_ArtikelVerarbeiter);
                     break;
                 case "HEADER":

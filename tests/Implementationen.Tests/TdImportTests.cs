@@ -94,6 +94,21 @@ namespace Implementationen.Tests
         }
 
         [Fact]
+        public void Importiere_liest_CDATA_und_ein_Artikel_ohne_MODELLE_erbt_keine_Modelle_des_vorigen()
+        {
+            _LegeStammdatenAn();
+            var xml = File.ReadAllText(_Daten("TdImport.xml")).Replace("Trailschuh Alpin", "<![CDATA[Trailschuh & Alpin]]>");
+            var zweiteModelle = xml.LastIndexOf("    <MODELLE>", StringComparison.Ordinal);
+            xml = xml.Remove(zweiteModelle, xml.LastIndexOf("</MODELLE>", StringComparison.Ordinal) + "</MODELLE>\n".Length - zweiteModelle);
+            var datei = Path.Combine(Umgebung.NeuesVerzeichnis(), "TD_0003.XML");
+            File.WriteAllText(datei, xml);
+
+            new TdDateiImportierer().Importiere(Umgebung.Parameter, datei);
+
+            Assert.Equal("Trailschuh & Alpin|1|3", Umgebung.Sql("SELECT CONCAT_WS('|', (SELECT GROUP_CONCAT(impa_libez) FROM impa), (SELECT COUNT(*) FROM impa), (SELECT COUNT(*) FROM impg))"));
+        }
+
+        [Fact]
         public void Suche_mit_Minusgroessen_faellt_auf_die_anderen_Ermittler_zurueck()
         {
             _LegeStammdatenAn();
