@@ -77,8 +77,7 @@ namespace Implementationen
         /// <returns></returns>
         private string _Exportiere()
         {
-            // Errors are logged and swallowed; the caller always gets an empty string, success or
-            // not.
+            // Errors are logged and returned as a message; the caller gets an empty string on success.
             try
             {
                 _ErstelleDateiUndLadeSieHoch();
@@ -91,6 +90,7 @@ namespace Implementationen
                     _DateiBasisOperationen.DateiLoeschen(_Dateiname);
 
                 LogSchreiber.SchreibeException(ausnahme, _ServerParameter.UserId, "IPOS");
+                return "Beim Export ist ein Fehler aufgetreten: " + ausnahme.Message;
             }
             return string.Empty;
         }

@@ -54,8 +54,8 @@ namespace Implementationen
         {
             _PruefeUndSpeichereParameter(parameter);
 
-            // Any exception from loading or writing the file is logged and swallowed here, so the
-            // result stays empty. The export log is then still updated as if the run had worked.
+            // Any exception from loading or writing the file is logged here and turned into a
+            // message, so the export log is not updated for a failed run.
             var ergebnis = _Exportiere();
 
             // The export log is updated only when the export produced no message, so runs with no
@@ -88,6 +88,7 @@ namespace Implementationen
             catch (Exception ex)
             {
                 _SchreibeLogeintragFuerException(ex);
+                result = "Beim Export ist ein Fehler aufgetreten: " + ex.Message;
             }
 
             return result;

@@ -85,6 +85,22 @@ INSERT INTO bkor VALUES (1, 101, '2026-12-01 10:00:00', 1, 100, 1, 3, 'G1', -1, 
             Assert.Equal(0L, Convert.ToInt64(Umgebung.Sql("SELECT COUNT(*) FROM exlo")));
         }
 
+        [Fact]
+        public void Exportiere_ohne_Transferverzeichnis_meldet_den_Fehler_und_schreibt_kein_Protokoll()
+        {
+            Umgebung.Leere("mans", "opti", "edem", "exlo", "fili", "aaus", "aean", "grps", "attr", "redu", "pers", "bkor");
+            Umgebung.Sql(@"
+INSERT INTO mans (mans_mandant, mans_ilnummer) VALUES (1, '4000000000001');
+INSERT INTO fili (fili_mandant, fili_key_fili, fili_ilnummer) VALUES (1, 1, '4000000000101');
+INSERT INTO aaus (aaus_mandant, aaus_key_agru, aaus_key_aaus, aaus_lianr, aaus_farbe) VALUES (1, 100, 1, 'LI-4711', 'ROT');
+INSERT INTO aean (aean_mandant, aean_ean13, aean_key_agru, aean_key_aaus, aean_pos_ref, aean_key_lief) VALUES (1, '4006381333931', 100, 1, 3, 55);
+INSERT INTO grps (grps_mandant, grps_gg, grps_pos_ref, grps_groesse) VALUES (1, 'G1', 3, '42');
+INSERT INTO bkor VALUES (1, 101, '2026-12-01 10:00:00', 1, 100, 1, 3, 'G1', -1, 59.95, 49.95, 'R1', 9, 'B', 9);");
+
+            Assert.StartsWith("Beim Export ist ein Fehler aufgetreten: ", _Exportierer().Exportiere(Umgebung.Parameter, null));
+            Assert.Equal(0L, Convert.ToInt64(Umgebung.Sql("SELECT COUNT(*) FROM exlo")));
+        }
+
         private static void StringAssert(string dateiname)
         {
             Assert.Matches(@"^TdSlsRptExport_0100_001_\d{14}\.xml$", dateiname);
