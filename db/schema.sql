@@ -159,7 +159,7 @@ CREATE TABLE IF NOT EXISTS bkor (
     PRIMARY KEY (bkor_mandant, bkor_nummer)
 );
 
--- issue 16: GS1 CSV despatch advice import (desk, desp, dipr, lief)
+-- GS1 CSV despatch advice import (desk, desp, dipr, lief)
 CREATE TABLE IF NOT EXISTS desk (
     desk_mandant                   TINYINT UNSIGNED NOT NULL,
     desk_key_desk                  INT NOT NULL,
@@ -226,7 +226,7 @@ CREATE TABLE IF NOT EXISTS lief (
     PRIMARY KEY (lief_mandant, lief_key_lief)
 );
 
--- issue 7: EDIFACT intake (ORDRSP into ordk/ordp, DESADV into dadk/dadp)
+-- EDIFACT intake (ORDRSP into ordk/ordp, DESADV into dadk/dadp)
 CREATE TABLE IF NOT EXISTS ordk (
     ordk_key_ordk                 INT NOT NULL AUTO_INCREMENT,
     ordk_mandant                  TINYINT UNSIGNED NOT NULL,
@@ -287,7 +287,7 @@ CREATE TABLE IF NOT EXISTS dadp (
     dadp_status               TINYINT UNSIGNED NOT NULL DEFAULT 0,
     PRIMARY KEY (dadp_key_dadp)
 );
--- Issue 3: TD article import (T8): import staging (impk/impa/impg), article tables and their
+-- TD article import (T8): import staging (impk/impa/impg), article tables and their
 -- lookups (sais, mwst/mwkz, gebe, lief, trmk, wgru, farb, lein, prla), size runs (grga, frgg,
 -- fzgg).
 CREATE TABLE IF NOT EXISTS impk (
@@ -580,7 +580,7 @@ ALTER TABLE attr
     ADD COLUMN IF NOT EXISTS attr_farb_bez     VARCHAR(50),
     ADD COLUMN IF NOT EXISTS attr_ofedas       VARCHAR(6);
 
--- issue 17: EDI value mappings (kums, fwgr) and the data services edex, sarz
+-- EDI value mappings (kums, fwgr) and the data services edex, sarz
 CREATE TABLE IF NOT EXISTS kums (
     kums_mandant    TINYINT UNSIGNED NOT NULL,
     kums_kategorie  VARCHAR(4) NOT NULL,
@@ -621,7 +621,7 @@ CREATE TABLE IF NOT EXISTS sarz (
     PRIMARY KEY (sarz_key_sarz)
 );
 
--- issue 4 (W6): master data of the property converters (absa ... kond), kums, stkz, fedas, fwgr, arau
+-- W6: master data of the property converters (absa ... kond), kums, stkz, fedas, fwgr, arau
 CREATE TABLE IF NOT EXISTS absa (
     absa_mandant TINYINT UNSIGNED NOT NULL,
     absa_absa VARCHAR(10) NOT NULL,
@@ -698,7 +698,7 @@ CREATE TABLE IF NOT EXISTS arau (
     PRIMARY KEY (arau_mandant, arau_key_gebe, arau_pos)
 );
 
--- issue 13: Lanvoro users (benu; mans_mitg in mans above)
+-- Lanvoro users (benu; mans_mitg in mans above)
 CREATE TABLE IF NOT EXISTS benu (
     benu_userid     INT NOT NULL,
     benu_recordtyp  TINYINT,
@@ -710,7 +710,7 @@ CREATE TABLE IF NOT EXISTS benu (
 );
 
 
--- issue 10: POP3 mailboxes whose attachments are fetched (MailVerarbeiter, EmailClient)
+-- POP3 mailboxes whose attachments are fetched (MailVerarbeiter, EmailClient)
 CREATE TABLE IF NOT EXISTS mail (
     mail_mandant          TINYINT UNSIGNED NOT NULL,
     mail_mail             INT NOT NULL,
@@ -724,7 +724,7 @@ CREATE TABLE IF NOT EXISTS mail (
     mail_dateifilter      VARCHAR(200),
     PRIMARY KEY (mail_mandant, mail_mail)
 );
--- issue 6: assortment codes (T10/W7): table stkz and the procedure Sp_update_attr_stkz
+-- assortment codes (T10/W7): table stkz and the procedure Sp_update_attr_stkz
 -- Sets attr_key_stkz (with attr_editor/attr_editdat) of the articles whose EAN (aean) stands in
 -- the temporary table vcTempTableName (columns ean, stkz) to the stkz row of that code, for the
 -- given Mandant and Editor. Returns one row per failure (column fehler): an EAN unknown to aean
@@ -761,7 +761,7 @@ BEGIN
     DEALLOCATE PREPARE befehl;
 END //
 DELIMITER ;
--- issue 8: ORDRSP processing (orders bkop/bpar/bpag/bafs, order overview bpla, NOS abes/nosl,
+-- ORDRSP processing (orders bkop/bpar/bpag/bafs, order overview bpla, NOS abes/nosl,
 -- change log ordc, supplier discounts rabf, conditions akek/akez, currency rates kurs, print
 -- presets drvo)
 CREATE TABLE IF NOT EXISTS bkop (
@@ -941,7 +941,7 @@ CREATE TABLE IF NOT EXISTS drvo (
     PRIMARY KEY (drvo_mandant, drvo_key_fili)
 );
 
--- issue 10: invoices (INVOIC, files IV*.ASC): heads invk, positions invp, assigned to the
+-- invoices (INVOIC, files IV*.ASC): heads invk, positions invp, assigned to the
 -- despatch advice positions dadp (goods receipts)
 CREATE TABLE IF NOT EXISTS invk (
     invk_key_invk        INT NOT NULL AUTO_INCREMENT,
@@ -968,7 +968,7 @@ CREATE TABLE IF NOT EXISTS invp (
     PRIMARY KEY (invp_key_invp)
 );
 
--- issue 12: NOS automatic re-order (supplier settings nose)
+-- NOS automatic re-order (supplier settings nose)
 CREATE TABLE IF NOT EXISTS nose (
     nose_mandant                    TINYINT UNSIGNED NOT NULL,
     nose_key_lief                   INT NOT NULL,
@@ -999,7 +999,7 @@ CREATE TABLE IF NOT EXISTS nose (
     PRIMARY KEY (nose_mandant, nose_key_lief)
 );
 
--- issue 4 W6: price logic of the catalogue import (exchange rates, sales calculations, corner prices, discounts)
+-- W6: price logic of the catalogue import (exchange rates, sales calculations, corner prices, discounts)
 CREATE TABLE IF NOT EXISTS kalk (
     kalk_mandant       TINYINT UNSIGNED NOT NULL,
     kalk_key_kalk      INT NOT NULL,
@@ -1041,7 +1041,7 @@ CREATE TABLE IF NOT EXISTS ambm (
     PRIMARY KEY (ambm_mandant, ambm_key_agru, ambm_key_aaus, ambm_key_lief)
 );
 
--- issue 4 W6: shop long text of an article variant (ArtikelImportierer, ShopDatenImplementation)
+-- W6: shop long text of an article variant (ArtikelImportierer, ShopDatenImplementation)
 CREATE TABLE IF NOT EXISTS shag (
     shag_mandant   TINYINT UNSIGNED NOT NULL,
     shag_key_agru  INT NOT NULL,

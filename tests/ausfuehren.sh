@@ -13,7 +13,7 @@ command -v mariadbd >/dev/null || fehlt+=(mariadb-server)
 command -v odbcinst >/dev/null || fehlt+=(unixodbc)
 ls /usr/lib/*/odbc/libmaodbc.so >/dev/null 2>&1 || fehlt+=(odbc-mariadb)
 [ -e /usr/lib/dovecot/pop3 ] || fehlt+=(dovecot-pop3d)
-# System.Drawing under Mono (picture scaling, issue 5)
+# System.Drawing under Mono (picture scaling)
 ls /usr/lib/libgdiplus.so* /usr/lib/*/libgdiplus.so* 2>/dev/null | grep -q . || fehlt+=(libgdiplus)
 if [ ${#fehlt[@]} -gt 0 ]; then
     apt-get update -qq

@@ -32,7 +32,7 @@ INSERT INTO ordk (ordk_mandant, ordk_key_ordk, ordk_auftragsnummer_haendler, ord
 VALUES (1, 1, '4711', 'AB-1', '29', '4099999999999', 0);
 INSERT INTO ordp (ordp_mandant, ordp_key_ordp, ordp_key_ordk, ordp_ean, ordp_menge, ordp_status) VALUES (1, 1, 1, '4012345678901', 5, 0);");
 
-            // Ohne Katalog (AuswahlArtikelImplementation kommt mit Issue 4b): ein unbekannter
+            // Ohne Katalog (AuswahlArtikelImplementation null): ein unbekannter
             // Lieferant hält die Verarbeitung vor dem Artikelabruf an.
             var verarbeiter = _Verarbeiter(null);
             var fehler = verarbeiter.Verarbeite(Umgebung.Parameter);
