@@ -47,10 +47,10 @@ namespace Implementationen
             for (int i = 1; i <= _Mails.Count; i++)
             {
                 var mail = _Mails[i];
-                var list = mail.FindAllAttachments();
-                if (_HatDieMailAnhaenge(list))
+                var anhaenge = mail.FindAllAttachments();
+                if (_HatDieMailAnhaenge(anhaenge))
                 {
-                    spAnzahl += _SpeichereAlleAnhaenge(list);
+                    spAnzahl += _SpeichereAlleAnhaenge(anhaenge);
                 }
             }
             LogSchreiber.SchreibeLogEintrag(LogLevel.Debug, $"{spAnzahl} Anhänge gespeichert.", "Email", "IPOS");

@@ -61,18 +61,18 @@ namespace Implementationen
 		private string _SucheReferenzGroessengangUndLegeInGrpsAn()
 		{
 			// The product group is passed both as group and as its fallback.
-			var text = _GroessengangSucher.Suche(_ServerParameter, _Groessen, null, _WarenGrp, _WarenGrp);
-			if (string.IsNullOrEmpty(text))
+			var groessengang = _GroessengangSucher.Suche(_ServerParameter, _Groessen, null, _WarenGrp, _WarenGrp);
+			if (string.IsNullOrEmpty(groessengang))
 			{
 				return string.Empty;
 			}
-			var fehlerObjekt = _FedasGroessengangErzeuger.Erzeuge(_ServerParameter, text);
+			var fehlerObjekt = _FedasGroessengangErzeuger.Erzeuge(_ServerParameter, groessengang);
 			// A null error object counts as success.
 			if (fehlerObjekt == null || !fehlerObjekt.HatFehler())
 			{
-				return text;
+				return groessengang;
 			}
-			LogSchreiber.SchreibeLogEintrag(LogLevel.Error, $"Es konnte kein Größengang für {text} angelegt werden.", _ServerParameter.UserId, "StandardGroessengangErmittler");
+			LogSchreiber.SchreibeLogEintrag(LogLevel.Error, $"Es konnte kein Größengang für {groessengang} angelegt werden.", _ServerParameter.UserId, "StandardGroessengangErmittler");
 			return string.Empty;
 		}
 

@@ -149,9 +149,8 @@ namespace Implementationen.EDI
         private void _SchreibeInFehlerdatei(string text)
         {
             var pfad = Directory.GetCurrentDirectory() + @"\Implementationen.EDI.err";
-            string text2 = text;
             var writer = new StreamWriter(pfad, true);
-            writer.WriteLine(text2);
+            writer.WriteLine(text);
             writer.Close();
         }
 

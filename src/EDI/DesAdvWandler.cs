@@ -27,17 +27,17 @@ namespace Implementationen.EDI
       _SindDieListenGueltig(listeDesAdvKopf, listeDesAdvPosition);
       _WurdenDatenUebergeben(listeDesAdvKopf, listeDesAdvPosition);
       _SindDieDatenPlausibel(listeDesAdvKopf, listeDesAdvPosition);
-      IList<DesAdv> desAdvList = (IList<DesAdv>) new List<DesAdv>();
+      IList<DesAdv> desAdvList = new List<DesAdv>();
       // The current header and its positions are kept in fields so the private builders can read
       // them, so one instance must not convert two calls at the same time.
-      foreach (DesAdvKopf desAdvKopf in (IEnumerable<DesAdvKopf>) listeDesAdvKopf)
+      foreach (DesAdvKopf desAdvKopf in listeDesAdvKopf)
       {
         int nummer = desAdvKopf.Nummer;
         // Positions are matched by Nummer, so duplicate header numbers each receive the same
         // positions.
-        IList<DesAdvPosition> list = listeDesAdvPosition.Where<DesAdvPosition>((Func<DesAdvPosition, bool>) (pos => pos.Nummer == nummer)).ToList<DesAdvPosition>();
+        IList<DesAdvPosition> positionen = listeDesAdvPosition.Where(pos => pos.Nummer == nummer).ToList();
         this._DesAdvKopf = desAdvKopf;
-        this._ListeDesAdvPosition = list;
+        this._ListeDesAdvPosition = positionen;
         desAdvList.Add(this._WandleImportatenInDesAdv());
       }
       return desAdvList;
@@ -49,7 +49,7 @@ namespace Implementationen.EDI
     private DesAdv _WandleImportatenInDesAdv()
     {
       Desk auftragsKopf = this._ErstelleDesk();
-      IList<global::GlobaleDefinitionen.Desp> auftragsPositionen = this.ErstelleListeDesp();
+      IList<Desp> auftragsPositionen = this.ErstelleListeDesp();
       return new DesAdv()
       {
         AuftragsKopf = auftragsKopf,
@@ -58,9 +58,9 @@ namespace Implementationen.EDI
       };
     }
 
-    private IList<global::GlobaleDefinitionen.Desp> ErstelleListeDesp()
+    private IList<Desp> ErstelleListeDesp()
     {
-      return (IList<global::GlobaleDefinitionen.Desp>) this._ListeDesAdvPosition.Select<DesAdvPosition, global::GlobaleDefinitionen.Desp>((Func<DesAdvPosition, global::GlobaleDefinitionen.Desp>) (desAdvPosition => new global::GlobaleDefinitionen.Desp()
+      return this._ListeDesAdvPosition.Select(desAdvPosition => new Desp()
       {
         desp_eannr = desAdvPosition.ArtikelEan,
         desp_auftragsnummer_kunde = desAdvPosition.AuftragsnummerDesKunden,
@@ -68,7 +68,7 @@ namespace Implementationen.EDI
         desp_menge_versand = desAdvPosition.Menge,
         desp_paketnummer = desAdvPosition.PaketNummer,
         Status = ElementStatus.New
-      })).ToList<global::GlobaleDefinitionen.Desp>();
+      }).ToList();
     }
 
     private Desk _ErstelleDesk()
@@ -119,9 +119,9 @@ namespace Implementationen.EDI
       IList<DesAdvKopf> listeDesAdvKopf,
       IList<DesAdvPosition> listeDesAdvPosition)
     {
-      foreach (DesAdvKopf desAdvKopf in (IEnumerable<DesAdvKopf>) listeDesAdvKopf)
+      foreach (DesAdvKopf desAdvKopf in listeDesAdvKopf)
         this._GibtEsDesAdvPositionenZumDesAdvKopf(desAdvKopf, listeDesAdvPosition);
-      foreach (DesAdvPosition desAdvPosition in (IEnumerable<DesAdvPosition>) listeDesAdvPosition)
+      foreach (DesAdvPosition desAdvPosition in listeDesAdvPosition)
         this._GibtEsEinenDesAdvKopfZurDesPosition(desAdvPosition, listeDesAdvKopf);
     }
 
@@ -131,7 +131,7 @@ namespace Implementationen.EDI
     {
       // Any scans the full position list for each header, so the cost grows with headers times
       // positions.
-      if (listeDesAdvPosition.Any<DesAdvPosition>((Func<DesAdvPosition, bool>) (pos => pos.Nummer == desAdvKopf.Nummer)))
+      if (listeDesAdvPosition.Any(pos => pos.Nummer == desAdvKopf.Nummer))
         return;
       throw new ArgumentException(StaticsResourcen.Resourcen["EsExistierenDesAdvKopfdatenOhneEntsprechendePositionen"]);
     }
@@ -140,7 +140,7 @@ namespace Implementationen.EDI
       DesAdvPosition desAdvPosition,
       IList<DesAdvKopf> listeDesAdvKopf)
     {
-      if (listeDesAdvKopf.Any<DesAdvKopf>((Func<DesAdvKopf, bool>) (kopf => kopf.Nummer == desAdvPosition.Nummer)))
+      if (listeDesAdvKopf.Any(kopf => kopf.Nummer == desAdvPosition.Nummer))
         return;
       throw new ArgumentException(StaticsResourcen.Resourcen["EsExistierenDesAdvPositionenOhneEntsprechendeKopfdaten"]);
     }

@@ -25,7 +25,7 @@ namespace Implementationen.EDI.Edifact
         private DateTime? _Liefertermin;
         private BuchungDispoPlus _Buchung;
 
-        public DisposEkKonditionenAktualisierer() : this((ILieferantenKonditionenErmittler)new LieferantenKonditionenErmittler())
+        public DisposEkKonditionenAktualisierer() : this(new LieferantenKonditionenErmittler())
         {
         }
 
@@ -43,11 +43,11 @@ namespace Implementationen.EDI.Edifact
         {
             // Only bookings with LfdNr 0 are updated. The filtered list is copied first, so
             // changes to the bookings do not affect the loop.
-            foreach (BuchungDispoPlus buchung in buchungen.Where<BuchungDispoPlus>((Func<BuchungDispoPlus, bool>)(b => b.LfdNr == 0)).ToList<BuchungDispoPlus>())
+            foreach (BuchungDispoPlus buchung in buchungen.Where(b => b.LfdNr == 0).ToList())
             {
                 // The condition can be null when no entry matches the article and variant;
                 // _ErstelleKonditionFilterParameter then throws on _Bestellkondition.KeyKond.
-                Bestellkonditionen kondition = konditionen.FirstOrDefault<Bestellkonditionen>((Func<Bestellkonditionen, bool>)(x => x.KeyAgru == buchung.KeyAgru && x.KeyAaus == buchung.KeyAaus));
+                Bestellkonditionen kondition = konditionen.FirstOrDefault(x => x.KeyAgru == buchung.KeyAgru && x.KeyAaus == buchung.KeyAaus);
                 _Aktualisiere(parameter, auftragKopf, buchung, kondition);
             }
         }
@@ -66,7 +66,7 @@ namespace Implementationen.EDI.Edifact
             _Buchung = buchung;
             _KeyAgru = buchung.KeyAgru;
             _Warengruppe = buchung.Warengruppe;
-            _Liefertermin = new DateTime?(buchung.Liefertermin);
+            _Liefertermin = buchung.Liefertermin;
         }
 
         private void _TrageEinkaufskonditionenInBuchungEin()
@@ -78,25 +78,22 @@ namespace Implementationen.EDI.Edifact
 
         private KonditionFilterParameter _ErstelleKonditionFilterParameter()
         {
-            KonditionFilterParameter filterParameter1 = new KonditionFilterParameter();
-            filterParameter1.KeyLief = _AuftragKopf.bkop_key_lief;
-            filterParameter1.BestellNr = _AuftragKopf.bkop_bestnr;
-            filterParameter1.Bestelleigenschaft = _AuftragKopf.bkop_beig;
+            KonditionFilterParameter filterParameter = new KonditionFilterParameter();
+            filterParameter.KeyLief = _AuftragKopf.bkop_key_lief;
+            filterParameter.BestellNr = _AuftragKopf.bkop_bestnr;
+            filterParameter.Bestelleigenschaft = _AuftragKopf.bkop_beig;
             // int.MaxValue is passed as the current season, so the filter is not limited by
             // season.
-            filterParameter1.AktuelleSaison = int.MaxValue;
-            filterParameter1.KeyAgru = _KeyAgru;
-            filterParameter1.Warengruppe = _Warengruppe;
-            filterParameter1.Liefertermin = _Liefertermin;
-            filterParameter1.KeyKonditionsgruppe = _Bestellkondition.KeyKond;
-            KonditionFilterParameter filterParameter2 = filterParameter1;
-            decimal? nullable1 = _Bestellkondition.KonditionsgruppenProzent;
+            filterParameter.AktuelleSaison = int.MaxValue;
+            filterParameter.KeyAgru = _KeyAgru;
+            filterParameter.Warengruppe = _Warengruppe;
+            filterParameter.Liefertermin = _Liefertermin;
+            filterParameter.KeyKonditionsgruppe = _Bestellkondition.KeyKond;
             // A missing condition group percent becomes 0.
-            decimal num1 = nullable1.HasValue ? nullable1.GetValueOrDefault() : 0M;
-            filterParameter2.KonditionsgruppenProzent = num1;
+            filterParameter.KonditionsgruppenProzent = _Bestellkondition.KonditionsgruppenProzent ?? 0M;
             // The group only needs adjusting when the condition names a condition group key.
-            filterParameter1.MussKonditionsgruppeAngepasstWerden = _Bestellkondition.KeyKond.HasValue;
-            return filterParameter1;
+            filterParameter.MussKonditionsgruppeAngepasstWerden = _Bestellkondition.KeyKond.HasValue;
+            return filterParameter;
         }
 
         private void _TrageErweitertRabattInBuchungEin()
@@ -107,7 +104,7 @@ namespace Implementationen.EDI.Edifact
 
         private void _TrageEkNettoInPositionenEin()
         {
-            _Buchung.Positionen.ToList<BuchungDispoPlusPosition>().ForEach(new Action<BuchungDispoPlusPosition>(_BerechneEkNettoFuer));
+            _Buchung.Positionen.ToList().ForEach(_BerechneEkNettoFuer);
         }
 
         private void _BerechneEkNettoFuer(BuchungDispoPlusPosition pos)
@@ -115,12 +112,11 @@ namespace Implementationen.EDI.Edifact
             // Prices are looked up for branch key 0 (_KeyFili0) and the position's size reference;
             // a missing gross purchase price counts as 0. Without an article price for the size the
             // position keeps its EkNetto.
-            PreisPosition pricing = _Bestellkondition.Artikelpreise.ErmittleArtikelpreisFuer(0, pos.PosRef);
+            PreisPosition pricing = _Bestellkondition.Artikelpreise.ErmittleArtikelpreisFuer(_KeyFili0, pos.PosRef);
             if (pricing == null)
                 return;
-            decimal? arekBrutto = pricing.Ek.arek_brutto;
-            decimal num3 = arekBrutto.HasValue ? arekBrutto.GetValueOrDefault() : 0M;
-            decimal ekAbLieferant = _LieferantenKonditionenErmittler.BerechneEkNetto(pos.KeyFili, num3, pos.EkKosten, _ErweiterteRabattParameter);
+            decimal ekBrutto = pricing.Ek.arek_brutto ?? 0M;
+            decimal ekAbLieferant = _LieferantenKonditionenErmittler.BerechneEkNetto(pos.KeyFili, ekBrutto, pos.EkKosten, _ErweiterteRabattParameter);
             // Only a positive result is written, so a net price of zero or below keeps the
             // position's existing EkNetto.
             if (!(ekAbLieferant > 0M))

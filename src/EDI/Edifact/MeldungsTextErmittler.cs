@@ -13,7 +13,7 @@ namespace Implementationen.EDI.Edifact
         private ServerParameter _ServerParameter;
 
         public MeldungsTextErmittler()
-          : this((IOrdkService)new OrdkImplementation())
+          : this(new OrdkImplementation())
         {
         }
 
@@ -30,28 +30,28 @@ namespace Implementationen.EDI.Edifact
         {
             _Startdatum = startDatum;
             _PruefeUndSpeichereServerParameter(serverParameter);
-            string str = string.Empty;
-            Dictionary<byte, int> dictionary = _ErmittleDenAktuellenImportStatus();
+            string meldungsText = string.Empty;
+            Dictionary<byte, int> meldungsJeStatus = _ErmittleDenAktuellenImportStatus();
             // With no rows at all, a single "nothing processed" text is returned instead of an
             // empty string.
-            if (dictionary == null || dictionary.Count == 0)
+            if (meldungsJeStatus == null || meldungsJeStatus.Count == 0)
                 return StaticsResourcen.Resourcen["KeineAuftraegeVerarbeitet"];
-            int num;
+            int anzahl;
             // Status 0 counts as open, 5 as failed and 9 as processed; any other status in the
             // result is left out of the text. Each line ends in CRLF, so a non-empty result always
             // ends with a line break.
-            if (dictionary.TryGetValue((byte)0, out num))
-                str = str + _ErmittleTextFuerOffeneOrdRsp(num) + "\r\n";
-            if (dictionary.TryGetValue((byte)5, out num))
-                str = str + _ErmittleTextFuerFehlerhafteOrdRsp(num) + "\r\n";
-            if (dictionary.TryGetValue((byte)9, out num))
-                str = str + _ErmittleTextFuerVerarbeiteteOrdRsp(num) + "\r\n";
-            return str;
+            if (meldungsJeStatus.TryGetValue((byte)0, out anzahl))
+                meldungsText = meldungsText + _ErmittleTextFuerOffeneOrdRsp(anzahl) + "\r\n";
+            if (meldungsJeStatus.TryGetValue((byte)5, out anzahl))
+                meldungsText = meldungsText + _ErmittleTextFuerFehlerhafteOrdRsp(anzahl) + "\r\n";
+            if (meldungsJeStatus.TryGetValue((byte)9, out anzahl))
+                meldungsText = meldungsText + _ErmittleTextFuerVerarbeiteteOrdRsp(anzahl) + "\r\n";
+            return meldungsText;
         }
 
         private void _PruefeUndSpeichereServerParameter(ServerParameter serverParameter)
         {
-            if (serverParameter == (ServerParameter)null)
+            if (serverParameter == null)
                 throw new ArgumentNullException("serverParameter");
             _ServerParameter = serverParameter;
         }
@@ -68,7 +68,7 @@ namespace Implementationen.EDI.Edifact
                     text = StaticsResourcen.Resourcen["EinAuftragNichtVerarbeitet"];
                     break;
                 default:
-                    text = string.Format(StaticsResourcen.Resourcen["nAuftraegeNichtVerarbeitet"], (object)anzahl);
+                    text = string.Format(StaticsResourcen.Resourcen["nAuftraegeNichtVerarbeitet"], anzahl);
                     break;
             }
             return text;
@@ -83,7 +83,7 @@ namespace Implementationen.EDI.Edifact
                     text = StaticsResourcen.Resourcen["EinAuftragKonnteNichtVerarbeitetWerden"];
                     break;
                 default:
-                    text = string.Format(StaticsResourcen.Resourcen["nAuftraegeKonntenNichtVerarbeitetWerden"], (object)anzahl);
+                    text = string.Format(StaticsResourcen.Resourcen["nAuftraegeKonntenNichtVerarbeitetWerden"], anzahl);
                     break;
             }
             return text;
@@ -98,7 +98,7 @@ namespace Implementationen.EDI.Edifact
                     text = StaticsResourcen.Resourcen["EinAuftragVerarbeitet"];
                     break;
                 default:
-                    text = string.Format(StaticsResourcen.Resourcen["nAuftraegeVerarbeitet"], (object)anzahl);
+                    text = string.Format(StaticsResourcen.Resourcen["nAuftraegeVerarbeitet"], anzahl);
                     break;
             }
             return text;
@@ -106,7 +106,7 @@ namespace Implementationen.EDI.Edifact
 
         private Dictionary<byte, int> _ErmittleDenAktuellenImportStatus()
         {
-            return _OrdkService.ErmittleOrdRspStatus(_ServerParameter, (System.Collections.Generic.IList<Filterkriterium>)_ErzeugeAuswertungsfilter(), " ORDER BY ordk_status");
+            return _OrdkService.ErmittleOrdRspStatus(_ServerParameter, _ErzeugeAuswertungsfilter(), " ORDER BY ordk_status");
         }
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace Implementationen.EDI.Edifact
         {
             return new System.Collections.Generic.List<Filterkriterium>()
       {
-        _ErstelleFilterkriteriumFuer(Operator.GroesserGleich, "ordk_editdat", (object) _Startdatum)
+        _ErstelleFilterkriteriumFuer(Operator.GroesserGleich, "ordk_editdat", _Startdatum)
       };
         }
 

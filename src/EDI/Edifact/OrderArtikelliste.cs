@@ -31,8 +31,8 @@ namespace Implementationen.EDI.Edifact
 
         public void Initialisiere()
         {
-            KonditionenListe = (IList<Bestellkonditionen>)new List<Bestellkonditionen>();
-            ArtikeldatenListe = (IList<Artikel>)new List<Artikel>();
+            KonditionenListe = new List<Bestellkonditionen>();
+            ArtikeldatenListe = new List<Artikel>();
         }
 
         public Artikel HoleArtikel(
@@ -54,11 +54,11 @@ namespace Implementationen.EDI.Edifact
                 // Barcodes match after dropping leading zeros, so 0401234 and 401234 count as the
                 // same EAN. If more than one cached article matches, SingleOrDefault throws and
                 // the catch turns this into a miss, which forces a reload.
-                return ArtikeldatenListe.SingleOrDefault((Func<Artikel, bool>)(x => x.AeanGroessenListe.Any((Func<Aean, bool>)(g => g.aean_ean13.EntferneFuehrendeNullen() == ordp.ordp_ean.EntferneFuehrendeNullen()))));
+                return ArtikeldatenListe.SingleOrDefault(x => x.AeanGroessenListe.Any(g => g.aean_ean13.EntferneFuehrendeNullen() == ordp.ordp_ean.EntferneFuehrendeNullen()));
             }
             catch (Exception)
             {
-                return (Artikel)null;
+                return null;
             }
         }
 
@@ -67,11 +67,11 @@ namespace Implementationen.EDI.Edifact
           string lieferantenGln,
           Ordp ordp)
         {
-            string str1 = string.Empty;
+            string meldung = string.Empty;
             AuswahlArtikelListeOderKonditionenAntwortNachricht antwortNachricht = _AuswahlArtikelImplementation.GetArtikelMitKonditionenNachFilterUndSortierung(serverParameter, ordp.ordp_ean.EntferneFuehrendeNullen(), lieferantenGln, ordp.ordp_katalognr);
             if (antwortNachricht != null && antwortNachricht.HatFehler())
                 LogSchreiber.SchreibeLogEintrag(LogLevel.Fehler, antwortNachricht.Fehlermeldung, "Edifact", "IPOS");
-            Artikeldaten artikeldaten = (Artikeldaten)null;
+            Artikeldaten artikeldaten = null;
             if (antwortNachricht != null && antwortNachricht.Artikel != null && antwortNachricht.Bestellkonditionen != null)
             {
                 artikeldaten = antwortNachricht.Artikel;
@@ -79,17 +79,17 @@ namespace Implementationen.EDI.Edifact
                 // EAN; such a hit is thrown away so the fallback search runs.
                 if (!_PasstDerArtikelZuDerEan(artikeldaten, ordp.ordp_ean))
                 {
-                    str1 = string.Format("Artikel (ArtikelKey: {0}) passt nicht zu der gesuchten Ean {1}", (object)((Artikel)artikeldaten).Grunddaten.agru_anr, (object)ordp.ordp_ean);
-                    artikeldaten = (Artikeldaten)null;
+                    meldung = string.Format("Artikel (ArtikelKey: {0}) passt nicht zu der gesuchten Ean {1}", ((Artikel)artikeldaten).Grunddaten.agru_anr, ordp.ordp_ean);
+                    artikeldaten = null;
                 }
             }
             else if (antwortNachricht == null || antwortNachricht.Artikel == null)
             {
-                str1 = "Artikel fehlt für Lieferant: " + lieferantenGln + " EAN: " + ordp.ordp_ean + " Katalog: " + ordp.ordp_katalognr + "\r\n";
+                meldung = "Artikel fehlt für Lieferant: " + lieferantenGln + " EAN: " + ordp.ordp_ean + " Katalog: " + ordp.ordp_katalognr + "\r\n";
             }
             else
             {
-                str1 = "Keine Konditionen zum Artikel gefunden. ArtikelKey: " + ((Artikel)antwortNachricht.Artikel).Grunddaten.agru_key_agru + " EAN: " + ordp.ordp_ean + "\r\n";
+                meldung = "Keine Konditionen zum Artikel gefunden. ArtikelKey: " + ((Artikel)antwortNachricht.Artikel).Grunddaten.agru_key_agru + " EAN: " + ordp.ordp_ean + "\r\n";
             }
             if (artikeldaten == null)
             {
@@ -102,16 +102,16 @@ namespace Implementationen.EDI.Edifact
             // returned.
             if (artikeldaten == null)
             {
-                str1 = string.Format("Dispo nicht gebucht: {0}", (object)str1);
-                LogSchreiber.SchreibeLogEintrag(LogLevel.Fehler, str1, serverParameter.UserId, "IPOS");
-                return (Artikel)null;
+                meldung = string.Format("Dispo nicht gebucht: {0}", meldung);
+                LogSchreiber.SchreibeLogEintrag(LogLevel.Fehler, meldung, serverParameter.UserId, "IPOS");
+                return null;
             }
             // A non-empty message here means the article came from the fallback or lacks
             // conditions; it is still booked, but logged as an error.
-            if (!string.IsNullOrEmpty(str1))
+            if (!string.IsNullOrEmpty(meldung))
             {
-                str1 = string.Format("Dispo gebucht auf ArtikelKey {0}: {1}", (object)((Artikel)artikeldaten).Grunddaten.agru_key_agru, (object)str1);
-                LogSchreiber.SchreibeLogEintrag(LogLevel.Fehler, str1, serverParameter.UserId, "IPOS");
+                meldung = string.Format("Dispo gebucht auf ArtikelKey {0}: {1}", ((Artikel)artikeldaten).Grunddaten.agru_key_agru, meldung);
+                LogSchreiber.SchreibeLogEintrag(LogLevel.Fehler, meldung, serverParameter.UserId, "IPOS");
             }
             // Conditions are added on every load that returns them, even when the article is already
             // cached, so the list can hold duplicates.
@@ -123,26 +123,26 @@ namespace Implementationen.EDI.Edifact
 
         private bool _PasstDerArtikelZuDerEan(Artikeldaten artikel, string ean)
         {
-            Aean aean = ((Artikel)artikel).AeanGroessenListe.FirstOrDefault<Aean>((Func<Aean, bool>)(e => e.aean_ean13.EntferneFuehrendeNullen() == ean.EntferneFuehrendeNullen()));
+            Aean aean = ((Artikel)artikel).AeanGroessenListe.FirstOrDefault(e => e.aean_ean13.EntferneFuehrendeNullen() == ean.EntferneFuehrendeNullen());
             return aean != null;
         }
 
         private void _FuegeDenArtikelInDieArtikeldatenListeEin(Artikeldaten artikel)
         {
             // Articles are de-duplicated by agru key, so two EANs of one article share one entry.
-            if (ArtikeldatenListe.FirstOrDefault<Artikel>((Func<Artikel, bool>)(a => a.Grunddaten.agru_key_agru == ((Artikel)artikel).Grunddaten.agru_key_agru)) == null)
+            if (ArtikeldatenListe.FirstOrDefault(a => a.Grunddaten.agru_key_agru == ((Artikel)artikel).Grunddaten.agru_key_agru) == null)
                 ArtikeldatenListe.Add((Artikel)artikel);
         }
 
         public Bestellkonditionen ErmittleKondition(int KeyAgru, byte KeyAaus)
         {
-            return KonditionenListe.FirstOrDefault<Bestellkonditionen>((Func<Bestellkonditionen, bool>)(x =>
+            return KonditionenListe.FirstOrDefault(x =>
             {
                 int keyAgru = x.KeyAgru;
                 if (keyAgru != KeyAgru)
                     return false;
                 return x.KeyAaus == KeyAaus;
-            }));
+            });
         }
     }
 }

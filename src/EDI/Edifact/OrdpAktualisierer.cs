@@ -26,8 +26,8 @@ namespace Implementationen.EDI.Edifact
             byte? posRef = ordp.PosRef;
             // A position reference that is present but zero means no size matched the EAN; the
             // line is reported as incomplete and prices are not touched.
-            if (posRef.GetValueOrDefault() == (byte)0 && posRef.HasValue)
-                return new FehlerObjekt("Artikelnicht vollständig.", (string)null, FehlerNummer.KeinFehler);
+            if (posRef.GetValueOrDefault() == 0 && posRef.HasValue)
+                return new FehlerObjekt("Artikelnicht vollständig.", null, FehlerNummer.KeinFehler);
             _TrageLieferantenRabattEin(ordp, lieferantenRabatt);
             _OrdpPreiseAktualisierer.Aktualisiere(serverParameter, ordp, artikel.Grunddaten.agru_key_saison, kondition, rabattmodell);
             return new FehlerObjekt();
@@ -38,27 +38,25 @@ namespace Implementationen.EDI.Edifact
             int? keyAgru = ordp.KeyAgru;
             if (keyAgru.HasValue && keyAgru.Value > 0 && keyAgru.Value != artikelDaten.Grunddaten.agru_key_agru)
                 throw new DataException("Artikeldaten passen nicht fuer EAN: " + ordp.ordp_ean + " Ordp-KeyAgru: " + (ordp.KeyAgru.HasValue ? ordp.KeyAgru.ToString() : "") + " WS-KeyAgru: " + artikelDaten.Grunddaten.agru_key_agru);
-            ordp.KeyAgru = new int?(artikelDaten.Grunddaten.agru_key_agru);
-            ordp.KeyAaus = new byte?(artikelDaten.Ausfuehrung.aaus_key_aaus);
+            ordp.KeyAgru = artikelDaten.Grunddaten.agru_key_agru;
+            ordp.KeyAaus = artikelDaten.Ausfuehrung.aaus_key_aaus;
             ordp.Warengruppe = artikelDaten.Grunddaten.agru_warengrp;
         }
 
         private void _TragePosRefEin(IEnumerable<Aean> groessenListe, Ordp ordp)
         {
             byte? posRef = ordp.PosRef;
-            int? nullable = posRef.HasValue ? new int?((int)posRef.GetValueOrDefault()) : new int?();
-            if (nullable.HasValue)
+            if (posRef.HasValue)
             {
-                posRef = ordp.PosRef;
                 // A position reference that is already positive is kept, and only missing or zero
                 // values are looked up.
-                if (posRef.GetValueOrDefault() > (byte)0 && posRef.HasValue)
+                if (posRef.GetValueOrDefault() > 0 && posRef.HasValue)
                     return;
             }
             Aean aean = _SucheAeanInGroessenListe(groessenListe, ordp.ordp_ean.EntferneFuehrendeNullen());
             if (aean == null)
                 return;
-            ordp.PosRef = new byte?(aean.aean_pos_ref);
+            ordp.PosRef = aean.aean_pos_ref;
         }
 
         private void _TrageLieferantenRabattEin(Ordp ordp, LieferantenRabatt lieferantenRabatt)
@@ -68,14 +66,14 @@ namespace Implementationen.EDI.Edifact
 
         private static Aean _SucheAeanInGroessenListe(IEnumerable<Aean> groessenListe, string ordpEan)
         {
-            return groessenListe.FirstOrDefault<Aean>((Func<Aean, bool>)(g =>
+            return groessenListe.FirstOrDefault(g =>
             {
                 // Barcode entries whose pos_ref is 0 never match, so a zero reference is never
                 // copied onto the line.
                 if (g.aean_ean13.EntferneFuehrendeNullen() == ordpEan.EntferneFuehrendeNullen())
-                    return (int)g.aean_pos_ref != 0;
+                    return g.aean_pos_ref != 0;
                 return false;
-            }));
+            });
         }
     }
 }

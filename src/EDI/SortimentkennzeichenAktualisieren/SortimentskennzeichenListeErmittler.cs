@@ -10,7 +10,7 @@ namespace Implementationen.EDI.SortimentkennzeichenAktualisieren
 		private readonly IWebServiceFactory _WebServiceFactory;
 
 		public SortimentskennzeichenListeErmittler()
-			: this((IWebServiceFactory)new WebServiceFactory())
+			: this(new WebServiceFactory())
 		{
 		}
 
@@ -27,12 +27,12 @@ namespace Implementationen.EDI.SortimentkennzeichenAktualisieren
 		{
 			try
 			{
-				var list = _HoleSortimentskennzeichenListe(serverParameter, letzterAbruf);
-				if (list == null)
+				var sortimentskennzeichenListe = _HoleSortimentskennzeichenListe(serverParameter, letzterAbruf);
+				if (sortimentskennzeichenListe == null)
 				{
 					return Ergebnis<System.Collections.Generic.IList<StkzEan>>.Fehlschlag(new FehlerObjekt(StaticsResourcen.Resourcen["Undefinierter_Fehler_aufgetreten"]));
 				}
-				return Ergebnis<System.Collections.Generic.IList<StkzEan>>.Erfolg(list);
+				return Ergebnis<System.Collections.Generic.IList<StkzEan>>.Erfolg(sortimentskennzeichenListe);
 			}
 			catch (System.Exception ex)
 			{

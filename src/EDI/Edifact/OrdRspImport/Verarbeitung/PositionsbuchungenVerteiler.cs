@@ -85,10 +85,10 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
 			int bestNr = _EingangsBuchungen[0].Bestellnummer;
 			int keyAgru = _EingangsBuchungen[0].KeyAgru;
 			byte keyAaus = _EingangsBuchungen[0].KeyAaus;
-			List<Bpag> list = (from g in _Auftragsdaten.Groessen
+			List<Bpag> groessen = (from g in _Auftragsdaten.Groessen
 				where g.bpag_bestnr == bestNr && g.bpag_key_agru == keyAgru && g.bpag_key_aaus == keyAaus
 				select g).ToList();
-			list.ForEach(delegate(Bpag g)
+			groessen.ForEach(delegate(Bpag g)
 			{
 				// Open quantity is ordered minus received, with no received quantity counting as
 				// 0, cut to int. Only sizes of the first booking's order number, Agru and Aaus are
@@ -169,10 +169,10 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
 		private void _VerteileDieMengenDerPosition(IBuchungDispoPlusPosition buchungsPosition)
 		{
 			BuchungDispoPlusPosition position = _ErzeugeNeuePositionAus(buchungsPosition);
-			int? bkop_key_fili_lieferort = _Auftragsdaten.Kopf.bkop_key_fili_lieferort;
+			int? keyFiliLieferort = _Auftragsdaten.Kopf.bkop_key_fili_lieferort;
 			// A delivery branch above 0 selects distribution by order data. A null or non-positive
 			// value takes the disposition path, because comparing null with > gives false.
-			if (bkop_key_fili_lieferort > 0)
+			if (keyFiliLieferort > 0)
 			{
 				_VerteileMitAuftragsdaten(position);
 			}
@@ -185,8 +185,8 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
 		private void _VerteileMitAuftragsdaten(BuchungDispoPlusPosition position)
 		{
 			_ErmittleDieZuVerteilendeMenge(position);
-			IList<Bpag> list = _LadeBestellpositionenMitBeruecksichtigungDerLiefertermin(position);
-			if (_VerteileDieBestaetigteMengeMitAuftragsdaten(position, list))
+			IList<Bpag> bestellPositionenMitLiefertermin = _LadeBestellpositionenMitBeruecksichtigungDerLiefertermin(position);
+			if (_VerteileDieBestaetigteMengeMitAuftragsdaten(position, bestellPositionenMitLiefertermin))
 			{
 				return;
 			}
@@ -194,7 +194,7 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
 			// Order of attempts: sizes with a matching delivery date, then sizes regardless of
 			// date, then branch 0 in both lists. Whatever is still open goes to the delivery
 			// branch as a remainder.
-			if (!_VerteileDieBestaetigteMengeMitAuftragsdaten(position, bestellPositionenOhneLiefertermin) && !_VerteileMengenAufDieBestellFiliale(_KeyFili0, position, list, bestellPositionenOhneLiefertermin))
+			if (!_VerteileDieBestaetigteMengeMitAuftragsdaten(position, bestellPositionenOhneLiefertermin) && !_VerteileMengenAufDieBestellFiliale(_KeyFili0, position, bestellPositionenMitLiefertermin, bestellPositionenOhneLiefertermin))
 			{
 				_BeruecksichtigeRest(position);
 			}
@@ -246,11 +246,10 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
 			{
 				return false;
 			}
-			int? bkop_key_fili_lieferort = _Auftragsdaten.Kopf.bkop_key_fili_lieferort;
-			if (bkop_key_fili_lieferort.HasValue)
+			int? keyFiliLieferort = _Auftragsdaten.Kopf.bkop_key_fili_lieferort;
+			if (keyFiliLieferort.HasValue)
 			{
-				bkop_key_fili_lieferort = _Auftragsdaten.Kopf.bkop_key_fili_lieferort;
-				if (bkop_key_fili_lieferort > 0 && _VerteileDieBestaetigteMengeFuerEineFiliale(_Auftragsdaten.Kopf.bkop_key_fili_lieferort.Value, position, bpagListe))
+				if (keyFiliLieferort > 0 && _VerteileDieBestaetigteMengeFuerEineFiliale(_Auftragsdaten.Kopf.bkop_key_fili_lieferort.Value, position, bpagListe))
 				{
 					return true;
 				}
@@ -279,9 +278,9 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
 		{
 			// The delivery branch and branch 0 are left out here because they are tried on other
 			// paths. Branches are visited in the order of the sorted list.
-			foreach (Fili item in _FiliListe.Where((Fili x) => x.fili_key_fili != _Auftragsdaten.Kopf.bkop_key_fili_lieferort && x.fili_key_fili != _KeyFili0))
+			foreach (Fili filiale in _FiliListe.Where((Fili x) => x.fili_key_fili != _Auftragsdaten.Kopf.bkop_key_fili_lieferort && x.fili_key_fili != _KeyFili0))
 			{
-				if (_VerteileDieBestaetigteMengeFuerEineFiliale(item.fili_key_fili, position, bpagListe))
+				if (_VerteileDieBestaetigteMengeFuerEineFiliale(filiale.fili_key_fili, position, bpagListe))
 				{
 					return true;
 				}
@@ -291,23 +290,23 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
 
 		private bool _VerteileDieBestaetigteMengeFuerEineFiliale(int keyFili, BuchungDispoPlusPosition position, IEnumerable<Bpag> bpagListe)
 		{
-			List<Bpag> list = (from x in bpagListe
+			List<Bpag> groessenDerFiliale = (from x in bpagListe
 				where x.bpag_key_fili == keyFili && x.OffeneDispo > 0
 				select x).ToList();
-			if (!list.Any())
+			if (!groessenDerFiliale.Any())
 			{
 				return false;
 			}
 			// A size whose open quantity equals the whole remainder is taken first, so the line
 			// lands on one size instead of being split across several.
-			_Bpag = list.FirstOrDefault((Bpag x) => x.OffeneDispo == _ZuVerteilendeMenge);
+			_Bpag = groessenDerFiliale.FirstOrDefault((Bpag x) => x.OffeneDispo == _ZuVerteilendeMenge);
 			if (_Bpag != null)
 			{
 				return _ErstelleDispoPositionen(position, _Bpag);
 			}
-			foreach (Bpag item in list)
+			foreach (Bpag groesse in groessenDerFiliale)
 			{
-				_Bpag = item;
+				_Bpag = groesse;
 				if (_ErstelleDispoPositionen(position, _Bpag))
 				{
 					return true;
