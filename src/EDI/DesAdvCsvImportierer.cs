@@ -76,7 +76,7 @@ namespace Implementationen.EDI
         private void _OeffneDieDateiFuerDenImport()
         {
             // No encoding is passed. The stream provider decides how the file is decoded.
-            _ImportStream = _ImportStreamBereitsteller.OeffneDatei(_Dateiname, (Encoding)null);
+            _ImportStream = _ImportStreamBereitsteller.OeffneDatei(_Dateiname, null);
         }
 
         private void _ImportiereDieDatei()

@@ -186,7 +186,7 @@ namespace Implementationen.EDI.Artikelimport
                     _BildSpeicherer.SpeichereArtikelBildAus(_Parameter, webserviceBild.Bild, artikelDaten);
                     // Prefers the small picture as thumbnail and falls back to the full picture
                     // when it is null or empty.
-                    _TrageDatenInBilderlistenDownloadInfoEin((Artikeldaten)(object)artikelDaten, _ErmittleArtikelBild(webserviceBild));
+                    _TrageDatenInBilderlistenDownloadInfoEin(artikelDaten, _ErmittleArtikelBild(webserviceBild));
                 }
                 // Runs after saving the picture so the variant takes the picture name found on the
                 // article data's own variant.
@@ -215,7 +215,7 @@ namespace Implementationen.EDI.Artikelimport
 
         private void _TrageDatenInBilderlistenDownloadInfoEin(Artikeldaten artikel, byte[] bild)
         {
-            var artikelGrunddaten = ((Artikel)(object)artikel).Grunddaten;
+            var artikelGrunddaten = ((Artikel)artikel).Grunddaten;
             _BilderListenDowloadInfo.Liste.Add(new ListenArtikel
             {
                 ArtikelKey = artikelGrunddaten.agru_key_agru,
@@ -223,7 +223,7 @@ namespace Implementationen.EDI.Artikelimport
                 Bild = bild,
                 Modell = artikelGrunddaten.agru_libez,
                 HerstellerKurzBez = artikel.Weitere.lief_herst_kurz,
-                BestellNrHersteller = ((Artikel)(object)artikel).Ausfuehrung.aaus_lianr,
+                BestellNrHersteller = ((Artikel)artikel).Ausfuehrung.aaus_lianr,
                 Ean = null,
                 Bestellkonditionen = null
             });

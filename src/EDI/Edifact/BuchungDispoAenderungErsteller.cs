@@ -70,7 +70,7 @@ namespace Implementationen.EDI.Edifact
 
 		private void _TrageSchluesselwerteEin()
 		{
-			((Buchung)_BuchungDispoAenderung).Parameter = _ServerParameter;
+			_BuchungDispoAenderung.Parameter = _ServerParameter;
 			_BuchungDispoAenderung.Bestellnummer = _AuftragsPosition.bpar_bestnr;
 			_BuchungDispoAenderung.LfdNr = _AuftragsPosition.bpar_lfd_nr;
 			_BuchungDispoAenderung.KeyAgru = _AuftragsPosition.bpar_key_agru;

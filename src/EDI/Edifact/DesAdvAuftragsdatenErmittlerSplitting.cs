@@ -8,7 +8,7 @@ namespace Implementationen.EDI.Edifact
     public class DesAdvAuftragsdatenErmittlerSplitting : AuftragsdatenErmittlerSplitting, IDesAdvAuftragsdatenErmittler
     {
         public DesAdvAuftragsdatenErmittlerSplitting()
-          : this((IAuftragsUndFilialnummerErmittler)new AuftragsUndFilialnummerErmittler(), (IAuftragsdatenService)new AuftragsdatenImplementation(), (IBplaService)new BplaImplementation())
+          : this(new AuftragsUndFilialnummerErmittler(), new AuftragsdatenImplementation(), new BplaImplementation())
         {
         }
 

@@ -15,7 +15,7 @@ namespace Implementationen.EDI.Edifact
         private string _LieferantenGln;
 
         public LieferantenRabattErmittlerFuerEdifact()
-          : this((ILiefService)new LiefImplementation(), (IRabfService)new RabfImplementation())
+          : this(new LiefImplementation(), new RabfImplementation())
         {
         }
 
@@ -65,7 +65,7 @@ namespace Implementationen.EDI.Edifact
             return new LieferantenRabatt()
             {
                 GesamtRabatt = 0M,
-                RabattListe = (System.Collections.Generic.IList<Rabf>) new System.Collections.Generic.List<Rabf>()
+                RabattListe = new System.Collections.Generic.List<Rabf>()
             };
         }
     }

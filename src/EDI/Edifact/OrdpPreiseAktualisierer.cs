@@ -110,7 +110,7 @@ namespace Implementationen.EDI.Edifact
 
     private void _ErmittleOptionFuerSaisonkurs()
     {
-      if (this._OptionFuerSaisonkurs == (Opti)null)
+      if (this._OptionFuerSaisonkurs == null)
       {
         this._HoleOption();
       }
@@ -124,7 +124,7 @@ namespace Implementationen.EDI.Edifact
       this._OptionFuerSaisonkurs = optionen.FirstOrDefault();
       // Seasonal rates apply only when the option exists and its value is exactly "1"; a missing
       // option falls back to the standard rates.
-      this._SaisonKurseAnwenden = this._OptionFuerSaisonkurs != (Opti)null
+      this._SaisonKurseAnwenden = this._OptionFuerSaisonkurs != null
                                   && this._OptionFuerSaisonkurs.opti_wert == "1";
     }
 
@@ -194,7 +194,7 @@ namespace Implementationen.EDI.Edifact
 
     private void _ErmittelEkNettoAusKonditionen()
     {
-      if (this._Bestellkondition == (Bestellkonditionen)null)
+      if (this._Bestellkondition == null)
       {
         return;
       }
@@ -269,7 +269,7 @@ namespace Implementationen.EDI.Edifact
 
     private bool _MussEkNettoNeuBerechnetWerden()
     {
-      return this._Bestellkondition != (Bestellkonditionen)null;
+      return this._Bestellkondition != null;
     }
 
     private decimal _BerechneEkNettoInHauswaehrungFuer(PreisPosition preise)

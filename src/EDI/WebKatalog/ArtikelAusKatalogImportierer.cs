@@ -326,7 +326,7 @@ namespace Implementationen.EDI.WebKatalog
         var antwort = new AuswahlArtikelListeOderKonditionenAntwortNachricht 
         {
           Ean = katalogArtikel.Ean,
-          Artikel = (Artikeldaten) _ArtikelImportierer.Artikel,
+          Artikel = _ArtikelImportierer.Artikel,
           Bestellkonditionen = _ArtikelImportierer.Bestellkonditionen
         };
 

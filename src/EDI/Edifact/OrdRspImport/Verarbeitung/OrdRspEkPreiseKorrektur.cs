@@ -74,7 +74,7 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
           pos, 
           buchung, 
           auftragsdaten);
-        if (bestellGroesse != (Bpag)null)
+        if (bestellGroesse != null)
         {
           this.PasseEkPreiseAnFuer(pos, bestellGroesse, lieferanteneinstellungen);
         }
@@ -107,7 +107,7 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
                  && g.bpag_key_aaus == buchung.KeyAaus && g.bpag_bestnr == buchung.Bestellnummer
                  && g.bpag_lfd_nr == buchung.LfdNr && g.bpag_key_fili == pos.KeyFili
                  && g.bpag_pos_ref >= pos.PosRef).OrderBy(x => x.bpag_pos_ref).FirstOrDefault();
-        if (suchePositionMitGleicherKileOderErstePositionNachPosRefMitUnterschiedlichemPreis != (Bpag)null)
+        if (suchePositionMitGleicherKileOderErstePositionNachPosRefMitUnterschiedlichemPreis != null)
         {
           return suchePositionMitGleicherKileOderErstePositionNachPosRefMitUnterschiedlichemPreis;
         }
@@ -118,7 +118,7 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
                && g.bpag_lfd_nr == buchung.LfdNr && g.bpag_key_fili == pos.KeyFili)
           .OrderByDescending(x => x.bpag_pos_ref).FirstOrDefault();
 
-        if (letzterAuftragsEintragMitMehrerenFilialenFuerPosRef != (Bpag)null)
+        if (letzterAuftragsEintragMitMehrerenFilialenFuerPosRef != null)
         {
           return letzterAuftragsEintragMitMehrerenFilialenFuerPosRef;
         }
@@ -132,7 +132,7 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
                && g.bpag_key_aaus == buchung.KeyAaus && g.bpag_bestnr == buchung.Bestellnummer
                && g.bpag_lfd_nr == buchung.LfdNr && g.bpag_pos_ref >= pos.PosRef).OrderBy(x => x.bpag_pos_ref)
           .FirstOrDefault();
-        if (sucheNachPosRefmitGeringsterFilInPositionMindestensUPosRef != (Bpag)null)
+        if (sucheNachPosRefmitGeringsterFilInPositionMindestensUPosRef != null)
         {
           return sucheNachPosRefmitGeringsterFilInPositionMindestensUPosRef;
         }
@@ -141,7 +141,7 @@ namespace Implementationen.EDI.Edifact.OrdRspImport.Verarbeitung
           g => g.bpag_mandant == serverParameter.Mandant && g.bpag_key_agru == buchung.KeyAgru
                && g.bpag_key_aaus == buchung.KeyAaus && g.bpag_bestnr == buchung.Bestellnummer
                && g.bpag_lfd_nr == buchung.LfdNr).ToList().OrderByDescending(x => x.bpag_pos_ref).FirstOrDefault();
-        if (sucheNachPosRefBeiDerFilialePostitionMitHoechsterPosRef != (Bpag)null)
+        if (sucheNachPosRefBeiDerFilialePostitionMitHoechsterPosRef != null)
         {
           return sucheNachPosRefBeiDerFilialePostitionMitHoechsterPosRef;
         }
