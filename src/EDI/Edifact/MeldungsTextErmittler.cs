@@ -31,20 +31,20 @@ namespace Implementationen.EDI.Edifact
             _Startdatum = startDatum;
             _PruefeUndSpeichereServerParameter(serverParameter);
             string meldungsText = string.Empty;
-            Dictionary<byte, int> meldungsJeStatus = _ErmittleDenAktuellenImportStatus();
+            Dictionary<byte, int> anzahlJeStatus = _ErmittleDenAktuellenImportStatus();
             // With no rows at all, a single "nothing processed" text is returned instead of an
             // empty string.
-            if (meldungsJeStatus == null || meldungsJeStatus.Count == 0)
+            if (anzahlJeStatus == null || anzahlJeStatus.Count == 0)
                 return StaticsResourcen.Resourcen["KeineAuftraegeVerarbeitet"];
             int anzahl;
             // Status 0 counts as open, 5 as failed and 9 as processed; any other status in the
             // result is left out of the text. Each line ends in CRLF, so a non-empty result always
             // ends with a line break.
-            if (meldungsJeStatus.TryGetValue((byte)0, out anzahl))
+            if (anzahlJeStatus.TryGetValue((byte)0, out anzahl))
                 meldungsText = meldungsText + _ErmittleTextFuerOffeneOrdRsp(anzahl) + "\r\n";
-            if (meldungsJeStatus.TryGetValue((byte)5, out anzahl))
+            if (anzahlJeStatus.TryGetValue((byte)5, out anzahl))
                 meldungsText = meldungsText + _ErmittleTextFuerFehlerhafteOrdRsp(anzahl) + "\r\n";
-            if (meldungsJeStatus.TryGetValue((byte)9, out anzahl))
+            if (anzahlJeStatus.TryGetValue((byte)9, out anzahl))
                 meldungsText = meldungsText + _ErmittleTextFuerVerarbeiteteOrdRsp(anzahl) + "\r\n";
             return meldungsText;
         }
