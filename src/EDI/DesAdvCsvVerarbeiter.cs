@@ -160,8 +160,8 @@ namespace Implementationen.EDI
 
         private void _AktualisiereDieDatenAusDemPackage()
         {
-            PaketNummer = _AktDesAdvKopf.DokumentenId;
-            AnzahlDerPakete = 0;
+            PaketNummer = _DesAdvCsvPackage.PaketNummer;
+            AnzahlDerPakete = _DesAdvCsvPackage.AnzahlDerPakete;
             // Nummer - 1 points to the header added last, because headers are appended in the same
             // order as they are numbered.
             DesAdvKoepfe[Nummer - 1].AnzahlDerPakete = AnzahlDerPakete;

@@ -89,6 +89,16 @@ INSERT INTO aean (aean_mandant, aean_ean13, aean_key_agru, aean_key_aaus, aean_p
         }
 
         [Fact]
+        public void Importiere_uebernimmt_Paketnummer_und_Paketanzahl_aus_dem_PAC()
+        {
+            _Stammdaten();
+
+            _Importiere(DatenbankVerbindung.DataSet, _Datei(new[] { _Lin("4006381333931", 2) }, 1, 2));
+
+            Assert.Equal("1|P1", Umgebung.Sql("SELECT CONCAT_WS('|', MAX(desk_pakete), MAX(desp_paketnummer)) FROM desk JOIN desp ON desp_key_desk = desk_key_desk"));
+        }
+
+        [Fact]
         public void Importiere_lehnt_eine_falsche_Gesamtmenge_im_CNT_ab_und_speichert_nichts()
         {
             _Stammdaten();

@@ -133,6 +133,22 @@ VALUES (1, 1, 1, '4011111100028', " + menge + @", '2027-03-01', 45.50, 45.50, 'E
             Assert.Equal(45.50m, ordp.EkNettoInHauswaehrung);
         }
 
+        [Fact]
+        public void DisposEkKonditionenAktualisierer_laesst_eine_Buchung_ohne_Kondition_und_rechnet_die_folgende()
+        {
+            Umgebung.Leere("akek");
+            Umgebung.Sql("INSERT INTO akek (akek_mandant, akek_key_akek, akek_key_lief, akek_rabatt) VALUES (1, 1, 55, 10)");
+            var ohneKondition = new BuchungDispoPlus { KeyAgru = 7, KeyAaus = 1, Positionen = { new BuchungDispoPlusPosition { KeyFili = 1, PosRef = 2, EkNetto = 50m } } };
+            var mitKondition = new BuchungDispoPlus { KeyAgru = 8, KeyAaus = 1, Positionen = { new BuchungDispoPlusPosition { KeyFili = 1, PosRef = 2, EkNetto = 50m } } };
+            var preise = new Artikelpreise { Preise = new System.Collections.ObjectModel.ObservableCollection<PreisPosition> { new PreisPosition { Ek = new Arek { arek_brutto = 40m }, Vk = new Arvk { arvk_pos_ref = 3 } } } };
+
+            new DisposEkKonditionenAktualisierer().Aktualisiere(Umgebung.Parameter, new Bkop { bkop_key_lief = 55 }, new List<BuchungDispoPlus> { ohneKondition, mitKondition },
+                new List<Bestellkonditionen> { new Bestellkonditionen { KeyAgru = 8, KeyAaus = 1, Artikelpreise = preise } });
+
+            Assert.Equal(50m, ohneKondition.Positionen[0].EkNetto);
+            Assert.Equal(36m, mitKondition.Positionen[0].EkNetto);
+        }
+
         [Theory]
         [InlineData(true, true, 40, 30)]
         [InlineData(true, false, 40, 36)]

@@ -100,7 +100,7 @@ namespace Implementationen.EDI.Artikelimport
                 // without leading zeros, are joined into one error entry and the next batch still
                 // runs.
                 LogSchreiber.SchreibeException(ex, _Parameter == null ? string.Empty : _Parameter.UserId, "IPOS");
-                _BilderListenDowloadInfo.Fehler.AddRange(new FehlerObjekt(string.Join(",", artikelListe.Select(x => x.aean_ean13.EntferneFuehrendeNullen())), null, FehlerNummer.Erfolgreich));
+                _BilderListenDowloadInfo.Fehler.AddRange(new FehlerObjekt(string.Join(",", artikelListe.Select(x => x.aean_ean13.EntferneFuehrendeNullen())), null, FehlerNummer.FehlerBeimSpeichern));
             }
         }
 

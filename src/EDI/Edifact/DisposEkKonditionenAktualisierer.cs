@@ -45,9 +45,11 @@ namespace Implementationen.EDI.Edifact
             // changes to the bookings do not affect the loop.
             foreach (BuchungDispoPlus buchung in buchungen.Where(b => b.LfdNr == 0).ToList())
             {
-                // The condition can be null when no entry matches the article and variant;
-                // _ErstelleKonditionFilterParameter then throws on _Bestellkondition.KeyKond.
+                // A booking without a condition for its article and variant keeps its conditions
+                // and prices.
                 Bestellkonditionen kondition = konditionen.FirstOrDefault(x => x.KeyAgru == buchung.KeyAgru && x.KeyAaus == buchung.KeyAaus);
+                if (kondition == null)
+                    continue;
                 _Aktualisiere(parameter, auftragKopf, buchung, kondition);
             }
         }
